@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LightGraceDetails : MonoBehaviour
+{
+    public GameObject viewportContent;
+
+    public void RefreshLightGraceDetails()
+    {
+        GameObject tileTemplate = Resources.Load("Prefabs/BlankLightGrace") as GameObject;           
+
+        if (viewportContent.transform.childCount != 0)
+        {
+            for (int i = 0; i < viewportContent.transform.childCount; i++)
+            {
+                Destroy(viewportContent.transform.GetChild(i).gameObject);
+            }
+        }
+
+        List<LightGrace> graceList = PlayerInfoHolder.gamingPlayer.LightGraceMng.GetLightGraceList();
+        foreach (var grace in graceList)
+        {
+            GameObject temp = Instantiate(tileTemplate, viewportContent.transform);
+            temp.GetComponent<Button>().interactable = false;
+            temp.name = graceList.IndexOf(grace).ToString();
+
+            temp.transform.Find("NameLevelTip/NameAndLevel").gameObject.GetComponent<TextMeshProUGUI>().text = $"{grace.GetName()} - {grace.GetLevel()}";
+            temp.transform.Find("NameLevelTip/Tip").gameObject.GetComponent<TextMeshProUGUI>().text = "";
+            temp.transform.Find("Description").gameObject.GetComponent<TextMeshProUGUI>().text = grace.PrintDescription();
+
+            temp.transform.Find("Description").gameObject.GetComponent<ContentSizeFitter>().SetLayoutVertical();
+            temp.GetComponent<ContentSizeFitter>().SetLayoutVertical();
+        }
+    }
+}
