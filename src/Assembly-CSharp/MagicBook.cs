@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Text;
-using TinyLightEnum;
-using ConfirmAndMessage;
+using static TinyLightEnum;
+using static ConfirmAndMessage;
 
 public class MagicBook: MonsterAbstract{
     private int monsterLevel;

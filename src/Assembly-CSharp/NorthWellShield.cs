@@ -3,7 +3,7 @@ using System.Text;
 
 using UnityEngine;
 
-using TinyLightEnum;
+using static TinyLightEnum;
 
 public class NorthWellShield: MonsterAbstract{
     private int monsterLevel;

@@ -50,7 +50,7 @@ public class BattleRoomFunction : MonoBehaviour
         }
 
         //处理特殊房间相关的战斗内buff/debuff
-        if (PlayerInfoHolder.gamingPlayer.CurrRoom.Type == TinyLightEnum.RoomType.Special && SpecialRoomFunction.currentPlan.CurrItem == TinyLightEnum.SpecialItem.Battle)
+        if (PlayerInfoHolder.gamingPlayer.CurrRoom.Type == TinyLightEnum.RoomType.Special && SpecialRoomFunction.currentPlan.CurrItem == TinyLightEnum.ItemInFog.Weapon)
         {
             switch (SpecialRoomFunction.currentPlan.SelectedBattleType)
             {

@@ -59,7 +59,7 @@ public class PlayerInfoHolder : MonoBehaviour
         }
         Debug.Log("Start scene loaded");
 
-        if (loadMode == TinyLightEnum.StartSceneLoadMode.GameStart)
+        if (loadMode == TinyLightEnum.StartSceneLoadMode.Default)
             StoryReader.story.ReadStory("AskForName.xml");
         else if (loadMode == TinyLightEnum.StartSceneLoadMode.CaveOut)
         {

@@ -1,4 +1,4 @@
-using TinyLightEnum;
+using static TinyLightEnum;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

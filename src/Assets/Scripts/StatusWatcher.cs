@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using TinyLightEnum;
+using static TinyLightEnum;
 
 /// <summary>
 /// 狀態的監測器

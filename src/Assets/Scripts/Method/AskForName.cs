@@ -1,6 +1,6 @@
 using UnityEngine;
 using TMPro;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 public class AskForName : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 /// <summary>
 /// To define buff's data

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 /// <summary>
 /// To manage buffs and debuffs for characters

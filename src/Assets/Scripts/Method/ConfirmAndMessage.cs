@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 public class ConfirmAndMessage : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 public class Debuff
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PribeTroEnum;
+using static TinyLightEnum;
 
 public class DebuffList
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TinyLightEnum;
+using static TinyLightEnum;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

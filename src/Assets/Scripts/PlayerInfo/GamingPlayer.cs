@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using TinyLightEnum;
+using static TinyLightEnum;
 using Quaternion  = UnityEngine.Quaternion;
 
 public class GamingPlayer

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Schema;
-using TinyLightEnum;
+using static TinyLightEnum;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

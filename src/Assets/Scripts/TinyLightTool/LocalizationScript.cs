@@ -1,5 +1,5 @@
 using System;
-using TinyLightEnum;
+using static TinyLightEnum;
 using TMPro;
 using UnityEngine;
 

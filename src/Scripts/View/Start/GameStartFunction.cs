@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TinyLightEnum;
-using ConfirmAndMessage;
+using static TinyLightEnum;
+using static ConfirmAndMessage;
 
 
 public class GameStartFunction : MonoBehaviour

@@ -48,7 +48,7 @@ public class ShieldManager {
 	/// <param name="value">Value.</param>
 	/// <param name="duration">Duration.</param>
 	/// <param name="tag">Tag.</param>
-	public void AddShield(float value,int duration,PribeTroEnum.ShieldTag tag){
+	public void AddShield(float value,int duration,TinyLightEnum.ShieldTag tag){
 		Shield sd = new Shield (value, duration , tag);
 		shieldList.Add (sd);
 		sd.OnAddBehaviour ();
@@ -98,7 +98,7 @@ public class ShieldManager {
 	/// </summary>
 	/// <returns><c>true</c>, if a shield with the tag exists, <c>false</c> otherwise.</returns>
 	/// <param name="tag">Tag.</param>
-	public bool IsShieldWithTagExist(PribeTroEnum.ShieldTag tag){
+	public bool IsShieldWithTagExist(TinyLightEnum.ShieldTag tag){
 		foreach (Shield i in shieldList) {
 			if (i.Tag == tag) {
 				return true;
@@ -134,7 +134,7 @@ public class ShieldManager {
 	/// </summary>
 	/// <returns>The shield by tag.</returns>
 	/// <param name="shieldTag">Shield tag.</param>
-	public List<Shield> GetShieldByTag(PribeTroEnum.ShieldTag shieldTag){
+	public List<Shield> GetShieldByTag(TinyLightEnum.ShieldTag shieldTag){
 		List<Shield> resultFind = new List<Shield> ();
 		foreach (Shield i in shieldList) {
 			if (i.Tag == shieldTag) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyLight.Interface;
 
 /// <summary>
 /// 护盾类型
@@ -59,8 +58,8 @@ public class Shield
     {
         switch (this.Tag)
         {
-            case TinyLightEnum.ShieldTag.Default:
-                if (PlayerInfoHolder.playerInfo.Style == TinyLightEnum.CharacterStyles.Knight) 
+            case TinyLightEnum.ShieldTag.Knight_BlessShield:
+                if (PlayerInfoHolder.playerInfo.Style == TinyLightEnum.PlayerStyle.Knight) 
                 {
                     BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(
                         TinyLightEnum.CombatLocalKey.Knight_BlessShieldOn),PlayerInfoHolder.playerInfo.PlayerName));
@@ -114,8 +113,8 @@ public class Shield
     {
         switch (this.Tag)
         {
-            case TinyLightEnum.ShieldTag.Default:
-                if (PlayerInfoHolder.playerInfo.Style != TinyLightEnum.CharacterStyles.Knight)
+            case TinyLightEnum.ShieldTag.Knight_BlessShield:
+                if (PlayerInfoHolder.playerInfo.Style != TinyLightEnum.PlayerStyle.Knight)
                 {
                     break;
                 }
@@ -167,8 +166,8 @@ public class Shield
     {
         switch (this.Tag)
         {
-            case TinyLightEnum.ShieldTag.Default:
-                if (PlayerInfoHolder.playerInfo.Style != TinyLightEnum.CharacterStyles.Knight) 
+            case TinyLightEnum.ShieldTag.Knight_BlessShield:
+                if (PlayerInfoHolder.playerInfo.Style != TinyLightEnum.PlayerStyle.Knight) 
                 {
                     break;
                 }

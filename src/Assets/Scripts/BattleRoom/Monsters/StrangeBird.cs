@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using TinyLightEnum;
+using static TinyLightEnum;
 
 public class StrangeBird : MonsterAbstract
 {

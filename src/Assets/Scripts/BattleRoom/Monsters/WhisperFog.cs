@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using TinyLightEnum;
+using static TinyLightEnum;
 using UnityEngine;
 public class WhisperFog: MonsterAbstract
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TinyLightEnum;
+using static TinyLightEnum;
 
 public class MapLevelObserver : Observer
 {

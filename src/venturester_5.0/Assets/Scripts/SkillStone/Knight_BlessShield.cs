@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EnumList = PribeTroEnum;
+using EnumList = TinyLightEnum;
 //BlessShield
 public class Knight_BlessShield:SkillStone{
 

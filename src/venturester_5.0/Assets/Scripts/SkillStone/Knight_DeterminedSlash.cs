@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EnumList = PribeTroEnum;
+using EnumList = TinyLightEnum;
 //DeterminedSlash
 public class Knight_DeterminedSlash:SkillStone{
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EnumList = PribeTroEnum;
+using EnumList = TinyLightEnum;
 using UnityEngine;
 //FullMoon
 public class Mage_FullMoon:SkillStone{

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EnumList = PribeTroEnum;
+using EnumList = TinyLightEnum;
 using UnityEngine;
 //MagicOrb
 public class Mage_MagicOrb:SkillStone{

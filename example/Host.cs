@@ -1,0 +1,193 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TinyLight.Example
+{
+    /// <summary>
+    /// Does the host's part: loads the title scene, then carries out one command line at a time
+    /// (clicks, typing, keys, axes, mouse, trigger contacts, hovering, waiting, showing the screen),
+    /// runs frames until no coroutine is pending and returns what was printed.
+    /// </summary>
+    public class Host
+    {
+        const int MaxIdleFrames = 250;
+
+        public Host()
+        {
+            Engine.Reset();
+            Scenes.Register();
+            Capture(() => { Engine.LoadScene(Scenes.Title); RunFrames(1); });
+        }
+
+        /// <summary>Application.Quit was called: the command loop ends.</summary>
+        public bool Quit => Engine.quitRequested;
+
+        public string Run(string line)
+        {
+            return Capture(() =>
+            {
+                string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#")) return;
+                try
+                {
+                    if (Execute(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : null))
+                        RunFrames(1);
+                }
+                catch (Exception e) when (e is ArgumentException || e is FormatException)
+                {
+                    System.Console.WriteLine(e.Message);
+                }
+                catch (Exception e)
+                {
+                    System.Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                }
+            });
+        }
+
+        static string Capture(Action action)
+        {
+            TextWriter stdout = System.Console.Out;
+            var buffer = new StringWriter();
+            System.Console.SetOut(buffer);
+            try { action(); }
+            finally { System.Console.SetOut(stdout); }
+            return buffer.ToString();
+        }
+
+        /// <summary>Runs at least the given frames, then on until no coroutine or scene load is pending.</summary>
+        static void RunFrames(int frames)
+        {
+            for (int i = 0; i < frames; i++) Engine.Frame();
+            for (int i = 0; i < MaxIdleFrames && Engine.HasPendingCoroutines; i++) Engine.Frame();
+        }
+
+        bool Execute(string command, string target, string rest)
+        {
+            switch (command)
+            {
+                case "call":
+                    Call(Need(target), rest);
+                    return true;
+                case "input":
+                    GameObject field = Need(target);
+                    if (field.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(rest);
+                    else field.GetComponent<TMP_InputField>().text = rest ?? "";
+                    return true;
+                case "key":
+                    Input.keysDown.Add(Enum.Parse<KeyCode>(target, true));
+                    return true;
+                case "axis":
+                    Input.axes[target.Replace('_', ' ')] = float.Parse(rest, CultureInfo.InvariantCulture);
+                    return true;
+                case "mouse":
+                    string[] parts = rest.Split(' ');
+                    Input.mousePosition = new Vector3(float.Parse(target, CultureInfo.InvariantCulture), float.Parse(parts[0], CultureInfo.InvariantCulture), 0);
+                    if (parts.Length > 1) Input.mouseButtonsDown.Add(int.Parse(parts[1]));
+                    return true;
+                case "enter":
+                case "exit":
+                    Engine.Touch(Need(target), Need(rest), command == "enter");
+                    return true;
+                case "stay":
+                    Need(target).SendMessage("OnTriggerStay2D", Need(rest).GetComponent<Collider2D>());
+                    return true;
+                case "hover":
+                case "leave":
+                    Need(target).SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
+                    return true;
+                case "wait":
+                    RunFrames((int)Math.Ceiling(float.Parse(target, CultureInfo.InvariantCulture) / Engine.FrameTime));
+                    return false;
+                case "show":
+                    Show(target == null ? null : Need(target));
+                    return false;
+                default:
+                    System.Console.WriteLine("unknown command: " + command + " (call, input, key, axis, mouse, enter, stay, exit, hover, leave, wait, show)");
+                    return false;
+            }
+        }
+
+        /// <summary>An object by name or path, inactive ones included; its first part may stand at any depth.</summary>
+        public static GameObject Lookup(string path)
+        {
+            string[] parts = path.Split('/', 2);
+            foreach (var go in Engine.All())
+            {
+                if (go.name != parts[0]) continue;
+                Transform t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        static GameObject Need(string path)
+        {
+            if (path == null) throw new ArgumentException("an object path is needed");
+            return Lookup(path) ?? throw new ArgumentException("nothing found at " + path);
+        }
+
+        /// <summary>What a click or a UnityEvent does: calls the method on the object's components.</summary>
+        static void Call(GameObject go, string methodAndArg)
+        {
+            if (methodAndArg == null) throw new ArgumentException("a method is needed");
+            string[] words = methodAndArg.Split(' ', 2);
+            if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
+            if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
+            if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
+            foreach (var c in go.Components)
+            {
+                MethodInfo m = c.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (m == null) continue;
+                ParameterInfo[] ps = m.GetParameters();
+                object[] args = ps.Length == 0 ? null : new[] { Convert(words.Length > 1 ? words[1] : "", ps[0].ParameterType) };
+                if (Engine.Invoke(m, c, args) is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+                return;
+            }
+            throw new ArgumentException("no method " + words[0] + " on " + go.name);
+        }
+
+        static object Convert(string value, Type type)
+        {
+            if (type.IsEnum) return Enum.Parse(type, value);
+            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Prints the shown texts under the object, or the whole screen but the canvases hidden behind the front one.</summary>
+        static void Show(GameObject root)
+        {
+            var output = new StringBuilder();
+            if (root != null) Print(root.transform, Path(root.transform), int.MaxValue, output);
+            else
+            {
+                int front = int.MinValue;
+                foreach (var go in Engine.All())
+                    if (go.activeInHierarchy && go.GetComponent<Canvas>() is Canvas c) front = Math.Max(front, c.sortingOrder);
+                foreach (var go in Engine.All())
+                    if (go.transform.parent == null) Print(go.transform, go.name, front, output);
+            }
+            System.Console.Write(output.ToString());
+        }
+
+        static void Print(Transform t, string path, int front, StringBuilder output)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            if (t.GetComponent<Canvas>() is Canvas canvas && canvas.sortingOrder < front && front != int.MaxValue) return;
+            if (t.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text && text.enabled && text.text != "")
+                output.Append(path).Append(": ").AppendLine(text.text.Replace("\n", " / "));
+            if (t.GetComponent<TMP_InputField>() is TMP_InputField field)
+                output.Append(path).Append(": [").Append(field.text).AppendLine("]");
+            if (t.GetComponent<Toggle>() is Toggle toggle)
+                output.Append(path).Append(": ").AppendLine(toggle.isOn ? "[x]" : "[ ]");
+            for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), path + "/" + t.GetChild(i).name, front, output);
+        }
+
+        static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    }
+}

@@ -1,0 +1,102 @@
+// Stand-in for the Unity engine: UnityEngine.UI, UnityEngine.SceneManagement, UnityEngine.EventSystems,
+// UnityEngine.Assertions and TMPro, with the values they keep as Unity does.
+using System;
+using UnityEngine;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable { }
+
+    public class Toggle : Selectable
+    {
+        public bool isOn;
+    }
+
+    public class Slider : Selectable
+    {
+        float min, max = 1, val;
+        public float minValue { get => min; set { min = value; this.value = val; } }
+        public float maxValue { get => max; set { max = value; this.value = val; } }
+        /// <summary>Clamped to minValue..maxValue.</summary>
+        public float value { get => val; set => val = Math.Clamp(value, min, Math.Max(min, max)); }
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public float verticalNormalizedPosition = 1;
+    }
+
+    public class ContentSizeFitter : Behaviour
+    {
+        public void SetLayoutHorizontal() { }
+        public void SetLayoutVertical() { }
+    }
+
+    public class HorizontalLayoutGroup : Behaviour
+    {
+        public TextAnchor childAlignment;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        readonly string sceneName;
+        internal Scene(string name) { sceneName = name; }
+        public string name => sceneName;
+        public bool IsValid() => sceneName != null;
+        public static bool operator ==(Scene a, Scene b) => a.sceneName == b.sceneName;
+        public static bool operator !=(Scene a, Scene b) => !(a == b);
+        public override bool Equals(object o) => o is Scene s && s == this;
+        public override int GetHashCode() => sceneName?.GetHashCode() ?? 0;
+    }
+
+    public static class SceneManager
+    {
+        internal static Scene active;
+        public static Scene GetActiveScene() => active;
+        /// <summary>The loaded scene of that name, else an invalid scene.</summary>
+        public static Scene GetSceneByName(string name) => active.name == name ? active : default;
+        /// <summary>The scene is built at the end of this frame and the operation is done a frame later.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            Engine.pendingLoad = new AsyncOperation { sceneName = sceneName };
+            return Engine.pendingLoad;
+        }
+    }
+}
+
+// Only imported by the scripts: a namespace needs a type to exist.
+namespace UnityEngine.EventSystems { class Imported { } }
+
+namespace UnityEngine.Assertions { class Imported { } }
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.UI.Graphic
+    {
+        public string text = "";
+        public float fontSize = 36;
+    }
+
+    public class TMP_InputField : UnityEngine.UI.Selectable
+    {
+        public string text = "";
+    }
+}
