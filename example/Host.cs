@@ -133,7 +133,7 @@ namespace TinyLight.Example
             return Lookup(path) ?? throw new ArgumentException("nothing found at " + path);
         }
 
-        /// <summary>What a click or a UnityEvent does: calls the method on the object's components.</summary>
+        /// <summary>What a click or a UnityEvent does: calls the method on the object's components, or its parents' as the event bubbles up.</summary>
         static void Call(GameObject go, string methodAndArg)
         {
             if (methodAndArg == null) throw new ArgumentException("a method is needed");
@@ -141,7 +141,8 @@ namespace TinyLight.Example
             if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
             if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
-            foreach (var c in go.Components)
+            for (Transform t = go.transform; t != null; t = t.parent)
+            foreach (var c in t.gameObject.Components)
             {
                 MethodInfo m = c.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (m == null) continue;
@@ -159,7 +160,7 @@ namespace TinyLight.Example
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Prints the shown texts under the object, or the whole screen but the canvases hidden behind the front one.</summary>
+        /// <summary>Prints the shown texts, fields and pictured buttons under the object, or the whole screen but the canvases hidden behind the front one.</summary>
         static void Show(GameObject root)
         {
             var output = new StringBuilder();
@@ -181,6 +182,8 @@ namespace TinyLight.Example
             if (t.GetComponent<Canvas>() is Canvas canvas && canvas.sortingOrder < front && front != int.MaxValue) return;
             if (t.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text && text.enabled && text.text != "")
                 output.Append(path).Append(": ").AppendLine(text.text.Replace("\n", " / "));
+            if (t.GetComponent<Button>() != null && t.GetComponent<Image>() is Image image && image.enabled && image.sprite != null)
+                output.Append(path).Append(": (").Append(image.sprite.name).AppendLine(image.color.r < 1 ? ", greyed)" : ")");
             if (t.GetComponent<TMP_InputField>() is TMP_InputField field)
                 output.Append(path).Append(": [").Append(field.text).AppendLine("]");
             if (t.GetComponent<Toggle>() is Toggle toggle)

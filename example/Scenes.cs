@@ -64,6 +64,7 @@ namespace TinyLight.Example
             Label(UILocalKey.Settings_Title, panel);
             Label(UILocalKey.Settings_Language, panel);
             GameObject en = Obj("En", panel, typeof(Toggle)), ch = Obj("Ch", panel, typeof(Toggle));
+            en.GetComponent<Toggle>().group = ch.GetComponent<Toggle>().group = panel.AddComponent<ToggleGroup>();
             var gameSettings = panel.GetComponent<GameSettings>();
             gameSettings.languageToggleList = new[] { en, ch };
             gameSettings.confirmButton = Button("ConfirmButton", panel, UILocalKey.Settings_Confirm);

@@ -22,9 +22,24 @@ namespace UnityEngine.UI
 
     public class Button : Selectable { }
 
+    public class ToggleGroup : Behaviour { }
+
     public class Toggle : Selectable
     {
-        public bool isOn;
+        bool on;
+        public ToggleGroup group;
+        /// <summary>Turning one on turns the others of its group off.</summary>
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                on = value;
+                if (!value || group == null) return;
+                foreach (var go in Engine.All())
+                    if (go.GetComponent<Toggle>() is Toggle other && other != this && other.group == group) other.on = false;
+            }
+        }
     }
 
     public class Slider : Selectable

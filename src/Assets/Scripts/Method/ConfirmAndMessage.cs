@@ -120,6 +120,7 @@ public class ConfirmAndMessage : MonoBehaviour
             case RoomType.Spring:
                 MapController.SwapCanvas(("Map" + PlayerInfoHolder.gamingPlayer.CurrMapLevel.ToString()), "SpringRoom");
                 GameObject.Find("SpringRoom").SendMessage("SpringRoomInitialize");
+                GameObject.Find("SpringRoom").SendMessage("SpringRoomRefresh");
                 break;
             case RoomType.Special:
                 MapController.SwapCanvas(("Map" + PlayerInfoHolder.gamingPlayer.CurrMapLevel.ToString()), "SpecialRoom");

@@ -81,6 +81,7 @@ public class MapController : MonoBehaviour
                             case TinyLightEnum.RoomType.Spring:
                                 SwapCanvas("Map" + PlayerInfoHolder.gamingPlayer.CurrMapLevel.ToString(), "SpringRoom");
                                 GameObject.Find("SpringRoom").SendMessage("SpringRoomInitialize");
+                                GameObject.Find("SpringRoom").SendMessage("SpringRoomRefresh");
                                 break;
                             case TinyLightEnum.RoomType.Special:
                                 SwapCanvas("Map" + PlayerInfoHolder.gamingPlayer.CurrMapLevel.ToString(), "SpecialRoom");

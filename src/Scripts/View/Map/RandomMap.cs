@@ -97,8 +97,8 @@ public class RandomMap
         this.maxRoomNumArray = new int[this.roadNum];
         int averageRoomNum = totalRoomNum / roadNum;
 
-        this.averageSpringNum=Mathf.CeilToInt(this.finalSpringNum / roadNum);
-        this.averageSpecialNum=Mathf.CeilToInt(this.finalSpecialNum/roadNum);
+        this.averageSpringNum=Mathf.CeilToInt((float)this.finalSpringNum / roadNum);
+        this.averageSpecialNum=Mathf.CeilToInt((float)this.finalSpecialNum/roadNum);
 
         this.springLock = false;
         this.specialLock = false;

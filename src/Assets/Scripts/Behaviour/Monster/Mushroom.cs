@@ -50,14 +50,14 @@ public class Mushroom : MonsterAbstract
 
     public override void MonsterBehaviour()
     {
-        if (BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp() < 0.5f 
+        if ((float)BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp() < 0.5f 
             && PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.Mushroom)
             && !this.hasTriggered_50)
         {
             this.FuncSkill3();
             this.hasTriggered_50 = true;
         }
-        else if (BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp() < 0.2f
+        else if ((float)BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp() < 0.2f
             && PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.Mushroom)
             && !this.hasTriggered_25)
         {

@@ -1,0 +1,44 @@
+using System.Linq;
+using TinyLight.Example;
+using Xunit;
+
+namespace TinyLight.Tests
+{
+    /// <summary>Drives the game through the start's Host, as a player types commands.</summary>
+    public class Play
+    {
+        public readonly Host Host = new Host();
+
+        /// <summary>Runs the lines and returns what they printed; no script may throw on the way.</summary>
+        public string Run(params string[] lines)
+        {
+            string output = string.Concat(lines.Select(Host.Run));
+            Assert.DoesNotContain("Exception", output);
+            return output;
+        }
+
+        /// <summary>From the title to the Start scene with a named player of that class.</summary>
+        public Play NewPlayer(string toggle = "PhyToggle", string name = "Arthur")
+        {
+            PlayerInfoHolder.playerInfo.HasTakenLamp = false;
+            Run("input GameStart/ButtonLayer2/" + toggle + " true", "call GameStart/ButtonLayer2/" + toggle + " Click" + (toggle == "PhyToggle" ? "Phy" : "Mag"),
+                "call GameStart/ButtonLayer2/Confirm ClickConfirm");
+            while (!Host.Run("show StoryReader/AskForName").Contains("InputField")) Run("call StoryReader/Background ClickText");
+            Run("input StoryReader/AskForName/InputField " + name, "call StoryReader/AskForName/Confirm ClickConfirm");
+            while (Host.Run("show StoryReader/Background") != "") Run("call StoryReader/Background ClickText");
+            Run("call Settings/Tutorial1 SetActive false");
+            return this;
+        }
+
+        /// <summary>From the Start scene into the cave: the lamp is taken and the Map scene loads.</summary>
+        public Play IntoCave()
+        {
+            Run("enter Player Lamp", "key F");
+            while (Host.Run("show StoryReader/Background") != "") Run("call StoryReader/Background ClickText");
+            Run("exit Player Lamp", "enter Player Cave", "key F", "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", "exit Player Cave");
+            return this;
+        }
+
+        public string Show(string path = "") => Host.Run("show " + path);
+    }
+}

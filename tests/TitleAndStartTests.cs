@@ -1,0 +1,19 @@
+using TinyLight.Example;
+using UnityEngine;
+using Xunit;
+
+namespace TinyLight.Tests
+{
+    public class TitleAndStartTests
+    {
+        [Fact]
+        public void SampleSessionNamesTheKnight()
+        {
+            var play = new Play();
+            Assert.Contains("GameStart_PhyLable: Knight", play.Show("GameStart"));
+            play.NewPlayer(name: "Arthur");
+            Assert.Equal("Arthur", PlayerInfoHolder.playerInfo.PlayerName);
+            Assert.Equal(TinyLightEnum.PlayerStyle.Knight, PlayerInfoHolder.playerInfo.Style);
+        }
+    }
+}
