@@ -39,6 +39,15 @@ namespace TinyLight.Tests
             return this;
         }
 
+        /// <summary>Clicks a room linked to the current one of that type, if there is one.</summary>
+        public bool Enter(TinyLightEnum.RoomType type)
+        {
+            Room room = PlayerInfoHolder.gamingPlayer.CurrRoom.LinkingRoom.Find(r => r != null && r.Type == type);
+            if (room == null) return false;
+            Run("call MapLevel1/MapPanel/Rooms/" + MapController.GetGOFromRoom(room).name + " ClickRoom");
+            return true;
+        }
+
         public string Show(string path = "") => Host.Run("show " + path);
     }
 }

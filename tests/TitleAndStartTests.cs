@@ -15,5 +15,13 @@ namespace TinyLight.Tests
             Assert.Equal("Arthur", PlayerInfoHolder.playerInfo.PlayerName);
             Assert.Equal(TinyLightEnum.PlayerStyle.Knight, PlayerInfoHolder.playerInfo.Style);
         }
+
+        [Fact]
+        public void EnteringTheCaveStartsARunOnTheMap()
+        {
+            var play = new Play().NewPlayer().IntoCave();
+            Assert.Equal(TinyLightEnum.RoomType.Start, PlayerInfoHolder.gamingPlayer.CurrRoom.Type);
+            Assert.True(play.Enter(TinyLightEnum.RoomType.NormalBattle) || play.Enter(TinyLightEnum.RoomType.Special) || play.Enter(TinyLightEnum.RoomType.AdvancedBattle));
+        }
     }
 }
