@@ -160,11 +160,18 @@ namespace TinyLight.Example
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Prints the shown texts, fields and pictured buttons under the object, or the whole screen but the canvases hidden behind the front one.</summary>
+        /// <summary>Prints the shown texts, fields and pictures (on the whole screen, pictured buttons only) under the object, or the whole screen but the canvases hidden behind the front one.</summary>
         static void Show(GameObject root)
         {
             var output = new StringBuilder();
-            if (root != null) Print(root.transform, Path(root.transform), int.MaxValue, output);
+            if (root != null)
+            {
+                Transform t = root.transform;
+                output.Append(Path(t)).Append(" at ").Append(t.position).Append(", turned ").Append(t.rotation.eulerAngles.z.ToString("F0"));
+                if (root.GetComponent<Camera>() is Camera camera) output.Append(", field of view ").Append(camera.fieldOfView.ToString("F1"));
+                output.AppendLine(root.activeInHierarchy ? "" : ", hidden");
+                Print(t, Path(t), int.MaxValue, output);
+            }
             else
             {
                 int front = int.MinValue;
@@ -182,7 +189,7 @@ namespace TinyLight.Example
             if (t.GetComponent<Canvas>() is Canvas canvas && canvas.sortingOrder < front && front != int.MaxValue) return;
             if (t.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text && text.enabled && text.text != "")
                 output.Append(path).Append(": ").AppendLine(text.text.Replace("\n", " / "));
-            if (t.GetComponent<Button>() != null && t.GetComponent<Image>() is Image image && image.enabled && image.sprite != null)
+            if ((front == int.MaxValue || t.GetComponent<Button>() != null) && t.GetComponent<Image>() is Image image && image.enabled && image.sprite != null)
                 output.Append(path).Append(": (").Append(image.sprite.name).AppendLine(image.color.r < 1 ? ", greyed)" : ")");
             if (t.GetComponent<TMP_InputField>() is TMP_InputField field)
                 output.Append(path).Append(": [").Append(field.text).AppendLine("]");

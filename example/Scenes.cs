@@ -125,7 +125,7 @@ namespace TinyLight.Example
             GameObject player = Tagged("Player", "Player", null, typeof(Rigidbody2D), typeof(Animator), typeof(Collider2D), typeof(Movement2D), typeof(PlayerInteraction));
             player.GetComponent<PlayerInteraction>().FKeyTypes = Arts("FKey_Cave", "FKey_Lamp");
             GameObject rig = Obj("CameraRig", null, typeof(QERotate));
-            Tagged("Main Camera", "MainCamera", rig, typeof(Camera), typeof(CameraFov));
+            Tagged("Camera", "MainCamera", rig, typeof(Camera), typeof(CameraFov));
             GameObject props = Obj("Props", null, typeof(FaceToCamera));
             Obj("Lamp", props, typeof(Collider2D), typeof(LampScript));
             Obj("Cave", props, typeof(Collider2D));

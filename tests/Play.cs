@@ -23,9 +23,9 @@ namespace TinyLight.Tests
             PlayerInfoHolder.playerInfo.HasTakenLamp = false;
             Run("input GameStart/ButtonLayer2/" + toggle + " true", "call GameStart/ButtonLayer2/" + toggle + " Click" + (toggle == "PhyToggle" ? "Phy" : "Mag"),
                 "call GameStart/ButtonLayer2/Confirm ClickConfirm");
-            while (!Host.Run("show StoryReader/AskForName").Contains("InputField")) Run("call StoryReader/Background ClickText");
+            while (!Example.Host.Lookup("StoryReader/AskForName").activeSelf) Run("call StoryReader/Background ClickText");
             Run("input StoryReader/AskForName/InputField " + name, "call StoryReader/AskForName/Confirm ClickConfirm");
-            while (Host.Run("show StoryReader/Background") != "") Run("call StoryReader/Background ClickText");
+            ReadToTheEnd();
             Run("call Settings/Tutorial1 SetActive false");
             return this;
         }
@@ -34,7 +34,7 @@ namespace TinyLight.Tests
         public Play IntoCave()
         {
             Run("enter Player Lamp", "key F");
-            while (Host.Run("show StoryReader/Background") != "") Run("call StoryReader/Background ClickText");
+            ReadToTheEnd();
             Run("exit Player Lamp", "enter Player Cave", "key F", "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", "exit Player Cave");
             return this;
         }
@@ -46,6 +46,12 @@ namespace TinyLight.Tests
             if (room == null) return false;
             Run("call MapLevel1/MapPanel/Rooms/" + MapController.GetGOFromRoom(room).name + " ClickRoom");
             return true;
+        }
+
+        /// <summary>Clicks through the open story.</summary>
+        public void ReadToTheEnd()
+        {
+            while (Example.Host.Lookup("StoryReader/Background").activeSelf) Run("call StoryReader/Background ClickText");
         }
 
         public string Show(string path = "") => Host.Run("show " + path);

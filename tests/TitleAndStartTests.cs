@@ -6,22 +6,114 @@ namespace TinyLight.Tests
 {
     public class TitleAndStartTests
     {
+        static T Get<T>(string path) => Host.Lookup(path).GetComponent<T>();
+
         [Fact]
-        public void SampleSessionNamesTheKnight()
+        public void TitleMenuShowsConfirmOnlyWhileAClassIsPickedAndQuitAsksFirst()
         {
             var play = new Play();
-            Assert.Contains("GameStart_PhyLable: Knight", play.Show("GameStart"));
-            play.NewPlayer(name: "Arthur");
-            Assert.Equal("Arthur", PlayerInfoHolder.playerInfo.PlayerName);
-            Assert.Equal(TinyLightEnum.PlayerStyle.Knight, PlayerInfoHolder.playerInfo.Style);
+            play.Run("call GameStart/ButtonLayer1/StartButton ClickStart");
+            Assert.Contains("GameStart", Get<Animation>("GameStart").played);
+            play.Run("input GameStart/ButtonLayer2/PhyToggle true", "call GameStart/ButtonLayer2/PhyToggle ClickPhy");
+            Assert.True(Host.Lookup("GameStart/ButtonLayer2/Confirm").activeSelf);
+            play.Run("input GameStart/ButtonLayer2/MagToggle true", "call GameStart/ButtonLayer2/MagToggle ClickMag");
+            Assert.False(Get<UnityEngine.UI.Toggle>("GameStart/ButtonLayer2/PhyToggle").isOn);
+            play.Run("input GameStart/ButtonLayer2/MagToggle false", "call GameStart/ButtonLayer2/MagToggle ClickMag");
+            Assert.False(Host.Lookup("GameStart/ButtonLayer2/Confirm").activeSelf);
+            play.Run("call GameStart/ButtonLayer1/ExitButton ClickExit");
+            Assert.Contains("Quit the game?", play.Show("ConfirmAndMessage"));
+            Assert.False(play.Host.Quit);
+            play.Run("call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton");
+            Assert.True(play.Host.Quit);
         }
 
         [Fact]
-        public void EnteringTheCaveStartsARunOnTheMap()
+        public void AnEmptyNameIsRefusedAndANameIsKeptForTheNextStory()
         {
-            var play = new Play().NewPlayer().IntoCave();
+            var play = new Play();
+            play.Run("input GameStart/ButtonLayer2/PhyToggle true", "call GameStart/ButtonLayer2/PhyToggle ClickPhy", "call GameStart/ButtonLayer2/Confirm ClickConfirm");
+            Assert.Equal("Start", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            while (!Host.Lookup("StoryReader/AskForName").activeSelf) play.Run("call StoryReader/Background ClickText");
+            play.Run("call StoryReader/AskForName/Confirm ClickConfirm");
+            Assert.Contains("Please enter a name.", play.Show("ConfirmAndMessage/MessagePanel"));
+            play.Run("call ConfirmAndMessage/MessagePanel/Button ClickMsgBoxButton", "input StoryReader/AskForName/InputField Arthur",
+                "call StoryReader/AskForName/Confirm ClickConfirm");
+            Assert.Equal("Arthur", PlayerInfoHolder.playerInfo.PlayerName);
+            Assert.Equal(TinyLightEnum.PlayerStyle.Knight, PlayerInfoHolder.playerInfo.Style);
+            Assert.Contains("TalkerLeft/Name: Arthur", play.Show("StoryReader"));
+            while (Host.Lookup("StoryReader/Background").activeSelf) play.Run("call StoryReader/Background ClickText");
+            Assert.True(Host.Lookup("Settings/Tutorial1").activeSelf);
+        }
+
+        [Fact]
+        public void StoryPagesTurnTheTipHidesOnTheLastAndCloseGivesWalkingBack()
+        {
+            var play = new Play().NewPlayer();
+            Assert.False(Get<Movement2D>("Player").enabled);
+            play.Run("call StoryReader Close");
+            Assert.True(Get<Movement2D>("Player").enabled);
+            play.Run("enter Player Lamp", "key F");
+            Assert.False(Get<Movement2D>("Player").enabled);
+            Assert.True(Host.Lookup("StoryReader/Background/Tip").activeSelf);
+            while (Host.Lookup("StoryReader/Background/Tip").activeSelf) play.Run("call StoryReader/Background ClickText");
+            Assert.True(Host.Lookup("StoryReader/Background").activeSelf);
+            play.Run("call StoryReader/Background ClickText");
+            Assert.False(Host.Lookup("StoryReader/Background").activeSelf);
+            Assert.True(Get<Movement2D>("Player").enabled);
+        }
+
+        [Fact]
+        public void WalkingTurningAndZooming()
+        {
+            var play = new Play().NewPlayer();
+            play.Run("call StoryReader Close", "axis Horizontal 1", "wait 1");
+            Assert.True(Host.Lookup("Player").transform.position.x > 0.4f);
+            Assert.True(Get<Animator>("Player").GetBool("isMoving"));
+            play.Run("axis Horizontal 0", "wait 0.1", "key E");
+            Assert.False(Get<Animator>("Player").GetBool("isMoving"));
+            Assert.Equal(1f, Get<Animator>("Player").GetFloat("lastInputX"));
+            Assert.Equal(45f, Host.Lookup("CameraRig").transform.rotation.eulerAngles.z, 3);
+            Assert.Equal(45f, Host.Lookup("Props/Lamp").transform.rotation.eulerAngles.z, 3);
+            play.Run("axis Mouse_ScrollWheel 100", "wait 5");
+            Assert.Equal(55f, Camera.main.fieldOfView, 0);
+        }
+
+        [Fact]
+        public void TheCaveRefusesWithoutTheLampAndWithItStartsARun()
+        {
+            var play = new Play().NewPlayer();
+            play.Run("enter Player Cave");
+            Assert.True(Get<UnityEngine.UI.Image>("PlayerInteraction").enabled);
+            play.Run("key F");
+            Assert.Contains("You need a lamp.", play.Show("ConfirmAndMessage"));
+            play.Run("call ConfirmAndMessage/MessagePanel/Button ClickMsgBoxButton", "exit Player Cave");
+            Assert.False(Get<UnityEngine.UI.Image>("PlayerInteraction").enabled);
+            play.IntoCave();
+            Assert.True(PlayerInfoHolder.playerInfo.HasTakenLamp);
+            Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(TinyLightEnum.RoomType.Start, PlayerInfoHolder.gamingPlayer.CurrRoom.Type);
-            Assert.True(play.Enter(TinyLightEnum.RoomType.NormalBattle) || play.Enter(TinyLightEnum.RoomType.Special) || play.Enter(TinyLightEnum.RoomType.AdvancedBattle));
+            Assert.Equal(PlayerInfoHolder.gamingPlayer.GetMaxHp(), PlayerInfoHolder.gamingPlayer.CurrHp);
+            Assert.Equal(PlayerInfoHolder.gamingPlayer.GetCurrInitLightValue(), PlayerInfoHolder.gamingPlayer.CurrLightValue);
+        }
+
+        [Fact]
+        public void SettingsPauseTheStartSceneAndSwitchTheLanguage()
+        {
+            var play = new Play().NewPlayer();
+            play.Run("call StoryReader Close", "key Escape");
+            Assert.True(Host.Lookup("Settings/Panel").activeSelf);
+            Assert.Equal(0, Time.timeScale);
+            Assert.False(Get<Movement2D>("Player").enabled);
+            play.Run("input Settings/Panel/Ch true", "call Settings/Panel/Ch ClickLanguageToggle", "call Settings/Panel/ConfirmButton ClickConfirmButton");
+            Assert.Equal(1, Time.timeScale);
+            Assert.True(Get<Movement2D>("Player").enabled);
+            Assert.False(Get<UnityEngine.UI.Toggle>("Settings/Panel/En").isOn);
+            Assert.Contains("GameStart_Settings: 设置", play.Show("Canvas"));
+            play.Run("call Canvas/SettingsButton ClickButton", "call Settings/Panel/QuitButton ClickSwitch");
+            Assert.Contains("退出", play.Show("ConfirmAndMessage"));
+            play.Run("call ConfirmAndMessage/ConfirmPanel SetActive false", "input Settings/Panel/En true", "call Settings/Panel/En ClickLanguageToggle",
+                "call Settings/Panel/ConfirmButton ClickConfirmButton");
+            Assert.Contains("GameStart_Settings: Settings", play.Show("Canvas"));
         }
     }
 }
