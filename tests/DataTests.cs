@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static TinyLightEnum;
+
+namespace TinyLight.Tests
+{
+    public class DataTests
+    {
+        [Fact]
+        public void ANewPlayerHasTheLevelOneStatsAndLightValuesOfTheFiles()
+        {
+            new Play();
+            PlayerInfoHolder.playerInfo.Style = PlayerStyle.Mage;
+            GamingPlayer player = GamingPlayer.GetNewInstance();
+            Assert.Equal(1, player.InGameLevel);
+            Assert.Equal(160, player.BasicMaxHp);
+            Assert.Equal(player.BasicMaxHp, player.CurrHp);
+            Assert.Equal(100f, player.GetCurrMaxLightValue());
+            Assert.Equal(60f, player.GetCurrInitLightValue());
+            Assert.True(player.GetCurrReqLV2() < player.GetCurrReqLV3());
+            Assert.True(player.NextLevelExp > 0);
+        }
+
+        [Fact]
+        public void AMonstersDataReadsIntoItsListsAtThePlayersLevel()
+        {
+            var play = new Play().NewPlayer().IntoCave();
+            Assert.True(play.Enter(RoomType.NormalBattle));
+            MonsterAbstract monster = BattleRoomFunction.monsterHolder.CurrentMonster;
+            Assert.Equal(3, monster.AtkWillList.Count);
+            Assert.Equal(2, monster.ShadowLevelReqList.Count);
+            Assert.True(monster.ShadowLevelReqList[0] < monster.ShadowLevelReqList[1]);
+            Assert.Equal(2, monster.AtkIncreaseList.Count);
+            Assert.Equal(monster.Hp, BattleRoomFunction.monsterHolder.CurrHp);
+        }
+
+        [Fact]
+        public void EveryMapHasTheConfiguredRoomsAllReachableFromTheStart()
+        {
+            for (int seed = 0; seed < 50; seed++)
+            {
+                UnityEngine.Random.InitState(seed);
+                List<List<Room>> blueprint = RandomMap.GetNewBlueprint(MapLevel.Level1);
+                List<Room> rooms = blueprint.SelectMany(road => road).ToList();
+                Assert.Equal(12 + 2, rooms.Count);
+                Room start = rooms.Single(r => r.Type == RoomType.Start);
+                var reached = new HashSet<Room> { start };
+                var next = new Queue<Room>(reached);
+                while (next.Count > 0)
+                    foreach (Room r in next.Dequeue().LinkingRoom.Where(r => r != null && reached.Add(r))) next.Enqueue(r);
+                Assert.Equal(rooms.Count, reached.Count);
+                Assert.Single(rooms, r => r.Type == RoomType.Boss);
+            }
+        }
+
+        [Fact]
+        public void EveryKeyHasAnEnglishAndAChineseText()
+        {
+            new Play();
+            Localization local = PlayerInfoHolder.localization;
+            foreach (LocalLanguage language in Enum.GetValues<LocalLanguage>())
+            {
+                local.CurrentLanguage = language;
+                Assert.All(Enum.GetValues<UILocalKey>(), k => Assert.DoesNotContain("NotFound", local.GetUIString(k)));
+                Assert.All(Enum.GetValues<ContentLocalKey>(), k => Assert.DoesNotContain("NotFound", local.GetContentString(k)));
+                Assert.All(Enum.GetValues<CombatLocalKey>(), k => Assert.DoesNotContain("NotFound", local.GetCombatString(k)));
+            }
+            local.CurrentLanguage = LocalLanguage.En;
+        }
+    }
+}
