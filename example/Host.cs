@@ -138,9 +138,9 @@ namespace TinyLight.Example
         {
             if (methodAndArg == null) throw new ArgumentException("a method is needed");
             string[] words = methodAndArg.Split(' ', 2);
+            if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
             if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
-            if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
             for (Transform t = go.transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.Components)
             {

@@ -53,6 +53,8 @@ namespace TinyLight.Example
         }
         static GameObject Bar(string name, GameObject parent) => Obj(name, parent, typeof(Slider));
         static Sprite Art(string name) => new Sprite { name = name };
+        /// <summary>A button known by its picture alone: the picture is named after it.</summary>
+        static GameObject Pictured(GameObject go) { go.GetComponent<Image>().sprite = Art(go.name); return go; }
         static Sprite[] Arts(params string[] names) => Array.ConvertAll(names, Art);
 
         static void BuildTitle()
@@ -158,7 +160,7 @@ namespace TinyLight.Example
             Obj("Rooms", mapPanel);
             Obj("ScriptLines", mapPanel);
             CornerInfoBox(mapPanel, typeof(CornerInfoBoxWatcher));
-            Hidden(Button("BackToRoom", mapPanel, null, typeof(ButtonPanelController)));
+            Hidden(Pictured(Button("BackToRoom", mapPanel, null, typeof(ButtonPanelController))));
             GameObject menu = Obj("MapMenu", mapPanel, typeof(ButtonPanelController));
             Label(UILocalKey.MapMenu_Title, menu);
             Button("SettingsButton", menu, UILocalKey.MapMenu_Settings);
@@ -166,7 +168,7 @@ namespace TinyLight.Example
             Button("PlayerDetailsButton", menu, UILocalKey.MapMenu_PlayerDetails);
             Button("LightGraceButton", menu, UILocalKey.MapMenu_LightGrace);
             Button("GiveUpButton", menu, UILocalKey.MapMenu_GiveUp);
-            Button("TestButton", menu);
+            Pictured(Button("TestButton", menu));
             GameObject details = Hidden(Obj("PlayerDetails", mapPanel, typeof(PlayerDetails)));
             Label(UILocalKey.PDetail_Title, details);
             var pd = details.GetComponent<PlayerDetails>();
@@ -188,18 +190,18 @@ namespace TinyLight.Example
             var srf = spring.GetComponent<SpringRoomFunction>();
             srf.scriptTexts = Obj("ScriptTexts", spring);
             GameObject options = Obj("Options", spring);
-            srf.option1 = Button("Option1", options, null, typeof(SpringRoomOptionDes));
-            srf.option2 = Button("Option2", options, null, typeof(SpringRoomOptionDes));
-            srf.option3 = Button("Option3", options, null, typeof(SpringRoomOptionDes));
+            srf.option1 = Pictured(Button("Option1", options, null, typeof(SpringRoomOptionDes)));
+            srf.option2 = Pictured(Button("Option2", options, null, typeof(SpringRoomOptionDes)));
+            srf.option3 = Pictured(Button("Option3", options, null, typeof(SpringRoomOptionDes)));
             srf.description = Hidden(Obj("Description", options));
             Text("Text", srf.description);
             Button("LeaveNow", spring, UILocalKey.SprSpe_LeaveNow);
-            Button("SeeMap", spring, null, typeof(ButtonPanelController));
+            Pictured(Button("SeeMap", spring, null, typeof(ButtonPanelController)));
             CornerInfoBox(spring);
 
             GameObject special = RoomCanvas("SpecialRoom", 0, typeof(SpecialRoomFunction));
             var spf = special.GetComponent<SpecialRoomFunction>();
-            spf.fog = Button("Fog", special, null, typeof(Animation));
+            spf.fog = Pictured(Button("Fog", special, null, typeof(Animation)));
             spf.fogLeft = Obj("FogLeft", spf.fog, typeof(Image));
             spf.fogRight = Obj("FogRight", spf.fog, typeof(Image));
             spf.item = Hidden(Obj("Item", special, typeof(Image)));
@@ -213,7 +215,7 @@ namespace TinyLight.Example
             Button("Free", spf.miniSpringOption, UILocalKey.Spe_MiniSpring1);
             Button("Charge", spf.miniSpringOption, UILocalKey.Spe_MiniSpring2);
             Button("LeaveNow", special, UILocalKey.SprSpe_LeaveNow);
-            Button("SeeMap", special, null, typeof(ButtonPanelController));
+            Pictured(Button("SeeMap", special, null, typeof(ButtonPanelController)));
             CornerInfoBox(special);
 
             Obj("PlayerIcon", null, typeof(Image), typeof(PlayerIcon));
@@ -289,7 +291,7 @@ namespace TinyLight.Example
             GameObject lampAnim = Obj("LampAnim", light, typeof(Animator));
             Obj("Lamp", panel, typeof(Animator), typeof(Collider2D), typeof(DragLamp));
             brf.roundEndButton = Button("RoundEndButton", panel, UILocalKey.BR_NextRound);
-            Button("SeeMap", panel, null, typeof(ButtonPanelController));
+            Pictured(Button("SeeMap", panel, null, typeof(ButtonPanelController)));
 
             GameObject playerInfo = Obj("PlayerInfoPanel", panel, typeof(PlayerInfoPanel));
             var pip = playerInfo.GetComponent<PlayerInfoPanel>();

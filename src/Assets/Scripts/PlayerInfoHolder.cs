@@ -23,6 +23,7 @@ public class PlayerInfoHolder : MonoBehaviour
         gamingPlayer.SetCurrMapLevel(TinyLightEnum.MapLevel.Level1);
         gamingPlayer.AddExp(0); // Start level check
         gamingPlayer.AddInGameGold(0); // update gold display
+        gamingPlayer.SetCurrHp(gamingPlayer.CurrHp); // update hp display
     }
 
     private void EnterCave()
