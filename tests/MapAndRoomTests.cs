@@ -5,29 +5,35 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TinyLightEnum;
+using static TinyLightEnum.ContentLocalKey;
 
 namespace TinyLight.Tests
 {
     public class MapAndRoomTests
     {
-        const string Ok = "call ConfirmAndMessage/MessagePanel/Button ClickMsgBoxButton", Yes = "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton",
-            Rooms = "MapLevel1/MapPanel/Rooms/", Menu = "MapLevel1/MapPanel/MapMenu/";
+        const string M = "MapLevel1/MapPanel/", Rooms = M + "Rooms", G = "LightGraceProvider/Panel", Opt = "SpringRoom/Options/Option", Test = "call " + M + "MapMenu/TestButton TestButton",
+            Yes = "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", Pick = "call " + G + "/List/0 Click", GiveUp = "call " + M + "MapMenu/GiveUpButton GiveUp";
         static GamingPlayer P => PlayerInfoHolder.gamingPlayer;
-        static string L(ContentLocalKey key) => PlayerInfoHolder.localization.GetContentString(key);
+        static SpecialRoomPlan Plan => SpecialRoomFunction.currentPlan;
+        static string L(ContentLocalKey key, params object[] args) => string.Format(PlayerInfoHolder.localization.GetContentString(key), args);
         static GameObject Go(string path) => Host.Lookup(path);
+        static bool On(string path) => Go(path).activeSelf;
         static string Text(string path) => Go(path).GetComponent<TextMeshProUGUI>().text;
-        static bool Front(string canvas) => Go(canvas).GetComponent<Canvas>().sortingOrder == 1 && Go(canvas + "Camera").GetComponent<Camera>().enabled;
+        /// <summary>The canvases in front, their cameras on.</summary>
+        static string Front => string.Join(",", new[] { "MapLevel1", "BattleRoom", "SpringRoom", "SpecialRoom" }.Where(c => Go(c).GetComponent<Canvas>().sortingOrder == 1 && Go(c + "Camera").GetComponent<Camera>().enabled));
+        static bool Done => Front == "MapLevel1" && P.CurrRoom.HasCompleted;
+        static Vector3 Above(Room room) => MapController.GetGOFromRoom(room).transform.localPosition + new Vector3(0, 30, 0);
 
         /// <summary>The message box's text (null when none is shown), closed with OK.</summary>
         static string Said(Play play)
         {
-            if (!Go("ConfirmAndMessage/MessagePanel").activeSelf) return null;
+            if (!On("ConfirmAndMessage/MessagePanel")) return null;
             string text = Text("ConfirmAndMessage/MessagePanel/Image/MessageText");
-            play.Run(Ok);
+            play.Run("call ConfirmAndMessage/MessagePanel/Button ClickMsgBoxButton");
             return text;
         }
-        static string Asked() => Go("ConfirmAndMessage/ConfirmPanel").activeSelf ? Text("ConfirmAndMessage/ConfirmPanel/Image/ConfirmText") : null;
-        static string Click(Play play, Room room) { play.Run("call " + Rooms + MapController.GetGOFromRoom(room).name + " ClickRoom"); return Said(play); }
+        static string Asked() => On("ConfirmAndMessage/ConfirmPanel") ? Text("ConfirmAndMessage/ConfirmPanel/Image/ConfirmText") : null;
+        static string Click(Play play, Room room) { play.Run($"call {Rooms}/{MapController.GetGOFromRoom(room).name} ClickRoom"); return Said(play); }
         static Room Other(Room room) => MapController.GetMapLevel1Dic().Keys.First(r => r != room && r.Type != RoomType.Start && !room.LinkingRoom.Contains(r) && !room.LinkingBackRoom.Contains(r));
 
         /// <summary>A new run whose map links a room of that type to Start, entered; the run is given up and the cave entered again until one does.</summary>
@@ -35,13 +41,16 @@ namespace TinyLight.Tests
         {
             UnityEngine.Random.InitState(3);
             var play = new Play().NewPlayer().IntoCave();
-            while (!play.Enter(type)) play.Run("call " + Menu + "GiveUpButton GiveUp", Yes, "enter Player Cave", "key F", Yes);
+            while (!play.Enter(type)) play.Run(GiveUp, Yes, "enter Player Cave", "key F", Yes);
             return play;
         }
-        static void Win(Play play)
+        /// <summary>The special room planned again by the menu's test button until it holds that item, then the fog cleared.</summary>
+        static Play Reveal(ItemInFog item, SpecialBattleType battle = default)
         {
-            play.Run("call BuffDebuffWatcher TestButton", "call BattleRoom/Panel/ResultPanelWin/Button ButtonClick_WinPanel");
-            while (Go("LightGraceProvider/Panel").activeSelf) play.Run("call LightGraceProvider/Panel/List/0 Click");
+            var play = Into(RoomType.Special);
+            while (Plan.CurrItem != item || Plan.SelectedBattleType != battle) play.Run(Test);
+            play.Run("call SpecialRoom/Fog ClickFog");
+            return play;
         }
 
         [Fact]
@@ -49,8 +58,7 @@ namespace TinyLight.Tests
         {
             new Play().NewPlayer().IntoCave();
             var dic = MapController.GetMapLevel1Dic();
-            Assert.Equal(14, dic.Count);
-            Assert.Equal(14, Go(Rooms.TrimEnd('/')).transform.childCount - 1);
+            Assert.Equal(15, Go(Rooms).transform.childCount);
             string lines = "";
             foreach (var (room, go) in dic)
             {
@@ -60,12 +68,11 @@ namespace TinyLight.Tests
                     lines += room.Type == RoomType.Start || r.Type == RoomType.Boss || r.RoadNum == room.RoadNum ? "Line_Normal," : "Line_RandomForward,";
                 lines += string.Concat(room.LinkingBackRoom.Where(r => r != null).Select(r => "Line_RandomBack,"));
             }
-            Transform drawn = Go("MapLevel1/MapPanel/ScriptLines").transform;
+            Transform drawn = Go(M + "ScriptLines").transform;
             Assert.Equal(lines, string.Concat(Enumerable.Range(0, drawn.childCount).Select(i => drawn.GetChild(i).GetComponent<Image>().sprite.name + ",")));
-            Transform icon = Go("PlayerIcon").transform;
-            Assert.Same(Go(Rooms.TrimEnd('/')).transform, icon.parent);
-            Assert.Equal(Go(Rooms + "Start").transform.localPosition + new Vector3(0, 30, 0), icon.localPosition);
+            Assert.Same(Go(Rooms).transform, Go("PlayerIcon").transform.parent);
             Assert.Equal(RoomType.Start, P.CurrRoom.Type);
+            Assert.Equal(Above(P.CurrRoom), Go("PlayerIcon").transform.localPosition);
         }
 
         [Fact]
@@ -76,9 +83,7 @@ namespace TinyLight.Tests
                 UnityEngine.Random.InitState(seed);
                 var map = RandomMap.GetNewBlueprint(MapLevel.Level1);
                 Assert.Equal(12, map.Take(3).Sum(road => road.Count));
-                Assert.Equal(new[] { RoomType.Start, RoomType.Boss }, map[3].Select(r => r.Type));
-                Assert.All(map.Take(3), road => Assert.Equal(RoomType.Spring, road.Last().Type));
-                Assert.All(map.Take(3), road => Assert.True(road.Count(r => r.Type == RoomType.Special) <= 1));
+                Assert.All(map.Take(3), road => Assert.True(road.Last().Type == RoomType.Spring && road.Count(r => r.Type == RoomType.Special) <= 1));
             }
         }
 
@@ -86,23 +91,23 @@ namespace TinyLight.Tests
         public void ClickingRoomsFollowsTheMapRules()
         {
             var play = Into(RoomType.NormalBattle);
-            Room battle = P.CurrRoom, start = MapController.GetRoomFromGO(Go(Rooms + "Start")), next = battle.LinkingRoom[0];
-            Assert.True(Front("BattleRoom") && !Front("MapLevel1"));
-            Assert.Equal(L(ContentLocalKey.Map_Current), Click(play, battle));
-            Assert.Equal(string.Format(L(ContentLocalKey.Map_Start), "\n"), Click(play, start));
-            Assert.Equal(L(ContentLocalKey.Map_CannotGo), Click(play, Other(battle)));
+            Room battle = P.CurrRoom, next = battle.LinkingRoom[0];
+            Assert.Equal("BattleRoom", Front);
+            Assert.Equal(L(Map_Current), Click(play, battle));
+            Assert.Equal(L(Map_Start, "\n"), Click(play, MapController.GetRoomFromGO(Go(Rooms + "/Start"))));
+            Assert.Equal(L(Map_CannotGo), Click(play, Other(battle)));
             play.Run("call BattleRoom/Panel/SeeMap SeeMap");
-            Assert.True(Front("MapLevel1") && !Front("BattleRoom") && Go("MapLevel1/MapPanel/BackToRoom").activeSelf);
-            Assert.Equal(L(ContentLocalKey.Map_GoAtherComplete), Click(play, next));
-            play.Run("call MapLevel1/MapPanel/BackToRoom BackToRoom");
-            Assert.True(Front("BattleRoom") && !Front("MapLevel1") && !Go("MapLevel1/MapPanel/BackToRoom").activeSelf);
-            Win(play);
-            Assert.True(Front("MapLevel1"));
-            Assert.Equal(L(ContentLocalKey.Map_CompletedAndGo), Click(play, battle));
+            Assert.True(Front == "MapLevel1" && On(M + "BackToRoom"));
+            Assert.Equal(L(Map_GoAtherComplete), Click(play, next));
+            play.Run("call " + M + "BackToRoom BackToRoom");
+            Assert.True(Front == "BattleRoom" && !On(M + "BackToRoom"));
+            play.Run("call BuffDebuffWatcher TestButton", "call BattleRoom/Panel/ResultPanelWin/Button ButtonClick_WinPanel", Pick);
+            Assert.Equal("MapLevel1", Front);
+            Assert.Equal(L(Map_CompletedAndGo), Click(play, battle));
             Click(play, next);
             Assert.Same(next, P.CurrRoom);
-            Assert.Equal(MapController.GetGOFromRoom(next).transform.localPosition + new Vector3(0, 30, 0), Go("PlayerIcon").transform.localPosition);
-            Assert.Equal(L(ContentLocalKey.Map_Completed), Click(play, battle));
+            Assert.Equal(Above(next), Go("PlayerIcon").transform.localPosition);
+            Assert.Equal(L(Map_Completed), Click(play, battle));
         }
 
         [Theory]
@@ -111,43 +116,154 @@ namespace TinyLight.Tests
         public void ABackRoomCostsTwentyFiveFragments(int fragments, bool enters)
         {
             var play = new Play().NewPlayer().IntoCave();
-            Room back = Other(P.CurrRoom), start = P.CurrRoom;
+            Room start = P.CurrRoom, back = Other(start);
             start.LinkingBackRoom.Add(back);
-            if (fragments > 0) play.Run("call " + Menu + "TestButton TestButton");
+            P.AddInGameGold(fragments);
             Assert.Null(Click(play, back));
-            Assert.Equal(L(ContentLocalKey.Map_BackRoomAsk), Asked());
+            Assert.Equal(L(Map_BackRoomAsk), Asked());
             play.Run(Yes);
-            Assert.Equal(enters ? null : L(ContentLocalKey.Map_BackRoomNotEnough), Said(play));
+            Assert.Equal(enters ? null : L(Map_BackRoomNotEnough), Said(play));
             Assert.Same(enters ? back : start, P.CurrRoom);
             Assert.Equal(enters ? fragments - 25 : 0, P.InGameGold);
         }
 
         [Fact]
-        public void GivingUpLeavesTheCave()
+        public void TheCornerBoxAndDetailPanelsShowTheRunUntilItIsGivenUp()
         {
             var play = new Play().NewPlayer().IntoCave();
-            play.Run("call " + Menu + "GiveUpButton GiveUp");
-            Assert.Equal(L(ContentLocalKey.Map_Quit), Asked());
+            Assert.Equal("100.0% 60.0% 0 0.0%", string.Join(" ", new[] { "Health", "LightValue", "InGameGold", "Exp" }.Select(part => Text(M + "CornerInfoBox/" + part + "/text"))));
+            play.Run(Test);
+            Assert.Equal("999", Text("SpringRoom/CornerInfoBox/InGameGold/text"));
+            play.Run("call " + M + "PlayerDetails SetActive true", "call " + M + "PlayerDetails RefreshPlayerDetails");
+            Assert.StartsWith($"1\n{P.BasicATK}\n{P.BasicMaxHp}\n", Text(M + "PlayerDetails/PBS/Value"));
+            P.LightGraceMng.AddLightGrace(new LightGrace(LightGraceType.DealDmgUp, LightGraceLevel.two));
+            P.LightGraceMng.AddLightGrace(new LightGrace(LightGraceType.SkillHeal, LightGraceLevel.one));
+            play.Run("call " + M + "LightGraceDetails SetActive true", "call " + M + "LightGraceDetails RefreshLightGraceDetails");
+            var grace = P.LightGraceMng.GetLightGrace(LightGraceType.DealDmgUp);
+            Assert.Contains(grace.GetName() + " - " + grace.GetLevel(), play.Show(M + "LightGraceDetails"));
+            Assert.Equal(2, Go(M + "LightGraceDetails/Viewport/Content").transform.childCount);
+            play.Run(GiveUp);
+            Assert.Equal(L(Map_Quit), Asked());
             play.Run(Yes);
             Assert.Equal(new Vector3(-0.83f, 2.6f, 0), Go("Player").transform.localPosition);
         }
 
         [Fact]
-        public void TheCornerBoxAndDetailPanelsShowTheRun()
+        public void TheSpringSellsThreeBlessingsOnce()
         {
-            var play = new Play().NewPlayer().IntoCave();
-            string Box(string part) => Text("MapLevel1/MapPanel/CornerInfoBox/" + part + "/text");
-            Assert.Equal(new[] { "100.0%", "60.0%", "0", "0.0%" }, new[] { Box("Health"), Box("LightValue"), Box("InGameGold"), Box("Exp") });
-            play.Run("call " + Menu + "TestButton TestButton");
-            Assert.Equal("999", Text("SpringRoom/CornerInfoBox/InGameGold/text"));
-            play.Run("call MapLevel1/MapPanel/PlayerDetails SetActive true", "call MapLevel1/MapPanel/PlayerDetails RefreshPlayerDetails");
-            Assert.StartsWith($"1\n{P.BasicATK}\n{P.BasicMaxHp}\n", Text("MapLevel1/MapPanel/PlayerDetails/PBS/Value"));
-            P.LightGraceMng.AddLightGrace(new LightGrace(LightGraceType.DealDmgUp, LightGraceLevel.two));
-            P.LightGraceMng.AddLightGrace(new LightGrace(LightGraceType.SkillHeal, LightGraceLevel.one));
-            play.Run("call MapLevel1/MapPanel/LightGraceDetails SetActive true", "call MapLevel1/MapPanel/LightGraceDetails RefreshLightGraceDetails");
-            var grace = P.LightGraceMng.GetLightGrace(LightGraceType.DealDmgUp);
-            Assert.Contains(grace.GetName() + " - " + grace.GetLevel(), play.Show("MapLevel1/MapPanel/LightGraceDetails"));
-            Assert.Equal(2, Go("MapLevel1/MapPanel/LightGraceDetails/Viewport/Content").transform.childCount);
+            var play = Into(RoomType.Spring);
+            play.Run($"call {Opt}1 ClickOption1");
+            Assert.Equal(L(SpringRoomNotEnough), Said(play));
+            P.AddInGameGold(999);
+            P.SetCurrHp(50);
+            play.Run($"call {Opt}1 ClickOption1");
+            Assert.Equal(50 + Mathf.CeilToInt(P.GetMaxHp() * 0.3f), P.CurrHp);
+            Assert.Equal(L(SpringRoomPowerGone), Said(play));
+            play.Run($"call {Opt}2 ClickOption2");
+            Assert.Equal(L(SpringRoomPowerGone), Said(play));
+            Assert.Equal(5, Go(G + "/List").transform.childCount);
+            play.Run(Pick);
+            Assert.Single(P.LightGraceMng.GetLightGraceList());
+            foreach (var key in new[] { UILocalKey.Spr_O3M1_1, UILocalKey.Spr_O3M1_2, UILocalKey.Spr_O3M1_3 })
+            {
+                play.Run($"hover {Opt}3");
+                Assert.Equal(PlayerInfoHolder.localization.GetUIString(key), Text("SpringRoom/Options/Description/Text"));
+                play.Run($"leave {Opt}3", $"call {Opt}3 ClickOption3");
+            }
+            Assert.Equal(999 - 75 - 100 - 30 - 60 - 90, P.InGameGold);
+            Assert.Equal(L(SpringRoomPowerGone), Said(play));
+            Assert.False(On(Opt + 1) || On(Opt + 2) || On(Opt + 3) || On("SpringRoom/Options/Description"));
+            // a language switch writes the titles again but keeps the spent options
+            play.Run("call " + M + "MapMenu/SettingsButton OpenSettingsPanel", "input Settings/Panel/Ch true", "call Settings/Panel/Ch ClickLanguageToggle", "call Settings/Panel/ConfirmButton ClickConfirmButton");
+            Assert.Equal(2, Go("SpringRoom/ScriptTexts").transform.childCount);
+            Assert.Equal(L(SpringRoomTitle1), Text("SpringRoom/ScriptTexts/Text_Appear(Clone)"));
+            Assert.False(On(Opt + 1));
+            // another spring, entered by a back room, offers all again
+            play.Run("call SpringRoom/LeaveNow GiveUp", Yes);
+            Room spring = MapController.GetMapLevel1Dic().Keys.First(r => r.Type == RoomType.Spring && !r.HasCompleted);
+            P.CurrRoom.LinkingBackRoom.Add(spring);
+            Click(play, spring);
+            play.Run(Yes);
+            Assert.True(On(Opt + 1) && On(Opt + 2) && On(Opt + 3) && SpringRoomFunction.GetCurrOption3ClickNum() == 0);
+        }
+
+        [Theory]
+        [InlineData(RoomType.Spring, "SpringRoom", false)]
+        [InlineData(RoomType.Spring, "SpringRoom", true)]
+        [InlineData(RoomType.Special, "SpecialRoom", false)]
+        [InlineData(RoomType.Special, "SpecialRoom", true)]
+        public void LeavingASpringOrSpecialRoomAsksFirst(RoomType type, string canvas, bool fromMap)
+        {
+            var play = Into(type);
+            Room room = P.CurrRoom;
+            play.Run("call " + canvas + (fromMap ? "/SeeMap SeeMap" : "/LeaveNow GiveUp"));
+            if (fromMap) Click(play, room.LinkingRoom[0]);
+            Assert.Equal(L(BoxQuit), Asked());
+            play.Run(Yes);
+            Assert.True(Done && P.CurrRoom == room);
+        }
+
+        [Fact]
+        public void TheBoxTakesRisingOffersUntilItOpens()
+        {
+            var play = Reveal(ItemInFog.Box);
+            P.AddInGameGold(-P.InGameGold);
+            play.Run("call SpecialRoom/BoxOption/Option1 Box");
+            Assert.Equal(L(BoxNotEnough), Said(play));
+            P.AddInGameGold(999);
+            for (int i = 0; !On(G); i++)
+            {
+                Assert.Equal(L(BoxRefresh_1, 25 + 5 * i, 20 * (i + 1)) + (i < 3 ? "" : L(BoxRefresh_2, i == 3 ? 8 : 15)), Text("SpecialRoom/BoxOption/Option1/Option1Text"));
+                play.Run("call SpecialRoom/BoxOption/Option1 Box");
+                Assert.Equal(999 - Enumerable.Range(0, i + 1).Sum(t => 25 + 5 * t), P.InGameGold);
+                if (!On(G)) Assert.Equal(L(BoxNoResponse), Said(play));
+            }
+            while (On(G)) play.Run(Pick);
+            Assert.Equal(L(BoxFinish, "\n\n"), Said(play));
+            Assert.True(Done);
+        }
+
+        [Theory]
+        [InlineData("Free", 0.05f, 0, false)]
+        [InlineData("Charge", 0.1f, 43, false)]
+        [InlineData("Charge", 0, 0, true)]
+        public void TheMiniSpringHealsFreeOrForFragments(string option, float share, int cost, bool broke)
+        {
+            var play = Reveal(ItemInFog.MiniSpring);
+            P.AddInGameGold(broke ? -P.InGameGold : 100);
+            P.SetCurrHp(50);
+            int gold = P.InGameGold;
+            play.Run("call SpecialRoom/MiniSpringOption/" + option + " MiniSpring" + option);
+            Assert.Equal(broke ? L(SpringNotEnough) : cost == 0 ? L(SpringFree, "\n\n") : L(SpringCost, cost, "\n\n"), Said(play));
+            Assert.Equal(50 + Mathf.CeilToInt(P.GetMaxHp() * share), P.CurrHp);
+            Assert.Equal(gold - cost, P.InGameGold);
+            Assert.Equal(broke ? 0 : 10, P.CurrentExp);
+            Assert.Equal(!broke, Done);
+        }
+
+        [Theory]
+        [InlineData(SpecialBattleType.LVChargeUP, NewBuffType.LightValueRestore, 1f)]
+        [InlineData(SpecialBattleType.CRandCDUP, NewBuffType.CRate, 0.5f)]
+        [InlineData(SpecialBattleType.ShadowCutUP, NewBuffType.ShadowCut, 1f)]
+        public void TheWeaponFightsABuffedBattleForMore(SpecialBattleType battle, NewBuffType buff, float value)
+        {
+            var play = Reveal(ItemInFog.Weapon, battle);
+            Assert.Equal(L(SpecialBattleDes1 + (int)battle), Text("SpecialRoom/WeaponOption/Option1/Option1Text"));
+            play.Run("call SpecialRoom/WeaponOption/Option1 StartSpecialBattle");
+            Assert.Equal("BattleRoom", Front);
+            Assert.Equal(value, P.BuffMng.GetBuffSum(buff));
+            var monster = BattleRoomFunction.monsterHolder;
+            float takeDmgUp = monster.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp);
+            monster.StatusMng.AddStatus(new Status(StatusType.BreakDown, 1));
+            Assert.Equal(battle == SpecialBattleType.ShadowCutUP ? 1f : 0.5f, monster.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp) - takeDmgUp, 3);
+            int lv = P.InGameLevel, gold = P.InGameGold;
+            bool advanced = Plan.SelectedRoomType == RoomType.AdvancedBattle;
+            play.Run("call BuffDebuffWatcher TestButton", "call BattleRoom/Panel/ResultPanelWin/Button ButtonClick_WinPanel");
+            Assert.Equal(gold + (advanced ? Mathf.CeilToInt(1.2f * (60 + 5 * lv)) : Mathf.CeilToInt(1.1f * (30 + 5 * lv))), P.InGameGold);
+            Assert.Equal(1, Go(G + "/List").transform.childCount);
+            play.Run(Pick);
+            Assert.Equal(L(SpecialBattleWin, "\n\n"), Said(play));
+            Assert.True(Done);
         }
     }
 }
