@@ -100,7 +100,7 @@ namespace TinyLight.Example
                     return true;
                 case "hover":
                 case "leave":
-                    Need(target).SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
+                    Need(rest == null ? target : target + " " + rest).SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
                     return true;
                 case "wait":
                     RunFrames((int)Math.Ceiling(float.Parse(target, CultureInfo.InvariantCulture) / Engine.FrameTime));

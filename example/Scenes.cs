@@ -294,7 +294,8 @@ namespace TinyLight.Example
             GameObject playerInfo = Obj("PlayerInfoPanel", panel, typeof(PlayerInfoPanel));
             var pip = playerInfo.GetComponent<PlayerInfoPanel>();
             pip.start = -200; pip.end = 0; pip.time = 0.2f; pip.sprOpen = Art("PanelOpen"); pip.sprClose = Art("PanelClose");
-            Obj("button", playerInfo, typeof(Image));
+            Button("button", playerInfo).GetComponent<Image>().sprite = pip.sprOpen;
+            playerInfo.transform.localPosition = new Vector3(pip.start, 0, 0);
             pip.infoTextLeft = Text("InfoTextLeft", playerInfo);
             pip.infoTextRight = Text("InfoTextRight", playerInfo);
             pip.expText1 = Text("ExpText1", playerInfo);
@@ -303,7 +304,8 @@ namespace TinyLight.Example
             GameObject monsterInfo = Obj("MonsterInfoPanel", panel, typeof(MonsterInfoPanel));
             var mip = monsterInfo.GetComponent<MonsterInfoPanel>();
             mip.start = 200; mip.end = 0; mip.time = 0.2f; mip.sprOpen = Art("PanelOpen"); mip.sprClose = Art("PanelClose");
-            Obj("button", monsterInfo, typeof(Image));
+            Button("button", monsterInfo).GetComponent<Image>().sprite = mip.sprClose;
+            monsterInfo.transform.localPosition = new Vector3(mip.start, 0, 0);
             mip.msTitle = Text("MSTitle", monsterInfo);
             mip.msLeft = Text("MSLeft", monsterInfo);
             mip.msRight = Text("MSRight", monsterInfo);

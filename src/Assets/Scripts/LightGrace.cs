@@ -231,6 +231,7 @@ public class LightGrace
         else
         {
             int num = (level + newLevel - 3) * 100;
+            level = 3;
             PlayerInfoHolder.gamingPlayer.AddInGameGold(num);
             ConfirmAndMessage.CfmMsg.MessageBox(string.Format(PlayerInfoHolder.localization.GetContentString(TinyLightEnum.ContentLocalKey.LightGrace_MaxLevel), GetName(), num), TinyLightEnum.MessageButtonEvents.Default);
         }

@@ -41,9 +41,9 @@ public class LightValueWatcher : MonoBehaviour
         lv2Hint.GetComponent<RectTransform> ().localPosition = new Vector3 (0, PlayerInfoHolder.gamingPlayer.GetCurrReqLV2 () * 90, 0);
         lv3Hint.GetComponent<RectTransform> ().localPosition = new Vector3 (0, PlayerInfoHolder.gamingPlayer.GetCurrReqLV3 () * 90, 0);
 
+        slider.maxValue = PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue ();
         slider.value = PlayerInfoHolder.gamingPlayer.CurrLightValue;
         lightValueText.text = PlayerInfoHolder.gamingPlayer.CurrLightValue.ToString ("F1");
-        slider.maxValue = PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue ();
 
         // 目前點亮比例
         float currProportion = PlayerInfoHolder.gamingPlayer.CurrLightValue / slider.maxValue;

@@ -147,10 +147,10 @@ public class GamingPlayer
             restoreLightValue               += lightGraceMng.GetLightGrace(LightGraceType.LVRoundRestoreUp).GetCoe1();
         }
         if(CurrLightValue + restoreLightValue > GetCurrMaxLightValue()) {
-            SetCurrLightValue(GetCurrMaxLightValue());
             BattleRoomFunction.console.Write(String.Format(
                 PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.RestoreLightValue1), 
                 (currLightValue + restoreLightValue - GetCurrMaxLightValue())));
+            SetCurrLightValue(GetCurrMaxLightValue());
         }
         else {
             SetCurrLightValue(CurrLightValue + restoreLightValue);

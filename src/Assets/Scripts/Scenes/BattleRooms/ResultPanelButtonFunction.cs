@@ -7,6 +7,7 @@ public class ResultPanelButtonFunction : MonoBehaviour
 
     public void ButtonClick_WinPanel()
     {
+        GameObject.Find("ResultPanelWin").SetActive(false);
         switch (PlayerInfoHolder.gamingPlayer.CurrRoom.Type)
         {
             case TinyLightEnum.RoomType.NormalBattle:
