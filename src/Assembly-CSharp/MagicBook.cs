@@ -238,6 +238,7 @@ public class MagicBook: MonsterAbstract{
 
             if(CurrSpellForm() == StatusType.MB_Beta){//'逐'
                 int actualDmg = Mathf.CeilToInt(DMG0.DmgValue * 0.5f);
+                BattleRoomFunction.monsterHolder.Heal(actualDmg);
                 BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Tell1), actualDmg));//"『{0}逐』：「此魔法被附带吸血效果，『蓪蓪』回复了 {0} 点魔法值」"
             }
             else if(CurrSpellForm() == StatusType.MB_Alfa){//'湮'

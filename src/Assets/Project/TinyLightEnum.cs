@@ -174,6 +174,7 @@ public class TinyLightEnum
     /// </summary>
     public enum ShieldTag
     {
+        None,
         Knight_BlessShield,
         NWS,
         MB,

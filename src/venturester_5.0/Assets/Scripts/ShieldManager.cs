@@ -74,7 +74,7 @@ public class ShieldManager {
 		int dmg_left = Mathf.CeilToInt(dmg.DmgValue);
 		for (int i = 0; i < shieldList.Count; i++) {
 			shieldList [i].OnHitBehaviour ();
-			if (shieldList[i].ShieldValue >= dmg_left) {
+			if (shieldList[i].ShieldValue > dmg_left) {
 				shieldList [i].ShieldValue -= dmg_left;
 				dmg_left = 0;
 			} else {

@@ -1,0 +1,176 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using static TinyLightEnum;
+using Rnd = UnityEngine.Random;
+
+namespace TinyLight.Tests
+{
+    /// <summary>The nine monsters over a few rounds each, then the shadow rules: levels, breakdown, resistances, the tide.</summary>
+    public class MonsterTests
+    {
+        const string Slash = "call BattleRoom/Panel/Skills/0/0 ClickSkillStoneButton";
+        static readonly string[] Cut = { "call BattleRoom/Panel/Lamp TakeLamp", "enter BattleRoom/Panel/Lamp BattleRoom/Panel/Monster",
+            "mouse 0 0 0", "mouse 0 0 0", "exit BattleRoom/Panel/Lamp BattleRoom/Panel/Monster", "mouse 0 0 1" };
+
+        static MonsterHolder M => BattleRoomFunction.monsterHolder;
+        static GamingPlayer P => PlayerInfoHolder.gamingPlayer;
+
+        /// <summary>Walks the map (winning battles with the battle's test button, leaving other rooms) to a room of that type, entered with the seed.</summary>
+        static Play Fight(RoomType type, int seed)
+        {
+            Rnd.InitState(1);
+            var play = new Play().NewPlayer().IntoCave();
+            while (true)
+            {
+                Room cur = P.CurrRoom, next = cur.LinkingRoom.Find(r => r != null && r.Type == type) ?? cur.LinkingRoom.First(r => r != null);
+                string click = "call MapLevel1/MapPanel/Rooms/" + MapController.GetGOFromRoom(next).name + " ClickRoom";
+                if (next.Type == type) Rnd.InitState(seed);
+                play.Run(click);
+                if (P.CurrRoom == cur) play.Run("call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", click);
+                Assert.Equal(next, P.CurrRoom);
+                if (next.Type == type) return play;
+                if (next.Type == RoomType.NormalBattle || next.Type == RoomType.AdvancedBattle) play.Run("call BuffDebuffWatcher TestButton");
+            }
+        }
+
+        /// <summary>Plays rounds (the commands, then the end of the round) and returns the console.</summary>
+        static string Rounds(Play play, int n, params string[] each)
+        {
+            for (int i = 0; i < n; i++) play.Run(each.Append("call BattleRoom/Panel/RoundEndButton RoundEnd").ToArray());
+            return play.Show("BattleRoom/Panel/ScrollView");
+        }
+
+        [Fact]
+        public void SpyerGlaresPiercesAndWatches()
+        {
+            var play = Fight(RoomType.NormalBattle, 14);
+            Assert.Contains("Spyer uses Watch from the Dark", Rounds(play, 1));
+            Assert.Single(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.Spyer_DmgUp));
+            string console = Rounds(play, 5);
+            Assert.Contains("Spyer uses Glare", console);
+            Assert.Contains("Spyer uses Piercing Gaze", console);
+            Assert.Single(P.BuffMng.GetAllDebuffByTag(BuffDebuffTag.Spyer_AtkDown));
+            Assert.True(P.CurrHp < P.GetMaxHp());
+        }
+
+        [Fact]
+        public void StrangeBirdHidesThenStealsTwoStats()
+        {
+            var play = Fight(RoomType.NormalBattle, 1);
+            string console = Rounds(play, 2);
+            Assert.Contains("hides behind a secret feather", console);
+            Assert.Contains("Strange Bird uses Plunder", console);
+            Assert.Equal(2, Regex.Matches(console, "The Strange Bird steals").Count);
+            Assert.Equal(2, M.BuffMng.BuffLists.Count(l => l.GetSum() > 0));
+            Assert.Contains("Strange Bird uses Peck", Rounds(play, 1));
+        }
+
+        [Fact]
+        public void MushroomFeedsOnItsSporesOnlyBelowHalfHp()
+        {
+            var play = Fight(RoomType.NormalBattle, 9);
+            string console = Rounds(play, 3, Slash);
+            Assert.Contains("Spores take root on you.", console);
+            Assert.Contains("Mushroom uses Spore Burst! 7 spores burst on you.", console);
+            Assert.DoesNotContain("feasts", console);
+            Assert.True(M.CurrHp * 2 > M.GetFinalMaxHp());
+            Assert.Contains("Mushroom feasts on 7 spores and heals.", Rounds(play, 1, Slash));
+            Assert.False(P.StatusMng.IsStatusExisting(StatusType.Mushroom));
+        }
+
+        [Fact]
+        public void WhisperFogDimsSeepsVeilsAndMurmurs()
+        {
+            var play = Fight(RoomType.NormalBattle, 0);
+            Assert.Contains("Whisper Fog uses Dimming Whisper", Rounds(play, 1));
+            Assert.Single(P.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_LVRestoreDown));
+            string console = Rounds(play, 3);
+            foreach (string skill in new[] { "Murmur", "Seep", "Veil" }) Assert.Contains("Whisper Fog uses " + skill, console);
+            Assert.True(M.BuffMng.GetBuffSum(NewBuffType.ShadowValueRestore) > 0);
+            Assert.Single(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.WhisFog_TakeDMGDown));
+            Assert.Single(M.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_ShaCutResistDown));
+        }
+
+        [Fact]
+        public void LostChapterChargesItsVerseAndReads()
+        {
+            var play = Fight(RoomType.NormalBattle, 4);
+            Assert.Contains("Lost Chapter begins to chant a forbidden verse.", Rounds(play, 1));
+            string console = Rounds(play, 1);
+            Assert.Contains("The Lost Chapter chants its forbidden verse...", console);
+            Assert.Contains("The forbidden verse is complete!", console);
+            Assert.True(P.CurrHp < P.GetMaxHp());
+            Assert.Contains("The Lost Chapter reads of", Rounds(play, 2));
+            Assert.NotEmpty(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.LostChapter_Read));
+        }
+
+        [Fact]
+        public void NorthWellShieldWardsAndIsWeakenedWhenTheWardBreaks()
+        {
+            var play = Fight(RoomType.AdvancedBattle, 1);
+            Assert.Contains("The North Well Shield raises its ward.", Rounds(play, 1));
+            Assert.Equal(UnityEngine.Mathf.CeilToInt(0.2f * M.GetFinalMaxHp()), M.ShieldMng.GetShieldSum());
+            Assert.Single(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.NWS_DmgUp));
+            Assert.Contains("The North Well Shield crashes down behind its ward!", Rounds(play, 1, Slash));
+            string console = Rounds(play, 1, Slash);
+            Assert.Contains("The ward shatters!", console);
+            Assert.True(M.StatusMng.IsStatusExisting(StatusType.NWS_Weakness));
+            Assert.Empty(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.NWS_DmgUp));
+            Assert.Equal(0.5f, M.BuffMng.GetDebuffSum(NewDebuffType.PDef));
+            Assert.Contains("North Well Shield weakly uses Still Water.", console);
+            Assert.Contains("North Well Shield recovers from its weakness.", Rounds(play, 3));
+        }
+
+        [Fact]
+        public void ShadowServerCagesLightAndFeedsOnIt()
+        {
+            var play = Fight(RoomType.AdvancedBattle, 5);
+            string console = Rounds(play, 4);
+            Assert.Contains("You are locked in a light cage!", console);
+            Assert.Contains("The light cage takes", console);
+            Assert.Contains("The Shadow Server begins to feed on the caged light.", console);
+            Assert.True(M.BuffMng.GetBuffSum(NewBuffType.Atk) > 0);
+            // its Cage Guard shield is its own, not the Knight's blessed shield
+            Assert.Contains("Shadow Server uses Cage Guard.", console);
+            Assert.True(M.ShieldMng.GetShieldSum() > 0);
+            Assert.DoesNotContain("A blessed shield", console);
+            Assert.False(P.StatusMng.IsStatusExisting(StatusType.Knight_InDefence));
+        }
+
+        [Fact]
+        public void ShadowStoneEngraverCarvesShadowIntoItsStone()
+        {
+            var play = Fight(RoomType.AdvancedBattle, 0);
+            string console = Rounds(play, 3);
+            Assert.Contains("Shadow Stone Engraver uses Engraver's Trance, absorbing 39.4 shadow and paying 25 HP.", console);
+            Assert.Contains("The engraver carves 19.7 shadow into the stone.", console);
+            Assert.Contains("Shadow Stone Engraver uses Engrave", console);
+            Assert.Contains("The trance ends.", console);
+            Assert.True(M.StatusMng.GetStatus(StatusType.SE_Skillstone).FloatParameter > 90);
+        }
+
+        [Fact]
+        public void MagicBookGathersAStarlightShieldDrainsLifeAndMisreadsInBreakdown()
+        {
+            var play = Fight(RoomType.Boss, 2);
+            string[] plan = Cut.Append(Slash).ToArray();
+            string console = Rounds(play, 3, plan);
+            Assert.Contains("The Magic Book turns to the β script.", console);
+            Assert.Contains("The Magic Book begins to gather power...", console);
+            int hp = M.CurrHp;
+            console = Rounds(play, 1, plan);
+            Assert.Contains("β: a starlight shield surrounds the book.", console);
+            Assert.Contains("The starlight shield turns your lamp away; the shadow cannot be cut.", console);
+            Assert.Contains("β: the spell drains", console);
+            Assert.True(M.CurrHp > hp);
+            // the shield worn to exactly 0 shatters, so the lamp cuts again and the fall of the shadow breaks the gathering
+            console = Rounds(play, 6, plan);
+            Assert.Contains("The starlight shield shatters.", console);
+            Assert.Empty(M.ShieldMng.GetShieldList());
+            Assert.Contains("The Magic Book misreads! Every β spell loses its power.", console);
+            Assert.Contains("The gathering collapses!", console);
+            Assert.Equal(StatusType.MB_Alfa, MagicBook.CurrSpellForm());
+        }
+    }
+}
