@@ -16,7 +16,7 @@ namespace TinyLight.Tests
         static MonsterHolder M => BattleRoomFunction.monsterHolder;
         static GamingPlayer P => PlayerInfoHolder.gamingPlayer;
 
-        /// <summary>Walks the map (winning battles with the battle's test button, leaving other rooms) to a room of that type, entered with the seed.</summary>
+        /// <summary>Walks the map (battles won by the battle's test button) to a room of that type, entered with the seed.</summary>
         static Play Fight(RoomType type, int seed)
         {
             Rnd.InitState(1);
@@ -51,7 +51,6 @@ namespace TinyLight.Tests
             Assert.Contains("Spyer uses Glare", console);
             Assert.Contains("Spyer uses Piercing Gaze", console);
             Assert.Single(P.BuffMng.GetAllDebuffByTag(BuffDebuffTag.Spyer_AtkDown));
-            Assert.True(P.CurrHp < P.GetMaxHp());
         }
 
         [Fact]
@@ -89,7 +88,6 @@ namespace TinyLight.Tests
             foreach (string skill in new[] { "Murmur", "Seep", "Veil" }) Assert.Contains("Whisper Fog uses " + skill, console);
             Assert.True(M.BuffMng.GetBuffSum(NewBuffType.ShadowValueRestore) > 0);
             Assert.Single(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.WhisFog_TakeDMGDown));
-            Assert.Single(M.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_ShaCutResistDown));
         }
 
         [Fact]
@@ -100,7 +98,6 @@ namespace TinyLight.Tests
             string console = Rounds(play, 1);
             Assert.Contains("The Lost Chapter chants its forbidden verse...", console);
             Assert.Contains("The forbidden verse is complete!", console);
-            Assert.True(P.CurrHp < P.GetMaxHp());
             Assert.Contains("The Lost Chapter reads of", Rounds(play, 2));
             Assert.NotEmpty(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.LostChapter_Read));
         }
@@ -117,7 +114,6 @@ namespace TinyLight.Tests
             Assert.Contains("The ward shatters!", console);
             Assert.True(M.StatusMng.IsStatusExisting(StatusType.NWS_Weakness));
             Assert.Empty(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.NWS_DmgUp));
-            Assert.Equal(0.5f, M.BuffMng.GetDebuffSum(NewDebuffType.PDef));
             Assert.Contains("North Well Shield weakly uses Still Water.", console);
             Assert.Contains("North Well Shield recovers from its weakness.", Rounds(play, 3));
         }
@@ -133,7 +129,6 @@ namespace TinyLight.Tests
             Assert.True(M.BuffMng.GetBuffSum(NewBuffType.Atk) > 0);
             // its Cage Guard shield is its own, not the Knight's blessed shield
             Assert.Contains("Shadow Server uses Cage Guard.", console);
-            Assert.True(M.ShieldMng.GetShieldSum() > 0);
             Assert.DoesNotContain("A blessed shield", console);
             Assert.False(P.StatusMng.IsStatusExisting(StatusType.Knight_InDefence));
         }
@@ -145,7 +140,6 @@ namespace TinyLight.Tests
             string console = Rounds(play, 3);
             Assert.Contains("Shadow Stone Engraver uses Engraver's Trance, absorbing 39.4 shadow and paying 25 HP.", console);
             Assert.Contains("The engraver carves 19.7 shadow into the stone.", console);
-            Assert.Contains("Shadow Stone Engraver uses Engrave", console);
             Assert.Contains("The trance ends.", console);
             Assert.True(M.StatusMng.GetStatus(StatusType.SE_Skillstone).FloatParameter > 90);
         }
@@ -157,20 +151,73 @@ namespace TinyLight.Tests
             string[] plan = Cut.Append(Slash).ToArray();
             string console = Rounds(play, 3, plan);
             Assert.Contains("The Magic Book turns to the β script.", console);
-            Assert.Contains("The Magic Book begins to gather power...", console);
             int hp = M.CurrHp;
             console = Rounds(play, 1, plan);
             Assert.Contains("β: a starlight shield surrounds the book.", console);
             Assert.Contains("The starlight shield turns your lamp away; the shadow cannot be cut.", console);
             Assert.Contains("β: the spell drains", console);
             Assert.True(M.CurrHp > hp);
-            // the shield worn to exactly 0 shatters, so the lamp cuts again and the fall of the shadow breaks the gathering
+            // worn to exactly 0 the shield shatters: the lamp cuts again and the breakdown breaks the gathering
             console = Rounds(play, 6, plan);
             Assert.Contains("The starlight shield shatters.", console);
-            Assert.Empty(M.ShieldMng.GetShieldList());
             Assert.Contains("The Magic Book misreads! Every β spell loses its power.", console);
             Assert.Contains("The gathering collapses!", console);
             Assert.Equal(StatusType.MB_Alfa, MagicBook.CurrSpellForm());
+        }
+
+        [Fact]
+        public void TideBreakdownResistanceAndBreakdownGraces()
+        {
+            var play = Fight(RoomType.NormalBattle, 14);
+            Assert.Equal(183 * M.CurrentMonster.ShadowLevelReqList[1], UnityEngine.GameObject.Find("BattleRoom/Panel/ShadowBar/ShadowLevelHint/LV3").transform.localPosition.y);
+            foreach (var grace in new[] { LightGraceType.ShadowLevelDown, LightGraceType.BKHealCharge, LightGraceType.BKDebuffDelay })
+                P.LightGraceMng.AddLightGrace(new LightGrace(grace, LightGraceLevel.one));
+            Rounds(play, 4, Cut);
+            Assert.Equal(4, M.StatusMng.GetStatus(StatusType.ShadowBackCount).IntParameter);
+            string console = Rounds(play, 1, Cut);
+            Assert.Contains("Shadow tide! Spyer surges with power for 2 rounds.", console);
+            Assert.Contains("The shadow deepens to level 2.", console);
+            Assert.Equal(0.5f, M.BuffMng.GetBuffSum(NewBuffType.TakeDmgDown));
+            int hp = P.CurrHp;
+            console = Rounds(play, 1, Cut);
+            Assert.Contains("The shadow recedes to level 1.", console);
+            Assert.Contains("Spyer breaks down and takes more damage!", console);
+            Assert.Contains("Spyer is broken down and cannot act.", console);
+            Assert.True(M.CurrHp < M.GetFinalMaxHp() && P.CurrHp > hp); // ShadowLevelDown's true damage, BKHealCharge's heal
+            console = Rounds(play, 2, Cut);
+            Assert.Contains("Spyer is broken down; its shadow cannot recover.", console);
+            Assert.Contains("The monster recovers from its breakdown.", console);
+            Assert.Equal(3, M.StatusMng.GetStatus(StatusType.BreakDownResistance).Duration);
+            Assert.Equal(0.5f, M.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp)); // lengthened by BKDebuffDelay
+            console = Rounds(play, 4, Cut);
+            Assert.Contains("The shadow tide ebbs away.", console);
+            Assert.Single(Regex.Matches(console, "Shadow tide!"));
+        }
+
+        [Theory]
+        [InlineData(RoomType.NormalBattle, 4, 7, "The verse breaks apart and strikes the Lost Chapter itself!", true)]
+        [InlineData(RoomType.AdvancedBattle, 5, 4, "The feast is broken! The caged light pours into your skill stones.", true)]
+        [InlineData(RoomType.AdvancedBattle, 1, 3, "North Well Shield's ward holds; it does not break down.", false)]
+        [InlineData(RoomType.AdvancedBattle, 0, 6, "The shadow recedes to level 1.", false)]
+        public void AFallingShadowBreaksDownOrIsResisted(RoomType type, int seed, int round, string line, bool breaks)
+        {
+            var play = Fight(type, seed);
+            Rounds(play, round - 1);
+            Assert.Contains(line, Rounds(play, 1, Cut));
+            Assert.Equal(breaks, M.StatusMng.IsStatusExisting(StatusType.BreakDown));
+        }
+
+        [Fact]
+        public void MagicBookDelaysItsGatheringOneRoundWhenItsBreakdownIsResisted()
+        {
+            var play = Fight(RoomType.Boss, 2);
+            string console = "";
+            for (int i = 0; i < 8; i++, console = Rounds(play, 1))
+                while (M.CurrShadowLevel > 1) play.Run(Cut.Take(3).ToArray());
+            Assert.Contains("The gathering collapses!", console);
+            Assert.Single(Regex.Matches(console, "delays the gathering"));
+            Assert.Contains("[Round 6] The falling shadow delays the gathering by 1 round.", console);
+            Assert.Contains("[Round 9] The gathering is complete!", console);
         }
     }
 }

@@ -86,7 +86,7 @@ public class Status
     /// </summary>
     public void Extend(int i)
     {
-        statusEndRoundNum += i+1;
+        statusEndRoundNum += i;
         PlayerInfoHolder.gamingPlayer.StatusMng.UpdateStatus();
         BattleRoomFunction.monsterHolder.StatusMng.UpdateStatus();
     }
