@@ -38,6 +38,7 @@ namespace TinyLight.Tests
         /// <summary>A new run with the graces at level one, then a click into a room of that type from a room linked to it.</summary>
         static Play Fight(RoomType type, string toggle = "PhyToggle", params LightGraceType[] graces)
         {
+            UnityEngine.Random.InitState(1);
             var play = new Play().NewPlayer(toggle).IntoCave();
             Give(LightGraceLevel.one, graces);
             Room from = MapController.GetMapLevel1Dic().Keys.First(r => r.LinkingRoom.Exists(l => l?.Type == type));
@@ -112,7 +113,7 @@ namespace TinyLight.Tests
             Assert.Equal((1, false, 0f, light, true), (Stone(0).CurrCoolDown, Get<Button>(P + "Skills/0/0").interactable, Stone(0).CurrChargeValue, G.CurrLightValue,
                 Log.EndsWith(Say(CK.LightValue_Return, back.ToString("F1")))));
             play.Run(Skill(1)); // 5% of max HP; a blow on the guard: a charge level, a sure crit
-            Assert.Equal((10, true), (G.ShieldMng.GetShieldSum(), Has(G.StatusMng, ST.Knight_InDefence)));
+            Assert.Equal((Mathf.CeilToInt(0.05f * G.GetMaxHp()), true), (G.ShieldMng.GetShieldSum(), Has(G.StatusMng, ST.Knight_InDefence)));
             G.ReceiveDamage(new Damage(DamageSource.Monster, DamageType.Phy, false, 1));
             Assert.Equal((1, false, 1), (Stone(0).CurrChargeLevel, Has(G.StatusMng, ST.Knight_InDefence), Int(G.StatusMng, ST.Knight_MustCrit)));
 

@@ -146,7 +146,6 @@ namespace UnityEngine
                 else { LoadScene(pendingLoad.sceneName); pendingLoad.loaded = true; }
             }
             Input.Clear();
-            Time.time += dt;
         }
 
         internal static void Step(Coroutine co)

@@ -86,7 +86,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines() { foreach (var co in Engine.coroutines) if (co.owner == this) co.done = true; }
     }
 
     public class GameObject : Object

@@ -29,8 +29,7 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
-        public void Rotate(float x, float y, float z) => localRotation = new Quaternion(localRotation.z + z);
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
+        public void Rotate(Vector3 eulers) => localRotation = new Quaternion(localRotation.z + eulers.z);
 
         public void SetParent(Transform newParent)
         {
@@ -40,7 +39,6 @@ namespace UnityEngine
             if (parentT != null) parentT.children.Add(this); else Engine.roots.Add(this);
             if (was != gameObject.activeInHierarchy) Engine.Refresh(gameObject);
         }
-        public void SetParent(Transform newParent, bool worldPositionStays) => SetParent(newParent);
 
         /// <summary>Finds a child by name or relative path, inactive children included.</summary>
         public Transform Find(string path)

@@ -69,7 +69,7 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public enum KeyCode { None, Escape, E, F, Q, W, A, S, D, Space, Return }
+    public enum KeyCode { None, Escape, E, F, Q }
 
     public static class Mathf
     {
@@ -95,7 +95,6 @@ namespace UnityEngine
         }
         /// <summary>As Unity: both ends inclusive.</summary>
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)rng.NextDouble();
     }
 
     public static class Debug
@@ -137,7 +136,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
-        public static float time;
     }
 
     public class YieldInstruction { }

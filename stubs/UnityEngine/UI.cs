@@ -44,11 +44,10 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float min, max = 1, val;
-        public float minValue { get => min; set { min = value; this.value = val; } }
+        float max = 1, val;
         public float maxValue { get => max; set { max = value; this.value = val; } }
-        /// <summary>Clamped to minValue..maxValue.</summary>
-        public float value { get => val; set => val = Math.Clamp(value, min, Math.Max(min, max)); }
+        /// <summary>Clamped to 0..maxValue.</summary>
+        public float value { get => val; set => val = Math.Clamp(value, 0, Math.Max(0, max)); }
     }
 
     public class ScrollRect : Behaviour
@@ -75,7 +74,6 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name => sceneName;
-        public bool IsValid() => sceneName != null;
         public static bool operator ==(Scene a, Scene b) => a.sceneName == b.sceneName;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
         public override bool Equals(object o) => o is Scene s && s == this;
