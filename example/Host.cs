@@ -141,6 +141,7 @@ namespace TinyLight.Example
             if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
             if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
+            if (Behind(go.transform)) { System.Console.WriteLine(go.name + " is behind the screen in front: nothing happens"); return; }
             for (Transform t = go.transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.Components)
             {
@@ -152,6 +153,21 @@ namespace TinyLight.Example
                 return;
             }
             throw new ArgumentException("no method " + words[0] + " on " + go.name);
+        }
+
+        /// <summary>The object stands on a canvas drawn behind the front one.</summary>
+        static bool Behind(Transform t)
+        {
+            while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
+            return t != null && t.GetComponent<Canvas>().sortingOrder < Front();
+        }
+
+        static int Front()
+        {
+            int front = int.MinValue;
+            foreach (var go in Engine.All())
+                if (go.activeInHierarchy && go.GetComponent<Canvas>() is Canvas c) front = Math.Max(front, c.sortingOrder);
+            return front;
         }
 
         static object Convert(string value, Type type)
@@ -174,9 +190,7 @@ namespace TinyLight.Example
             }
             else
             {
-                int front = int.MinValue;
-                foreach (var go in Engine.All())
-                    if (go.activeInHierarchy && go.GetComponent<Canvas>() is Canvas c) front = Math.Max(front, c.sortingOrder);
+                int front = Front();
                 foreach (var go in Engine.All())
                     if (go.transform.parent == null) Print(go.transform, go.name, front, output);
             }

@@ -48,7 +48,7 @@ namespace TinyLight.Tests
         static Play Reveal(ItemInFog item, SpecialBattleType battle = default)
         {
             var play = Into(RoomType.Special);
-            while (Plan.CurrItem != item || Plan.SelectedBattleType != battle) play.Run(Test);
+            while (Plan.CurrItem != item || Plan.SelectedBattleType != battle) play.Run("call SpecialRoom/SeeMap SeeMap", Test, "call " + M + "BackToRoom BackToRoom");
             play.Run("call SpecialRoom/Fog ClickFog");
             return play;
         }
@@ -93,11 +93,12 @@ namespace TinyLight.Tests
             var play = Into(RoomType.NormalBattle);
             Room battle = P.CurrRoom, next = battle.LinkingRoom[0];
             Assert.Equal("BattleRoom", Front);
+            Assert.Null(Click(play, battle));
+            play.Run("call BattleRoom/Panel/SeeMap SeeMap");
+            Assert.True(Front == "MapLevel1" && On(M + "BackToRoom"));
             Assert.Equal(L(Map_Current), Click(play, battle));
             Assert.Equal(L(Map_Start, "\n"), Click(play, MapController.GetRoomFromGO(Go(Rooms + "/Start"))));
             Assert.Equal(L(Map_CannotGo), Click(play, Other(battle)));
-            play.Run("call BattleRoom/Panel/SeeMap SeeMap");
-            Assert.True(Front == "MapLevel1" && On(M + "BackToRoom"));
             Assert.Equal(L(Map_GoAtherComplete), Click(play, next));
             play.Run("call " + M + "BackToRoom BackToRoom");
             Assert.True(Front == "BattleRoom" && !On(M + "BackToRoom"));
@@ -107,6 +108,7 @@ namespace TinyLight.Tests
             Click(play, next);
             Assert.Same(next, P.CurrRoom);
             Assert.Equal(Above(next), Go("PlayerIcon").transform.localPosition);
+            play.Run("call " + (next.Type == RoomType.Spring ? "SpringRoom" : next.Type == RoomType.Special ? "SpecialRoom" : "BattleRoom/Panel") + "/SeeMap SeeMap");
             Assert.Equal(L(Map_Completed), Click(play, battle));
         }
 

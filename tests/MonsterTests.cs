@@ -26,6 +26,7 @@ namespace TinyLight.Tests
                 Room cur = P.CurrRoom, next = cur.LinkingRoom.Find(r => r != null && r.Type == type) ?? cur.LinkingRoom.First(r => r != null);
                 string click = "call MapLevel1/MapPanel/Rooms/" + MapController.GetGOFromRoom(next).name + " ClickRoom";
                 if (next.Type == type) Rnd.InitState(seed);
+                if (cur.Type != RoomType.Start) play.Run("call " + (cur.Type == RoomType.Spring ? "SpringRoom" : cur.Type == RoomType.Special ? "SpecialRoom" : "BattleRoom/Panel") + "/SeeMap SeeMap");
                 play.Run(click);
                 if (P.CurrRoom == cur) play.Run("call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", click);
                 Assert.Equal(next, P.CurrRoom);
