@@ -333,7 +333,8 @@ namespace TinyLight.Example
 
             var sw = Tagged("StatusWatcher", "StatusWatcher", null, typeof(StatusWatcher)).GetComponent<StatusWatcher>();
             sw.playerStatus = playerStatus; sw.monsterStatus = monsterStatus;
-            var bdw = Tagged("BuffDebuffWatcher", "BuffDebuffWatcher", null, typeof(BuffDebuffWatcher)).GetComponent<BuffDebuffWatcher>();
+            var bdw = Pictured(Button("BuffDebuffWatcher", panel, null, typeof(BuffDebuffWatcher))).GetComponent<BuffDebuffWatcher>();
+            bdw.tag = "BuffDebuffWatcher";
             bdw.playerBuff = playerBuff; bdw.playerDebuff = playerDebuff; bdw.monsterBuff = monsterBuff; bdw.monsterDebuff = monsterDebuff;
             var shw = Tagged("ShieldWatcher", "ShieldWatcher", null, typeof(ShieldWatcher)).GetComponent<ShieldWatcher>();
             shw.playerShield = shields[0]; shw.playerShieldValue = shields[1]; shw.playerShieldIcon = shields[2];
