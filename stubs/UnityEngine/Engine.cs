@@ -20,7 +20,6 @@ namespace UnityEngine
         internal static bool building;
         /// <summary>Set when Application.Quit is called.</summary>
         public static bool quitRequested;
-
         internal static readonly List<KeyValuePair<GameObject, Collider2D>> contacts = new List<KeyValuePair<GameObject, Collider2D>>();
 
         public static void RegisterScene(string name, Action build) => sceneBuilders[name] = build;
@@ -78,11 +77,10 @@ namespace UnityEngine
             try { sceneBuilders[name](); }
             finally { building = false; }
             SceneManager.active = new Scene(name);
-            foreach (var root in roots.ToArray()) Wake(root.gameObject);
+            foreach (var root in roots.ToArray()) Refresh(root.gameObject);
         }
 
-        /// <summary>Brings an object and its children in line with their active state: Awake, OnEnable, OnDisable.</summary>
-        internal static void Wake(GameObject go) => Refresh(go);
+        /// <summary>Brings an object and its children in line with their active state: Awake, OnEnable, OnDisable; a hidden object's coroutines stop.</summary>
         internal static void Refresh(GameObject go)
         {
             foreach (var c in go.components.ToArray()) if (c is Behaviour b) Refresh(b);

@@ -35,7 +35,7 @@ namespace UnityEngine
             GameObject src = original is Component c ? c.gameObject : original as GameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = Engine.Clone(src, parent, map);
-            Engine.Wake(copy);
+            Engine.Refresh(copy);
             return (T)map[original];
         }
     }
@@ -114,7 +114,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.go = this;
             components.Add(c);
-            if (!Engine.building && activeInHierarchy) Engine.Wake(this);
+            if (!Engine.building && activeInHierarchy) Engine.Refresh(this);
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
