@@ -40,7 +40,7 @@ namespace TinyLight.Example
                     if (Execute(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : null))
                         RunFrames(1);
                 }
-                catch (Exception e) when (e is ArgumentException || e is FormatException)
+                catch (CommandError e)
                 {
                     System.Console.WriteLine(e.Message);
                 }
@@ -77,19 +77,19 @@ namespace TinyLight.Example
                     return true;
                 case "input":
                     GameObject field = Need(target);
-                    if (field.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(rest);
+                    if (field.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = Parse<bool>(rest);
                     else field.GetComponent<TMP_InputField>().text = rest ?? "";
                     return true;
                 case "key":
-                    Input.keysDown.Add(Enum.Parse<KeyCode>(target, true));
+                    Input.keysDown.Add(Parse<KeyCode>(target));
                     return true;
                 case "axis":
-                    Input.axes[target.Replace('_', ' ')] = float.Parse(rest, CultureInfo.InvariantCulture);
+                    Input.axes[target.Replace('_', ' ')] = Parse<float>(rest);
                     return true;
                 case "mouse":
-                    string[] parts = rest.Split(' ');
-                    Input.mousePosition = new Vector3(float.Parse(target, CultureInfo.InvariantCulture), float.Parse(parts[0], CultureInfo.InvariantCulture), 0);
-                    if (parts.Length > 1) Input.mouseButtonsDown.Add(int.Parse(parts[1]));
+                    string[] parts = (rest ?? "").Split(' ');
+                    Input.mousePosition = new Vector3(Parse<float>(target), Parse<float>(parts[0]), 0);
+                    if (parts.Length > 1) Input.mouseButtonsDown.Add(Parse<int>(parts[1]));
                     return true;
                 case "enter":
                 case "exit":
@@ -103,7 +103,7 @@ namespace TinyLight.Example
                     Need(rest == null ? target : target + " " + rest).SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
                     return true;
                 case "wait":
-                    RunFrames((int)Math.Ceiling(float.Parse(target, CultureInfo.InvariantCulture) / Engine.FrameTime));
+                    RunFrames((int)Math.Ceiling(Parse<float>(target) / Engine.FrameTime));
                     return false;
                 case "show":
                     Show(target == null ? null : Need(target));
@@ -129,16 +129,16 @@ namespace TinyLight.Example
 
         static GameObject Need(string path)
         {
-            if (path == null) throw new ArgumentException("an object path is needed");
-            return Lookup(path) ?? throw new ArgumentException("nothing found at " + path);
+            if (path == null) throw new CommandError("an object path is needed");
+            return Lookup(path) ?? throw new CommandError("nothing found at " + path);
         }
 
         /// <summary>What a click or a UnityEvent does: calls the method on the object's components, or its parents' as the event bubbles up.</summary>
         static void Call(GameObject go, string methodAndArg)
         {
-            if (methodAndArg == null) throw new ArgumentException("a method is needed");
+            if (methodAndArg == null) throw new CommandError("a method is needed");
             string[] words = methodAndArg.Split(' ', 2);
-            if (words[0] == "SetActive") { go.SetActive(bool.Parse(words[1])); return; }
+            if (words[0] == "SetActive") { go.SetActive(Parse<bool>(words.Length > 1 ? words[1] : null)); return; }
             if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
             if (Behind(go.transform)) { System.Console.WriteLine(go.name + " is behind the screen in front: nothing happens"); return; }
@@ -148,11 +148,11 @@ namespace TinyLight.Example
                 MethodInfo m = c.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (m == null) continue;
                 ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? null : new[] { Convert(words.Length > 1 ? words[1] : "", ps[0].ParameterType) };
+                object[] args = ps.Length == 0 ? null : new[] { Parse(words.Length > 1 ? words[1] : "", ps[0].ParameterType) };
                 if (Engine.Invoke(m, c, args) is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
                 return;
             }
-            throw new ArgumentException("no method " + words[0] + " on " + go.name);
+            throw new CommandError("no method " + words[0] + " on " + go.name);
         }
 
         /// <summary>The object stands on a canvas drawn behind the front one.</summary>
@@ -170,10 +170,21 @@ namespace TinyLight.Example
             return front;
         }
 
-        static object Convert(string value, Type type)
+        /// <summary>A value typed in a command; a mistyped one is the command's error, not the game's.</summary>
+        static object Parse(string value, Type type)
         {
-            if (type.IsEnum) return Enum.Parse(type, value);
-            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            try { return type.IsEnum ? Enum.Parse(type, value, true) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            {
+                throw new CommandError("not a " + type.Name + ": " + value);
+            }
+        }
+        static T Parse<T>(string value) => (T)Parse(value, typeof(T));
+
+        /// <summary>A mistyped command or a path that finds nothing: said, and the game goes on.</summary>
+        class CommandError : Exception
+        {
+            public CommandError(string message) : base(message) { }
         }
 
         /// <summary>Prints the shown texts, fields and pictures (on the whole screen, pictured buttons only) under the object, or the whole screen but the canvases hidden behind the front one.</summary>
