@@ -49,9 +49,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
         /// <summary>Called on a clone after its fields are copied, for state that must not be shared.</summary>
         internal virtual void OnCloned() { }
     }
