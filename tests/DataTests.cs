@@ -37,12 +37,13 @@ namespace TinyLight.Tests
         }
 
         [Fact]
-        public void EveryMapHasTheConfiguredRoomsAllReachableFromTheStart()
+        public void EveryMapHasTheConfiguredRoomsAllReachableFromTheStartAndEachRoadItsShareOfSpecialRooms()
         {
-            for (int seed = 0; seed < 50; seed++)
+            for (int seed = 0; seed < 200; seed++)
             {
                 UnityEngine.Random.InitState(seed);
                 List<List<Room>> blueprint = RandomMap.GetNewBlueprint(MapLevel.Level1);
+                Assert.All(blueprint.Take(3), road => Assert.True(road.Last().Type == RoomType.Spring && road.Count(r => r.Type == RoomType.Special) <= 1));
                 List<Room> rooms = blueprint.SelectMany(road => road).ToList();
                 Assert.Equal(12 + 2, rooms.Count);
                 Room start = rooms.Single(r => r.Type == RoomType.Start);

@@ -76,18 +76,6 @@ namespace TinyLight.Tests
         }
 
         [Fact]
-        public void EachRoadEndsInASpringAndHoldsItsShareOfSpecialRooms()
-        {
-            for (int seed = 0; seed < 200; seed++)
-            {
-                UnityEngine.Random.InitState(seed);
-                var map = RandomMap.GetNewBlueprint(MapLevel.Level1);
-                Assert.Equal(12, map.Take(3).Sum(road => road.Count));
-                Assert.All(map.Take(3), road => Assert.True(road.Last().Type == RoomType.Spring && road.Count(r => r.Type == RoomType.Special) <= 1));
-            }
-        }
-
-        [Fact]
         public void ClickingRoomsFollowsTheMapRules()
         {
             var play = Into(RoomType.NormalBattle);
