@@ -57,6 +57,7 @@ namespace TinyLight.Tests
             string s = Fight(type).Show("BattleRoom/Panel");
             MonsterAbstract m = M.CurrentMonster;
             Assert.Contains(m.GetType().Name, Enum.GetNames(pool));
+            Assert.Equal((3, 2, 2), (m.AtkWillList.Count, m.ShadowLevelReqList.Count, m.AtkIncreaseList.Count));
             Assert.Equal((G.InGameLevel, (float)m.Hp, 60f, true, true), (m.MonsterLevel, Get<Slider>(P + "MonsterHp/Bar").value, Get<Slider>(P + "LightValue/DLPanel").value,
                 Has(M.StatusMng, ST.AtkWillPlus), Get<Button>(P + "RoundEndButton").interactable));
             foreach (string line in new[] { "Round: 1", "Console: " + Say(CK.Console_Start), "PlayerNameText: Arthur", "MonsterNameText: " + m.GetMonsterName(),

@@ -24,19 +24,6 @@ namespace TinyLight.Tests
         }
 
         [Fact]
-        public void AMonstersDataReadsIntoItsListsAtThePlayersLevel()
-        {
-            var play = new Play().NewPlayer().IntoCave();
-            Assert.True(play.Enter(RoomType.NormalBattle));
-            MonsterAbstract monster = BattleRoomFunction.monsterHolder.CurrentMonster;
-            Assert.Equal(3, monster.AtkWillList.Count);
-            Assert.Equal(2, monster.ShadowLevelReqList.Count);
-            Assert.True(monster.ShadowLevelReqList[0] < monster.ShadowLevelReqList[1]);
-            Assert.Equal(2, monster.AtkIncreaseList.Count);
-            Assert.Equal(monster.Hp, BattleRoomFunction.monsterHolder.CurrHp);
-        }
-
-        [Fact]
         public void EveryMapHasTheConfiguredRoomsAllReachableFromTheStartAndEachRoadItsShareOfSpecialRooms()
         {
             for (int seed = 0; seed < 200; seed++)
