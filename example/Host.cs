@@ -23,7 +23,8 @@ namespace TinyLight.Example
         {
             Engine.Reset();
             Scenes.Register();
-            Capture(() => { Engine.LoadScene(Scenes.Title); RunFrames(1); });
+            Engine.LoadScene(Scenes.Title);
+            RunFrames(1);
         }
 
         /// <summary>Application.Quit was called: the command loop ends.</summary>
