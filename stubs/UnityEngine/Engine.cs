@@ -98,20 +98,28 @@ namespace UnityEngine
             Call(b, on ? "OnEnable" : "OnDisable");
         }
 
-        internal static void Call(Component c, string method)
+        /// <summary>A script's own method of that name, public or private (with no parameters when types are given).</summary>
+        internal static MethodInfo ScriptMethod(Component c, string method, Type[] types)
         {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (m == null) continue;
-                try
-                {
-                    object result = Invoke(m, c, null);
-                    if (result is IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
-                }
-                catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + " (" + c.GetType().Name + "." + method + ")\n" + e.StackTrace); }
-                return;
+                MethodInfo m = types == null ? t.GetMethod(method, flags) : t.GetMethod(method, flags, null, types, null);
+                if (m != null) return m;
             }
+            return null;
+        }
+
+        internal static void Call(Component c, string method)
+        {
+            MethodInfo m = ScriptMethod(c, method, Type.EmptyTypes);
+            if (m == null) return;
+            try
+            {
+                object result = Invoke(m, c, null);
+                if (result is IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
+            }
+            catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + " (" + c.GetType().Name + "." + method + ")\n" + e.StackTrace); }
         }
 
         /// <summary>One frame: Start, Update, physics, coroutines, destroys, scene loads; then the frame's input is cleared.</summary>

@@ -149,15 +149,11 @@ namespace UnityEngine
             bool received = false;
             foreach (var c in components.ToArray())
             {
-                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (m == null) continue;
-                    object result = Engine.Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
-                    if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
-                    received = true;
-                    break;
-                }
+                MethodInfo m = Engine.ScriptMethod(c, methodName, null);
+                if (m == null) continue;
+                object result = Engine.Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
+                if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+                received = true;
             }
             return received;
         }
