@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -32,41 +33,72 @@ namespace TinyLight.Example
 
         public string Run(string line)
         {
-            return Capture(() =>
+            TextWriter stdout = System.Console.Out;
+            buffer = new StringWriter();
+            System.Console.SetOut(buffer);
+            before = Lines(Screen());
+            appeared.Clear();
+            Engine.instantiated.Clear();
+            try
             {
                 string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0 || words[0].StartsWith("#")) return;
-                try
-                {
-                    if (Execute(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : null))
-                        RunFrames(1);
-                }
-                catch (CommandError e)
-                {
-                    System.Console.WriteLine(e.Message);
-                }
-                catch (Exception e)
-                {
-                    System.Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
-                }
-            });
+                if (words.Length == 0 || words[0].StartsWith("#")) return "";
+                if (Execute(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : null))
+                    RunFrames(1);
+            }
+            catch (CommandError e)
+            {
+                System.Console.WriteLine(e.Message);
+            }
+            catch (Exception e)
+            {
+                System.Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+            }
+            finally { System.Console.SetOut(stdout); }
+            // a text that appeared and went again within the frames is put where it appeared
+            HashSet<string> after = Lines(Screen());
+            StringBuilder printed = buffer.GetStringBuilder();
+            for (int i = appeared.Count - 1; i >= 0; i--)
+                if (!after.Contains(appeared[i].line)) printed.Insert(appeared[i].at, appeared[i].line + "\n");
+            return printed.ToString();
         }
 
-        static string Capture(Action action)
+        StringWriter buffer = new StringWriter();
+        HashSet<string> before = new HashSet<string>();
+        readonly List<(GameObject copy, string line, int at)> appeared = new List<(GameObject, string, int)>();
+
+        /// <summary>What the whole screen shows: every object but the canvases behind the front room's.</summary>
+        static string Screen()
         {
-            TextWriter stdout = System.Console.Out;
-            var buffer = new StringWriter();
-            System.Console.SetOut(buffer);
-            try { action(); }
-            finally { System.Console.SetOut(stdout); }
-            return buffer.ToString();
+            var lines = new StringBuilder();
+            int front = Front(true);
+            foreach (var go in Engine.All())
+                if (go.transform.parent == null) Print(go.transform, go.name, front, lines);
+            return lines.ToString();
+        }
+        static HashSet<string> Lines(string text) => new HashSet<string>(text.Split('\n'));
+
+        /// <summary>Notes, with the place in the output, what the copies made since the command began show for the first time.</summary>
+        void Watch()
+        {
+            if (Engine.instantiated.Count == 0) return;
+            int front = Front(true);
+            foreach (var copy in Engine.instantiated)
+            {
+                if (copy == null || Order(copy.transform) < front) continue;
+                var lines = new StringBuilder();
+                Print(copy.transform, Path(copy.transform), int.MinValue, lines);
+                foreach (string line in lines.ToString().Split('\n'))
+                    if (line != "" && !before.Contains(line) && !appeared.Exists(a => a.copy == copy && a.line == line))
+                        appeared.Add((copy, line, buffer.GetStringBuilder().Length));
+            }
         }
 
         /// <summary>Runs at least the given frames, then on until no coroutine or scene load is pending.</summary>
-        static void RunFrames(int frames)
+        void RunFrames(int frames)
         {
-            for (int i = 0; i < frames; i++) Engine.Frame();
-            for (int i = 0; i < MaxIdleFrames && Engine.HasPendingCoroutines; i++) Engine.Frame();
+            for (int i = 0; i < frames; i++) { Engine.Frame(); Watch(); }
+            for (int i = 0; i < MaxIdleFrames && Engine.HasPendingCoroutines; i++) { Engine.Frame(); Watch(); }
         }
 
         bool Execute(string command, string target, string rest)
@@ -94,14 +126,18 @@ namespace TinyLight.Example
                     return true;
                 case "enter":
                 case "exit":
-                    Engine.Touch(Need(target), Need(rest), command == "enter");
+                    GameObject one = Need(target), other = Need(rest);
+                    if (Shown(one) && Shown(other) && !Engine.Touch(one, other, command == "enter"))
+                        System.Console.WriteLine(one.name + " does not touch " + other.name + ": nothing happens");
                     return true;
                 case "stay":
-                    Need(target).SendMessage("OnTriggerStay2D", Need(rest).GetComponent<Collider2D>());
+                    GameObject staying = Need(target), touched = Need(rest);
+                    if (Shown(staying) && Shown(touched)) staying.SendMessage("OnTriggerStay2D", touched.GetComponent<Collider2D>());
                     return true;
                 case "hover":
                 case "leave":
-                    Need(rest == null ? target : target + " " + rest).SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
+                    GameObject pointed = Need(rest == null ? target : target + " " + rest);
+                    if (Shown(pointed)) pointed.SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
                     return true;
                 case "wait":
                     RunFrames((int)Math.Ceiling(Parse<float>(target) / Engine.FrameTime));
@@ -140,9 +176,9 @@ namespace TinyLight.Example
             if (methodAndArg == null) throw new CommandError("a method is needed");
             string[] words = methodAndArg.Split(' ', 2);
             if (words[0] == "SetActive") { go.SetActive(Parse<bool>(words.Length > 1 ? words[1] : null)); return; }
-            if (!go.activeInHierarchy) { System.Console.WriteLine(go.name + " is not shown: nothing happens"); return; }
+            if (!Shown(go)) return;
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
-            if (Behind(go.transform)) { System.Console.WriteLine(go.name + " is behind the screen in front: nothing happens"); return; }
+            if (Behind(go.transform)) { System.Console.WriteLine(go.name + " is covered by what is in front: nothing happens"); return; }
             for (Transform t = go.transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.Components)
             {
@@ -156,18 +192,28 @@ namespace TinyLight.Example
             throw new CommandError("no method " + words[0] + " on " + go.name);
         }
 
-        /// <summary>The object stands on a canvas drawn behind the front one.</summary>
-        static bool Behind(Transform t)
+        /// <summary>A hidden object takes no click, pointer or contact: said.</summary>
+        static bool Shown(GameObject go)
         {
-            while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
-            return t != null && t.GetComponent<Canvas>().sortingOrder < Front();
+            if (!go.activeInHierarchy) System.Console.WriteLine(go.name + " is not shown: nothing happens");
+            return go.activeInHierarchy;
         }
 
-        static int Front()
+        /// <summary>The object stands on a canvas drawn behind the front one, or is covered by a panel on a canvas of its own
+        /// (an object on no canvas stands with the room in front).</summary>
+        static bool Behind(Transform t) => Order(t) < Front(false);
+        static int Order(Transform t)
+        {
+            while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
+            return t == null ? 1 : t.GetComponent<Canvas>().sortingOrder;
+        }
+
+        /// <summary>The sorting order of the front canvas: of the rooms' canvases only, or of every canvas, the panels drawn over them too.</summary>
+        static int Front(bool rooms)
         {
             int front = int.MinValue;
             foreach (var go in Engine.All())
-                if (go.activeInHierarchy && go.GetComponent<Canvas>() is Canvas c) front = Math.Max(front, c.sortingOrder);
+                if (go.activeInHierarchy && go.GetComponent<Canvas>() is Canvas c && (!rooms || go.transform.parent == null)) front = Math.Max(front, c.sortingOrder);
             return front;
         }
 
@@ -200,12 +246,7 @@ namespace TinyLight.Example
                 output.AppendLine(root.activeInHierarchy ? "" : ", hidden");
                 Print(t, Path(t), int.MaxValue, output);
             }
-            else
-            {
-                int front = Front();
-                foreach (var go in Engine.All())
-                    if (go.transform.parent == null) Print(go.transform, go.name, front, output);
-            }
+            else output.Append(Screen());
             System.Console.Write(output.ToString());
         }
 

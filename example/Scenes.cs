@@ -35,6 +35,8 @@ namespace TinyLight.Example
             return go;
         }
         static GameObject Hidden(GameObject go) { go.SetActive(false); return go; }
+        /// <summary>A panel drawn over the rooms, on a canvas of its own: it covers what is behind it.</summary>
+        static GameObject OnTop(GameObject panel, int order) { panel.AddComponent<Canvas>().sortingOrder = order; return panel; }
         static GameObject Text(string name, GameObject parent, params Type[] more)
         {
             GameObject go = Obj(name, parent, more);
@@ -70,7 +72,7 @@ namespace TinyLight.Example
             var gameSettings = panel.GetComponent<GameSettings>();
             gameSettings.languageToggleList = new[] { en, ch };
             gameSettings.confirmButton = Button("ConfirmButton", panel, UILocalKey.Settings_Confirm);
-            Button("CloseButton", panel);
+            Pictured(Button("CloseButton", panel));
             Button("QuitButton", panel, UILocalKey.GameStart_Exit);
             Hidden(panel);
             GameObject tutorial1 = Hidden(Obj("Tutorial1", settings));
@@ -83,10 +85,10 @@ namespace TinyLight.Example
             Label(UILocalKey.Tut2_Des3, tutorial2);
 
             GameObject cm = Tagged("ConfirmAndMessage", "ConfirmAndMessage", null, typeof(ConfirmAndMessage));
-            GameObject message = Hidden(Obj("MessagePanel", cm));
+            GameObject message = Hidden(OnTop(Obj("MessagePanel", cm), 3));
             Text("MessageText", Obj("Image", message));
             Button("Button", message, UILocalKey.Msg_Confirm);
-            GameObject confirm = Hidden(Obj("ConfirmPanel", cm));
+            GameObject confirm = Hidden(OnTop(Obj("ConfirmPanel", cm), 3));
             Text("ConfirmText", Obj("Image", confirm));
             Button("ConfirmButton", confirm, UILocalKey.Cfm_Confirm);
             Button("CancelButton", confirm, UILocalKey.Cfm_Cancel);
@@ -124,11 +126,12 @@ namespace TinyLight.Example
 
         static void BuildStart()
         {
-            GameObject player = Tagged("Player", "Player", null, typeof(Rigidbody2D), typeof(Animator), typeof(Collider2D), typeof(Movement2D), typeof(PlayerInteraction));
+            // the player stands among the props, which face the camera: walking follows the turned view
+            GameObject props = Obj("Props", null, typeof(FaceToCamera));
+            GameObject player = Tagged("Player", "Player", props, typeof(Rigidbody2D), typeof(Animator), typeof(Collider2D), typeof(Movement2D), typeof(PlayerInteraction));
             player.GetComponent<PlayerInteraction>().FKeyTypes = Arts("FKey_Cave", "FKey_Lamp");
             GameObject rig = Obj("CameraRig", null, typeof(QERotate));
             Tagged("Camera", "MainCamera", rig, typeof(Camera), typeof(CameraFov));
-            GameObject props = Obj("Props", null, typeof(FaceToCamera));
             Obj("Lamp", props, typeof(Collider2D), typeof(LampScript));
             Obj("Cave", props, typeof(Collider2D));
             GameObject canvas = Obj("Canvas", null);
@@ -221,7 +224,7 @@ namespace TinyLight.Example
             Obj("PlayerIcon", null, typeof(Image), typeof(PlayerIcon));
             GameObject provider = Tagged("LightGraceProvider", "LightGraceProvider", null, typeof(DisplayPickPlan));
             var display = provider.GetComponent<DisplayPickPlan>();
-            display.panel = Hidden(Obj("Panel", provider));
+            display.panel = Hidden(OnTop(Obj("Panel", provider), 2));
             display.title = Text("Title", display.panel);
             display.lightGraceList = Obj("List", display.panel, typeof(ContentSizeFitter));
             GameObject des = Obj("MouseOverDes", null, typeof(HorizontalLayoutGroup));
@@ -314,7 +317,7 @@ namespace TinyLight.Example
             mip.maTitle = Text("MATitle", monsterInfo);
             mip.maText = Text("MAText", monsterInfo);
 
-            brf.resultPanelWin = Hidden(Obj("ResultPanelWin", panel, typeof(ResultPanelButtonFunction)));
+            brf.resultPanelWin = Hidden(OnTop(Obj("ResultPanelWin", panel, typeof(ResultPanelButtonFunction)), 2));
             GameObject winImage = Obj("Image", brf.resultPanelWin);
             Label(UILocalKey.BR_Win_WinText, winImage);
             GameObject result = Obj("ResultText", winImage);
@@ -325,7 +328,7 @@ namespace TinyLight.Example
                 Text("AddValue", line);
             }
             Button("Button", brf.resultPanelWin, UILocalKey.Msg_Confirm);
-            brf.resultPanelLose = Hidden(Obj("ResultPanelLose", panel, typeof(ResultPanelButtonFunction)));
+            brf.resultPanelLose = Hidden(OnTop(Obj("ResultPanelLose", panel, typeof(ResultPanelButtonFunction)), 2));
             GameObject loseImage = Obj("Image", brf.resultPanelLose);
             Label(UILocalKey.BR_Lose_LoseText, loseImage);
             Text("ResultText", loseImage);

@@ -90,8 +90,8 @@ namespace TinyLight.Tests
             G.SetCurrLightValue(3);
             Assert.True(Log.EndsWith(Say(CK.MB_Starlight_SV)) && M.CurrShadowValue == shadow - 13);
             play.Run(Lamp("Skills/0"));
-            Assert.Equal((1f, true, 1, "Lv1", "3.0%"), (Stone(0).CurrChargeValue, Log.EndsWith(Say(CK.LightValue_NotEnough)), G.CurrLVLevel,
-                Get<Animator>(P + "LightValue/LampAnim").triggers.Last(), Text("MapLevel1/MapPanel/CornerInfoBox/LightValue/text")));
+            Assert.Equal((1f, true, 1, "3.0%"), (Stone(0).CurrChargeValue, Log.EndsWith(Say(CK.LightValue_NotEnough)), G.CurrLVLevel,
+                Text("MapLevel1/MapPanel/CornerInfoBox/LightValue/text")));
             play.Run("mouse 1920 1080 1", "mouse 1920 1080");
             Assert.Equal(home, lamp.localPosition);
         }

@@ -81,7 +81,6 @@ namespace TinyLight.Tests
             var play = Into(RoomType.NormalBattle);
             Room battle = P.CurrRoom, next = battle.LinkingRoom[0];
             Assert.Equal("BattleRoom", Front);
-            Assert.Null(Click(play, battle));
             play.Run("call BattleRoom/Panel/SeeMap SeeMap");
             Assert.True(Front == "MapLevel1" && On(M + "BackToRoom"));
             Assert.Equal(L(Map_Current), Click(play, battle));
@@ -163,9 +162,10 @@ namespace TinyLight.Tests
             Assert.Equal(999 - 75 - 100 - 30 - 60 - 90, P.InGameGold);
             Assert.Equal(L(SpringRoomPowerGone), Said(play));
             Assert.False(On(Opt + 1) || On(Opt + 2) || On(Opt + 3) || On("SpringRoom/Options/Description"));
-            // a language switch writes the titles again but keeps the spent options
-            play.Run("call " + M + "MapMenu/SettingsButton OpenSettingsPanel", "input Settings/Panel/Ch true", "call Settings/Panel/Ch ClickLanguageToggle", "call Settings/Panel/ConfirmButton ClickConfirmButton");
-            Assert.Equal(2, Go("SpringRoom/ScriptTexts").transform.childCount);
+            // a language switch from the map's menu writes the titles again but keeps the spent options
+            play.Run("call SpringRoom/SeeMap SeeMap", "call " + M + "MapMenu/SettingsButton OpenSettingsPanel", "input Settings/Panel/Ch true", "call Settings/Panel/Ch ClickLanguageToggle",
+                "call Settings/Panel/ConfirmButton ClickConfirmButton", "call " + M + "BackToRoom BackToRoom");
+            Assert.Equal((LocalLanguage.Ch, 2), (PlayerInfoHolder.localization.CurrentLanguage, Go("SpringRoom/ScriptTexts").transform.childCount));
             Assert.Equal(L(SpringRoomTitle1), Text("SpringRoom/ScriptTexts/Text_Appear(Clone)"));
             Assert.False(On(Opt + 1));
             // another spring, entered by a back room, offers all again

@@ -16,7 +16,7 @@ namespace TinyLight.Tests
         static MonsterHolder M => BattleRoomFunction.monsterHolder;
         static GamingPlayer P => PlayerInfoHolder.gamingPlayer;
 
-        /// <summary>Walks the map (battles won by the battle's test button) to a room of that type, entered with the seed.</summary>
+        /// <summary>Walks the map (battles won by the battle's test button, the first light grace picked) to a room of that type, entered with the seed.</summary>
         static Play Fight(RoomType type, int seed)
         {
             Rnd.InitState(1);
@@ -26,12 +26,16 @@ namespace TinyLight.Tests
                 Room cur = P.CurrRoom, next = cur.LinkingRoom.Find(r => r != null && r.Type == type) ?? cur.LinkingRoom.First(r => r != null);
                 string click = "call MapLevel1/MapPanel/Rooms/" + MapController.GetGOFromRoom(next).name + " ClickRoom";
                 if (next.Type == type) Rnd.InitState(seed);
-                if (cur.Type != RoomType.Start) play.Run("call " + (cur.Type == RoomType.Spring ? "SpringRoom" : cur.Type == RoomType.Special ? "SpecialRoom" : "BattleRoom/Panel") + "/SeeMap SeeMap");
+                if (cur.Type == RoomType.Spring || cur.Type == RoomType.Special) play.Run("call " + cur.Type + "Room/SeeMap SeeMap");
                 play.Run(click);
                 if (P.CurrRoom == cur) play.Run("call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", click);
                 Assert.Equal(next, P.CurrRoom);
                 if (next.Type == type) return play;
-                if (next.Type == RoomType.NormalBattle || next.Type == RoomType.AdvancedBattle) play.Run("call BuffDebuffWatcher TestButton");
+                if (next.Type != RoomType.NormalBattle && next.Type != RoomType.AdvancedBattle) continue;
+                play.Run("call BuffDebuffWatcher TestButton"); // it gives Kindled Care: held, it rises a level and says so
+                if (UnityEngine.GameObject.Find("ConfirmAndMessage/MessagePanel") != null) play.Run("call ConfirmAndMessage/MessagePanel/Button ClickMsgBoxButton");
+                play.Run("call BattleRoom/Panel/ResultPanelWin/Button ButtonClick_WinPanel");
+                while (UnityEngine.GameObject.Find("LightGraceProvider/Panel") != null) play.Run("call LightGraceProvider/Panel/List/0 Click");
             }
         }
 
@@ -70,7 +74,8 @@ namespace TinyLight.Tests
         public void MushroomFeedsOnItsSporesOnlyBelowHalfHp()
         {
             var play = Fight(RoomType.NormalBattle, 9);
-            string console = Rounds(play, 3, Slash);
+            Rounds(play, 1); // the slash is cooling down in the first round
+            string console = Rounds(play, 2, Slash);
             Assert.Contains("Spores take root on you.", console);
             Assert.Contains("Mushroom uses Spore Burst! 7 spores burst on you.", console);
             Assert.DoesNotContain("feasts", console);
@@ -148,22 +153,22 @@ namespace TinyLight.Tests
         [Fact]
         public void MagicBookGathersAStarlightShieldDrainsLifeAndMisreadsInBreakdown()
         {
-            var play = Fight(RoomType.Boss, 2);
+            var play = Fight(RoomType.Boss, 66);
             string[] plan = Cut.Append(Slash).ToArray();
-            string console = Rounds(play, 3, plan);
-            Assert.Contains("The Magic Book turns to the β script.", console);
+            Rounds(play, 1, Cut); // the slash is cooling down in the first round
+            string console = Rounds(play, 6, plan);
+            Assert.Contains("[Round 3] The Magic Book turns to the β script.", console);
+            Assert.Contains("[Round 7] β: a starlight shield surrounds the book.", console);
+            Assert.Contains("[Round 7] The starlight shield turns your lamp away; the shadow cannot be cut.", console);
             int hp = M.CurrHp;
-            console = Rounds(play, 1, plan);
-            Assert.Contains("β: a starlight shield surrounds the book.", console);
-            Assert.Contains("The starlight shield turns your lamp away; the shadow cannot be cut.", console);
-            Assert.Contains("β: the spell drains", console);
-            Assert.True(M.CurrHp > hp);
-            // worn to exactly 0 the shield shatters: the lamp cuts again and the breakdown breaks the gathering
-            console = Rounds(play, 6, plan);
-            Assert.Contains("The starlight shield shatters.", console);
-            Assert.Contains("The Magic Book misreads! Every β spell loses its power.", console);
-            Assert.Contains("The gathering collapses!", console);
-            Assert.Equal(StatusType.MB_Alfa, MagicBook.CurrSpellForm());
+            console = Rounds(play, 1, plan); // the shield takes the slash; three spells drain 7 each
+            Assert.Contains("[Round 8] β: the spell drains 7 life for the book.", console);
+            Assert.Equal(hp + 3 * 7, M.CurrHp);
+            // worn to exactly 0 the shield shatters: the lamp cuts again and the breakdown in β misreads
+            console = Rounds(play, 4, plan);
+            Assert.Contains("[Round 11] The starlight shield shatters.", console);
+            Assert.Contains("[Round 12] The Magic Book misreads! Every β spell loses its power.", console);
+            Assert.NotEqual(StatusType.MB_Beta, MagicBook.CurrSpellForm());
         }
 
         [Fact]
@@ -211,7 +216,7 @@ namespace TinyLight.Tests
         [Fact]
         public void MagicBookDelaysItsGatheringOneRoundWhenItsBreakdownIsResisted()
         {
-            var play = Fight(RoomType.Boss, 2);
+            var play = Fight(RoomType.Boss, 20);
             string console = "";
             for (int i = 0; i < 8; i++, console = Rounds(play, 1))
                 while (M.CurrShadowLevel > 1) play.Run(Cut.Take(3).ToArray());

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using TinyLight.Example;
 using Xunit;
 
@@ -9,11 +10,23 @@ namespace TinyLight.Tests
     {
         public readonly Host Host = new Host();
 
-        /// <summary>Runs the lines and returns what they printed; no script may throw on the way.</summary>
+        /// <summary>What the start says when it refuses a command: a mistyped one, or a click, pointer or contact that does nothing.</summary>
+        static readonly Regex Refusal = new Regex("(?m)^(nothing found at|no method |not a |unknown command|an object path is needed|a method is needed)|: nothing happens$");
+
+        /// <summary>Runs the lines and returns what they printed; no script may throw and no line be refused on the way.</summary>
         public string Run(params string[] lines)
         {
             string output = string.Concat(lines.Select(Host.Run));
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotMatch(Refusal, output);
+            return output;
+        }
+
+        /// <summary>Runs a line that the screen must refuse: it does nothing, and says so.</summary>
+        public string Refused(string line)
+        {
+            string output = Host.Run(line);
+            Assert.Matches(Refusal, output);
             return output;
         }
 
@@ -30,12 +43,15 @@ namespace TinyLight.Tests
             return this;
         }
 
-        /// <summary>From the Start scene into the cave: the lamp is taken and the Map scene loads.</summary>
+        /// <summary>From the Start scene into the cave: the lamp is taken if it is still there, and the Map scene loads.</summary>
         public Play IntoCave()
         {
-            Run("enter Player Lamp", "key F");
-            ReadToTheEnd();
-            Run("exit Player Lamp", "enter Player Cave", "key F", "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton", "exit Player Cave");
+            if (!PlayerInfoHolder.playerInfo.HasTakenLamp)
+            {
+                Run("enter Player Lamp", "key F");
+                ReadToTheEnd();
+            }
+            Run("enter Player Cave", "key F", "call ConfirmAndMessage/ConfirmPanel/ConfirmButton ClickCfmBoxButton");
             return this;
         }
 

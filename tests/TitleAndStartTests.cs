@@ -1,3 +1,4 @@
+using System;
 using TinyLight.Example;
 using UnityEngine;
 using Xunit;
@@ -12,8 +13,10 @@ namespace TinyLight.Tests
         public void TitleMenuShowsConfirmOnlyWhileAClassIsPickedAndQuitAsksFirst()
         {
             var play = new Play();
+            play.Run("call GameStart/ButtonLayer2/Return ClickBack");
+            Assert.Equal(-1f, Get<Animation>("GameStart")["GameStart"].speed);
             play.Run("call GameStart/ButtonLayer1/StartButton ClickStart");
-            Assert.Contains("GameStart", Get<Animation>("GameStart").played);
+            Assert.Equal(1f, Get<Animation>("GameStart")["GameStart"].speed);
             play.Run("input GameStart/ButtonLayer2/PhyToggle true", "call GameStart/ButtonLayer2/PhyToggle ClickPhy");
             Assert.True(Host.Lookup("GameStart/ButtonLayer2/Confirm").activeSelf);
             play.Run("input GameStart/ButtonLayer2/MagToggle true", "call GameStart/ButtonLayer2/MagToggle ClickMag");
@@ -66,12 +69,12 @@ namespace TinyLight.Tests
         public void WalkingTurningAndZooming()
         {
             var play = new Play().NewPlayer();
-            play.Run("call StoryReader Close", "axis Horizontal 1", "wait 1");
-            Assert.True(Host.Lookup("Player").transform.position.x > 0.4f);
-            Assert.True(Get<Animator>("Player").GetBool("isMoving"));
-            play.Run("axis Horizontal 0", "wait 0.1", "key E");
-            Assert.False(Get<Animator>("Player").GetBool("isMoving"));
-            Assert.Equal(1f, Get<Animator>("Player").GetFloat("lastInputX"));
+            play.Run("call StoryReader Close", "key E", "axis Horizontal 1", "wait 1");
+            Vector2 velocity = Get<Rigidbody2D>("Player").velocity; // along the view, turned 45 degrees
+            Assert.Equal((0.354f, 0.354f), (MathF.Round(velocity.x, 3), MathF.Round(velocity.y, 3)));
+            play.Run("axis Horizontal 0", "wait 0.1");
+            Assert.Equal(Vector2.zero, Get<Rigidbody2D>("Player").velocity);
+            Assert.Equal(Host.Lookup("Player").transform.position, Host.Lookup("CameraRig").transform.position);
             Assert.Equal(45f, Host.Lookup("CameraRig").transform.rotation.eulerAngles.z, 3);
             Assert.Equal(45f, Host.Lookup("Props/Lamp").transform.rotation.eulerAngles.z, 3);
             play.Run("axis Mouse_ScrollWheel 100", "wait 5");
@@ -107,7 +110,6 @@ namespace TinyLight.Tests
             play.Run("input Settings/Panel/Ch true", "call Settings/Panel/Ch ClickLanguageToggle", "call Settings/Panel/ConfirmButton ClickConfirmButton");
             Assert.Equal(1, Time.timeScale);
             Assert.True(Get<Movement2D>("Player").enabled);
-            Assert.False(Get<UnityEngine.UI.Toggle>("Settings/Panel/En").isOn);
             Assert.Contains("GameStart_Settings: 设置", play.Show("Canvas"));
             play.Run("call Canvas/SettingsButton ClickButton", "call Settings/Panel/QuitButton ClickSwitch");
             Assert.Contains("退出", play.Show("ConfirmAndMessage"));

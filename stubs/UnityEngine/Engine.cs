@@ -21,6 +21,8 @@ namespace UnityEngine
         /// <summary>Set when Application.Quit is called.</summary>
         public static bool quitRequested;
         internal static readonly List<KeyValuePair<GameObject, Collider2D>> contacts = new List<KeyValuePair<GameObject, Collider2D>>();
+        /// <summary>The copies Object.Instantiate made, for the host to watch what they show; the host empties it.</summary>
+        public static readonly List<GameObject> instantiated = new List<GameObject>();
 
         public static void RegisterScene(string name, Action build) => sceneBuilders[name] = build;
         /// <summary>Builds a prefab outside every scene and registers it for Resources.Load.</summary>
@@ -34,17 +36,19 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine, resource and setting, for a new game in the same process.</summary>
         public static void Reset()
         {
-            roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); sceneBuilders.Clear(); resources.Clear(); contacts.Clear();
+            roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); sceneBuilders.Clear(); resources.Clear(); contacts.Clear(); instantiated.Clear();
             pendingLoad = null; quitRequested = false; Time.timeScale = 1; Input.Clear(); Input.axes.Clear();
         }
 
-        /// <summary>A trigger contact begins or ends, as the physics would report it; while it lasts OnTriggerStay2D comes each frame.</summary>
-        public static void Touch(GameObject go, GameObject other, bool begin)
+        /// <summary>A trigger contact begins or ends, as the physics would report it; while it lasts OnTriggerStay2D comes each frame.
+        /// False where there is no contact: the other has no collider, or a contact that is not there ends.</summary>
+        public static bool Touch(GameObject go, GameObject other, bool begin)
         {
             var pair = new KeyValuePair<GameObject, Collider2D>(go, other.GetComponent<Collider2D>());
-            contacts.RemoveAll(p => p.Key == go && p.Value == pair.Value);
+            if (pair.Value == null || contacts.RemoveAll(p => p.Key == go && p.Value == pair.Value) == 0 && !begin) return false;
             if (begin) contacts.Add(pair);
             go.Receive(begin ? "OnTriggerEnter2D" : "OnTriggerExit2D", pair.Value);
+            return true;
         }
 
         /// <summary>Invokes a script's method; an exception in it surfaces as the script's own.</summary>
@@ -80,12 +84,20 @@ namespace UnityEngine
             foreach (var root in roots.ToArray()) Refresh(root.gameObject);
         }
 
-        /// <summary>Brings an object and its children in line with their active state: Awake, OnEnable, OnDisable; a hidden object's coroutines stop.</summary>
+        /// <summary>Brings an object and its children in line with their active state: Awake, OnEnable, OnDisable; a hidden object's coroutines stop
+        /// and its trigger contacts end, with OnTriggerExit2D to both sides.</summary>
         internal static void Refresh(GameObject go)
         {
             foreach (var c in go.components.ToArray()) if (c is Behaviour b) Refresh(b);
             foreach (var child in go.transform.children.ToArray()) Refresh(child.gameObject);
-            if (!go.activeInHierarchy) foreach (var co in coroutines) if (co.owner.go == go) co.done = true;
+            if (go.activeInHierarchy) return;
+            foreach (var co in coroutines) if (co.owner.go == go) co.done = true;
+            foreach (var pair in contacts.FindAll(p => p.Key == go || p.Value.go == go))
+            {
+                contacts.Remove(pair);
+                pair.Key.Receive("OnTriggerExit2D", pair.Value);
+                pair.Value.go.Receive("OnTriggerExit2D", pair.Key.GetComponent<Collider2D>());
+            }
         }
         internal static void Refresh(Behaviour b)
         {
@@ -128,8 +140,7 @@ namespace UnityEngine
             foreach (var go in new List<GameObject>(All()))
                 foreach (var c in go.components.ToArray())
                     if (c is MonoBehaviour b && b.isActiveAndEnabled && !b.destroyed && !b.started) { b.started = true; Call(b, "Start"); }
-            foreach (var pair in contacts.ToArray())
-                if (pair.Key.activeInHierarchy && pair.Value != null) pair.Key.Receive("OnTriggerStay2D", pair.Value);
+            foreach (var pair in contacts.ToArray()) pair.Key.Receive("OnTriggerStay2D", pair.Value);
             foreach (var go in new List<GameObject>(All()))
                 foreach (var c in go.components.ToArray())
                     if (c is MonoBehaviour b && b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
@@ -156,22 +167,17 @@ namespace UnityEngine
 
         internal static void Step(Coroutine co)
         {
-            while (co.stack.Count > 0)
+            if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; return; }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); co.done = true; return; }
+            if (!more) { co.done = true; return; }
+            switch (co.routine.Current)
             {
-                if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; return; }
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); co.done = true; return; }
-                if (!more) { co.stack.Pop(); continue; }
-                switch (top.Current)
-                {
-                    case WaitForSeconds w: co.wait = w.seconds; return;
-                    case IEnumerator nested: co.stack.Push(nested); continue;
-                    default: co.wait = 0; return;
-                }
+                case WaitForSeconds w: co.wait = w.seconds; return;
+                case WaitForFixedUpdate _: co.wait = FrameTime; return; // no fixed step while the time scale is 0
+                default: co.wait = 0; return;
             }
-            co.done = true;
         }
 
         static void DestroyNow(Object obj)
@@ -229,17 +235,10 @@ namespace UnityEngine
                     if (!ours && !f.IsPublic) continue;
                     object v = f.GetValue(from);
                     if (v is Object o && map.TryGetValue(o, out var mapped)) v = mapped;
-                    else if (v is Object[] arr)
-                    {
-                        var copyArr = (Object[])arr.Clone();
-                        for (int i = 0; i < copyArr.Length; i++) if (copyArr[i] != null && map.TryGetValue(copyArr[i], out var m)) copyArr[i] = m;
-                        v = copyArr;
-                    }
                     f.SetValue(to, v);
                 }
             }
             if (from is Behaviour fb) ((Behaviour)to).enabled = fb.enabled;
-            to.OnCloned();
         }
     }
 }

@@ -16,10 +16,8 @@ namespace UnityEngine
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.destroyQueue.Add(obj); }
@@ -35,6 +33,7 @@ namespace UnityEngine
             GameObject src = original is Component c ? c.gameObject : original as GameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = Engine.Clone(src, parent, map);
+            Engine.instantiated.Add(copy);
             Engine.Refresh(copy);
             return (T)map[original];
         }
@@ -49,8 +48,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        /// <summary>Called on a clone after its fields are copied, for state that must not be shared.</summary>
-        internal virtual void OnCloned() { }
     }
 
     public class Behaviour : Component
@@ -66,7 +63,7 @@ namespace UnityEngine
 
     public class Coroutine
     {
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal float wait;
         internal bool done;
@@ -76,8 +73,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var co = new Coroutine { owner = this };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(co);
             Engine.Step(co);
             return co;
@@ -139,10 +135,10 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.Refresh(this);
         }
 
-        /// <summary>Calls the method, public or private, on every component of the object.</summary>
+        /// <summary>Calls the method, public or private, on every component of the object; an inactive object gets nothing, as in Unity.</summary>
         public void SendMessage(string methodName, object value = null)
         {
-            if (!Receive(methodName, value)) Debug.Log("SendMessage " + methodName + " has no receiver on " + name);
+            if (activeInHierarchy && !Receive(methodName, value)) Debug.Log("SendMessage " + methodName + " has no receiver on " + name);
         }
         internal bool Receive(string methodName, object value)
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public override bool Equals(object o) => o is Vector2 v && v == this;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode();
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -57,7 +56,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Rect
@@ -66,7 +64,7 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperRight }
 
     public enum KeyCode { None, Escape, E, F, Q }
 
@@ -161,16 +159,12 @@ namespace UnityEngine
         public Vector2 velocity;
     }
 
-    /// <summary>Records the parameters it was told; nothing is animated.</summary>
+    /// <summary>Takes the parameters it is told; nothing is animated.</summary>
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public readonly List<string> triggers = new List<string>();
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetTrigger(string name) => triggers.Add(name);
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
+        public void SetFloat(string name, float value) { }
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
     }
 
     public class AnimationState
@@ -178,22 +172,14 @@ namespace UnityEngine
         public float speed = 1, time, length = 1;
     }
 
-    /// <summary>Records the clips it was told to play; nothing is animated.</summary>
+    /// <summary>Keeps its clips' states; Play only says whether the clip is there, nothing is animated.</summary>
     public class Animation : Behaviour
     {
-        Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public List<string> played = new List<string>();
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public void AddClip(string name) => states[name] = new AnimationState();
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : null;
-        public bool Play() { played.Add(""); return true; }
-        public bool Play(string animation) { if (!states.ContainsKey(animation)) return false; played.Add(animation); return true; }
-        internal override void OnCloned()
-        {
-            var own = new Dictionary<string, AnimationState>();
-            foreach (var pair in states) own[pair.Key] = new AnimationState { length = pair.Value.length };
-            states = own;
-            played = new List<string>();
-        }
+        public bool Play() => true;
+        public bool Play(string animation) => states.ContainsKey(animation);
     }
 
     public class Camera : Behaviour
