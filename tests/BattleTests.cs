@@ -105,9 +105,9 @@ namespace TinyLight.Tests
             play.Run(Skill(2));
             Assert.Equal((1, 3), (Int(G.StatusMng, ST.Knight_LightBlade), Stone(2).CurrCoolDown));
             float shadow = M.CurrShadowValue;
-            int hp = M.CurrHp;
+            int hp = M.CurrHp - Mathf.CeilToInt(G.GetFinalAtk() * G.GetPlayerDMGUpRate() * M.GetFinalPdefRate() * M.GetFinalTakeDmgDownRate());
             play.Run(Skill(0)); // the lit blade cuts 5 shadow, the slash stays ready
-            Assert.Equal((true, shadow - 5, 0, 0), (M.CurrHp < hp, M.CurrShadowValue, Int(G.StatusMng, ST.Knight_LightBlade), Stone(0).CurrCoolDown));
+            Assert.Equal((hp, shadow - 5, 0, 0), (M.CurrHp, M.CurrShadowValue, Int(G.StatusMng, ST.Knight_LightBlade), Stone(0).CurrCoolDown));
             play.Run(Lamp("Skills/0"));
             float back = Stone(0).CurrChargeValue / G.GetCurrLVConsume(), light = G.CurrLightValue + back;
             play.Run(Skill(0));
@@ -123,8 +123,9 @@ namespace TinyLight.Tests
             Assert.Equal(3, Int(M.StatusMng, ST.Mage_MLMark));
             G.BuffMng.AddBuff(NewBuffType.CRate, 1, 9);
             G.SetCurrHp(100);
-            play.Run(Skill(2)); // the full moon's crit heals and spends the marks
-            Assert.Equal((false, true), (Has(M.StatusMng, ST.Mage_MLMark), G.CurrHp > 100));
+            int healed = 100 + Mathf.CeilToInt(0.25f * 2 * G.GetFinalAtk() * G.GetPlayerDMGUpRate() * (G.GetFinalCriDmg() + 0.1f * 3));
+            play.Run(Skill(2)); // the full moon's crit, 10% stronger a mark, heals a quarter of its blow and spends the marks
+            Assert.Equal((false, healed), (Has(M.StatusMng, ST.Mage_MLMark), G.CurrHp));
         }
 
         [Fact]

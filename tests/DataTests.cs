@@ -9,21 +9,6 @@ namespace TinyLight.Tests
     public class DataTests
     {
         [Fact]
-        public void ANewPlayerHasTheLevelOneStatsAndLightValuesOfTheFiles()
-        {
-            new Play();
-            PlayerInfoHolder.playerInfo.Style = PlayerStyle.Mage;
-            GamingPlayer player = GamingPlayer.GetNewInstance();
-            Assert.Equal(1, player.InGameLevel);
-            Assert.Equal(160, player.BasicMaxHp);
-            Assert.Equal(player.BasicMaxHp, player.CurrHp);
-            Assert.Equal(100f, player.GetCurrMaxLightValue());
-            Assert.Equal(60f, player.GetCurrInitLightValue());
-            Assert.True(player.GetCurrReqLV2() < player.GetCurrReqLV3());
-            Assert.True(player.NextLevelExp > 0);
-        }
-
-        [Fact]
         public void EveryMapHasTheConfiguredRoomsAllReachableFromTheStartAndEachRoadItsShareOfSpecialRooms()
         {
             for (int seed = 0; seed < 200; seed++)

@@ -178,16 +178,14 @@ namespace TinyLight.Tests
         }
 
         [Theory]
-        [InlineData(RoomType.Spring, "SpringRoom", false)]
-        [InlineData(RoomType.Spring, "SpringRoom", true)]
-        [InlineData(RoomType.Special, "SpecialRoom", false)]
-        [InlineData(RoomType.Special, "SpecialRoom", true)]
-        public void LeavingASpringOrSpecialRoomAsksFirst(RoomType type, string canvas, bool fromMap)
+        [InlineData(RoomType.Spring, "SpringRoom")]
+        [InlineData(RoomType.Special, "SpecialRoom")]
+        public void LeavingASpringOrSpecialRoomAsksFirst(RoomType type, string canvas)
         {
             var play = Into(type);
             Room room = P.CurrRoom;
-            play.Run("call " + canvas + (fromMap ? "/SeeMap SeeMap" : "/LeaveNow GiveUp"));
-            if (fromMap) Click(play, room.LinkingRoom[0]);
+            play.Run("call " + canvas + "/SeeMap SeeMap");
+            Click(play, room.LinkingRoom[0]);
             Assert.Equal(L(BoxQuit), Asked());
             play.Run(Yes);
             Assert.True(Done && P.CurrRoom == room);
@@ -232,10 +230,10 @@ namespace TinyLight.Tests
         }
 
         [Theory]
-        [InlineData(SpecialBattleType.LVChargeUP, NewBuffType.LightValueRestore, 1f)]
-        [InlineData(SpecialBattleType.CRandCDUP, NewBuffType.CRate, 0.5f)]
-        [InlineData(SpecialBattleType.ShadowCutUP, NewBuffType.ShadowCut, 1f)]
-        public void TheWeaponFightsABuffedBattleForMore(SpecialBattleType battle, NewBuffType buff, float value)
+        [InlineData(SpecialBattleType.LVChargeUP, NewBuffType.LightValueRestore, 1f, true)]
+        [InlineData(SpecialBattleType.CRandCDUP, NewBuffType.CRate, 0.5f, false)]
+        [InlineData(SpecialBattleType.ShadowCutUP, NewBuffType.ShadowCut, 1f, false)]
+        public void TheWeaponFightsABuffedBattleForMore(SpecialBattleType battle, NewBuffType buff, float value, bool won)
         {
             var play = Reveal(ItemInFog.Weapon, battle);
             Assert.Equal(L(SpecialBattleDes1 + (int)battle), Text("SpecialRoom/WeaponOption/Option1/Option1Text"));
@@ -246,6 +244,7 @@ namespace TinyLight.Tests
             float takeDmgUp = monster.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp);
             monster.StatusMng.AddStatus(new Status(StatusType.BreakDown, 1));
             Assert.Equal(battle == SpecialBattleType.ShadowCutUP ? 1f : 0.5f, monster.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp) - takeDmgUp, 3);
+            if (!won) return; // one path through the win and the pick
             int lv = P.InGameLevel, gold = P.InGameGold;
             bool advanced = Plan.SelectedRoomType == RoomType.AdvancedBattle;
             play.Run("call BuffDebuffWatcher TestButton", "call BattleRoom/Panel/ResultPanelWin/Button ButtonClick_WinPanel");

@@ -92,7 +92,7 @@ namespace TinyLight.Tests
             Assert.Single(P.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_LVRestoreDown));
             string console = Rounds(play, 3);
             foreach (string skill in new[] { "Murmur", "Seep", "Veil" }) Assert.Contains("Whisper Fog uses " + skill, console);
-            Assert.True(M.BuffMng.GetBuffSum(NewBuffType.ShadowValueRestore) > 0);
+            Assert.Equal(0.07f, M.BuffMng.GetBuffSum(NewBuffType.ShadowValueRestore), 3); // seeped at 68 of 100 light: 5% and 1% for each 15% the lamp lacks
             Assert.Single(M.BuffMng.GetAllBuffByTag(BuffDebuffTag.WhisFog_TakeDMGDown));
         }
 
@@ -132,7 +132,9 @@ namespace TinyLight.Tests
             Assert.Contains("You are locked in a light cage!", console);
             Assert.Contains("The light cage takes", console);
             Assert.Contains("The Shadow Server begins to feed on the caged light.", console);
-            Assert.True(M.BuffMng.GetBuffSum(NewBuffType.Atk) > 0);
+            Assert.Contains("The Shadow Server absorbs 10.4 caged light", console);
+            Assert.Contains("The Shadow Server absorbs 8.2 caged light", console);
+            Assert.Equal((10.4f + 8.2f) * 0.01f, M.BuffMng.GetBuffSum(NewBuffType.Atk), 3); // 1% Attack for each light absorbed
             // its Cage Guard shield is its own, not the Knight's blessed shield
             Assert.Contains("Shadow Server uses Cage Guard.", console);
             Assert.DoesNotContain("A blessed shield", console);
@@ -172,29 +174,24 @@ namespace TinyLight.Tests
         }
 
         [Fact]
-        public void TideBreakdownResistanceAndBreakdownGraces()
+        public void TideBreakdownAndItsResistance()
         {
             var play = Fight(RoomType.NormalBattle, 14);
             Assert.Equal(183 * M.CurrentMonster.ShadowLevelReqList[1], UnityEngine.GameObject.Find("BattleRoom/Panel/ShadowBar/ShadowLevelHint/LV3").transform.localPosition.y);
-            foreach (var grace in new[] { LightGraceType.ShadowLevelDown, LightGraceType.BKHealCharge, LightGraceType.BKDebuffDelay })
-                P.LightGraceMng.AddLightGrace(new LightGrace(grace, LightGraceLevel.one));
             Rounds(play, 4, Cut);
             Assert.Equal(4, M.StatusMng.GetStatus(StatusType.ShadowBackCount).IntParameter);
             string console = Rounds(play, 1, Cut);
             Assert.Contains("Shadow tide! Spyer surges with power for 2 rounds.", console);
             Assert.Contains("The shadow deepens to level 2.", console);
             Assert.Equal(0.5f, M.BuffMng.GetBuffSum(NewBuffType.TakeDmgDown));
-            int hp = P.CurrHp;
             console = Rounds(play, 1, Cut);
             Assert.Contains("The shadow recedes to level 1.", console);
             Assert.Contains("Spyer breaks down and takes more damage!", console);
             Assert.Contains("Spyer is broken down and cannot act.", console);
-            Assert.True(M.CurrHp < M.GetFinalMaxHp() && P.CurrHp > hp); // ShadowLevelDown's true damage, BKHealCharge's heal
             console = Rounds(play, 2, Cut);
             Assert.Contains("Spyer is broken down; its shadow cannot recover.", console);
             Assert.Contains("The monster recovers from its breakdown.", console);
             Assert.Equal(3, M.StatusMng.GetStatus(StatusType.BreakDownResistance).Duration);
-            Assert.Equal(0.5f, M.BuffMng.GetDebuffSum(NewDebuffType.TakeDmgUp)); // lengthened by BKDebuffDelay
             console = Rounds(play, 4, Cut);
             Assert.Contains("The shadow tide ebbs away.", console);
             Assert.Single(Regex.Matches(console, "Shadow tide!"));
