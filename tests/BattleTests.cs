@@ -78,8 +78,9 @@ namespace TinyLight.Tests
             play.Run(Lamp("PlayerCharacter"));
             Assert.EndsWith(Say(CK.Heal_No), Log);
             G.SetCurrHp(190);
-            play.Run(Lamp("PlayerCharacter")); // heals 20, half past full: half the light back
+            string shown = play.Run(Lamp("PlayerCharacter")); // heals 20, half past full: half the light back, and the numbers say so
             Assert.Equal((200, 47.5f, true), (G.CurrHp, G.CurrLightValue, Log.EndsWith(Say(CK.Heal_Over, 2.5f))));
+            Assert.Contains("Numbers/PlayerHeal/NormalDMG(Clone)/Number: +10\nBattleRoom/Panel/Numbers/LightNumber/NormalDMG(Clone)/Number: -5.0\nBattleRoom/Panel/Numbers/LightNumber/NormalDMG(Clone)/Number: +2.5\n", shown);
             float shadow = M.CurrShadowValue;
             int hp = M.CurrHp;
             M.StatusMng.AddStatus(new Status(ST.SE_Engraver));
