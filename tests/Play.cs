@@ -13,20 +13,13 @@ namespace TinyLight.Tests
         /// <summary>What the start says when it refuses a command: a mistyped one, or a click, pointer or contact that does nothing.</summary>
         static readonly Regex Refusal = new Regex("(?m)^(nothing found at|no method |not a |unknown command|an object path is needed|a method is needed)|: nothing happens$");
 
-        /// <summary>Runs the lines and returns what they printed; no script may throw and no line be refused on the way.</summary>
+        /// <summary>Runs the lines and returns what they printed; no script may throw and no line be refused on the way
+        /// (a test that means a refusal runs its line through Host.Run).</summary>
         public string Run(params string[] lines)
         {
             string output = string.Concat(lines.Select(Host.Run));
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotMatch(Refusal, output);
-            return output;
-        }
-
-        /// <summary>Runs a line that the screen must refuse: it does nothing, and says so.</summary>
-        public string Refused(string line)
-        {
-            string output = Host.Run(line);
-            Assert.Matches(Refusal, output);
             return output;
         }
 
