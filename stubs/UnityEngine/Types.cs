@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperRight }
 
-    public enum KeyCode { None, Escape, E, F, Q }
+    public enum KeyCode { Escape, E, F, Q }
 
     public static class Mathf
     {
