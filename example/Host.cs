@@ -137,7 +137,7 @@ namespace TinyLight.Example
                 case "hover":
                 case "leave":
                     GameObject pointed = Need(rest == null ? target : target + " " + rest);
-                    if (Shown(pointed)) pointed.SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
+                    if (Shown(pointed) && !Covered(pointed)) pointed.SendMessage(command == "hover" ? "OnMouseEnter" : "OnMouseExit");
                     return true;
                 case "wait":
                     RunFrames((int)Math.Ceiling(Parse<float>(target) / Engine.FrameTime));
@@ -178,7 +178,7 @@ namespace TinyLight.Example
             if (words[0] == "SetActive") { go.SetActive(Parse<bool>(words.Length > 1 ? words[1] : null)); return; }
             if (!Shown(go)) return;
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) { System.Console.WriteLine(go.name + " is not interactable: nothing happens"); return; }
-            if (Behind(go.transform)) { System.Console.WriteLine(go.name + " is covered by what is in front: nothing happens"); return; }
+            if (Covered(go)) return;
             for (Transform t = go.transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.Components)
             {
@@ -197,6 +197,13 @@ namespace TinyLight.Example
         {
             if (!go.activeInHierarchy) System.Console.WriteLine(go.name + " is not shown: nothing happens");
             return go.activeInHierarchy;
+        }
+
+        /// <summary>An object behind the front canvas or under a covering panel takes no click or pointer: said.</summary>
+        static bool Covered(GameObject go)
+        {
+            if (Behind(go.transform)) System.Console.WriteLine(go.name + " is covered by what is in front: nothing happens");
+            return Behind(go.transform);
         }
 
         /// <summary>The object stands on a canvas drawn behind the front one, or is covered by a panel on a canvas of its own
@@ -234,7 +241,7 @@ namespace TinyLight.Example
             public CommandError(string message) : base(message) { }
         }
 
-        /// <summary>Prints the shown texts, fields and pictures (on the whole screen, pictured buttons only) under the object, or the whole screen but the canvases hidden behind the front one.</summary>
+        /// <summary>Prints the shown texts, fields and pictures (on the whole screen, pictured buttons and icons to point at only) under the object, or the whole screen but the canvases hidden behind the front one.</summary>
         static void Show(GameObject root)
         {
             var output = new StringBuilder();
@@ -256,7 +263,7 @@ namespace TinyLight.Example
             if (t.GetComponent<Canvas>() is Canvas canvas && canvas.sortingOrder < front && front != int.MaxValue) return;
             if (t.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text && text.enabled && text.text != "")
                 output.Append(path).Append(": ").AppendLine(text.text.Replace("\n", " / "));
-            if ((front == int.MaxValue || t.GetComponent<Button>() != null) && t.GetComponent<Image>() is Image image && image.enabled && image.sprite != null)
+            if ((front == int.MaxValue || t.GetComponent<Button>() != null || t.GetComponent<ShowDescriptionByMouseOver>() != null) && t.GetComponent<Image>() is Image image && image.enabled && image.sprite != null)
                 output.Append(path).Append(": (").Append(image.sprite.name).AppendLine(image.color.r < 1 ? ", greyed)" : ")");
             if (t.GetComponent<TMP_InputField>() is TMP_InputField field)
                 output.Append(path).Append(": [").Append(field.text).AppendLine("]");

@@ -20,6 +20,7 @@ namespace TinyLight.Example
             Engine.RegisterScene("Start", BuildStart);
             Engine.RegisterScene("Map", BuildMap);
             RegisterPrefabs();
+            RegisterArt();
         }
 
         static GameObject Obj(string name, GameObject parent, params Type[] components)
@@ -383,6 +384,17 @@ namespace TinyLight.Example
             Engine.RegisterPrefab("Prefabs/NormalDMG", () => Number("NormalDMG", false));
             Engine.RegisterPrefab("Prefabs/CritDMG", () => Number("CritDMG", true));
             Engine.RegisterPrefab("Prefabs/Text_Appear", () => Obj("Text_Appear", null, typeof(TextMeshProUGUI), typeof(Animation)));
+        }
+
+        /// <summary>The pictures the scripts load by the names of their files, blank placeholders named after them
+        /// (StoryBG has none: every story's Sprite node is null).</summary>
+        static void RegisterArt()
+        {
+            foreach (var (folder, types) in new[] { ("StatusIcon", new[] { typeof(StatusType) }), ("BuffIcons", new[] { typeof(NewBuffType) }),
+                ("DebuffIcons", new[] { typeof(NewDebuffType) }), ("Characters", new[] { typeof(PlayerStyle) }),
+                ("Monsters", new[] { typeof(NormalMonster), typeof(EliteMonster), typeof(BossMonster) }) })
+                foreach (Type type in types)
+                    foreach (string name in Enum.GetNames(type)) Engine.RegisterSprite(folder + "/" + name, Art(name));
         }
 
         static GameObject Number(string name, bool crit)

@@ -61,7 +61,8 @@ namespace TinyLight.Tests
             Assert.Equal((G.InGameLevel, (float)m.Hp, 60f, true, true), (m.MonsterLevel, Get<Slider>(P + "MonsterHp/Bar").value, Get<Slider>(P + "LightValue/DLPanel").value,
                 Has(M.StatusMng, ST.AtkWillPlus), Get<Button>(P + "RoundEndButton").interactable));
             foreach (string line in new[] { "Round: 1", "Console: " + Say(CK.Console_Start), "PlayerNameText: Arthur", "MonsterNameText: " + m.GetMonsterName(),
-                $"ShadowPercent: ({m.InitShadowValue * 100:F1}%)", "MonsterStatus/1/Parameter: 0", "0/0: (DeterminedSlash)", "2/CD: 3" })
+                $"ShadowPercent: ({m.InitShadowValue * 100:F1}%)", "MonsterStatus/1/Parameter: 0", "0/0: (DeterminedSlash)", "2/CD: 3",
+                $"MonsterStatus/0: ({M.StatusMng.GetStatusAt(0).StatusType})", $"Monster: ({m.GetType().Name})", "PlayerCharacter: (Knight)" })
                 Assert.Contains(line, s);
         }
 

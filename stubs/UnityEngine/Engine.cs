@@ -32,6 +32,8 @@ namespace UnityEngine
             try { GameObject prefab = build(); roots.Remove(prefab.transform); resources[path] = prefab; }
             finally { building = false; }
         }
+        /// <summary>Registers a picture for Resources.Load.</summary>
+        public static void RegisterSprite(string path, Sprite sprite) => resources[path] = sprite;
 
         /// <summary>Forgets every object, coroutine, resource and setting, for a new game in the same process.</summary>
         public static void Reset()
