@@ -202,8 +202,9 @@ namespace TinyLight.Example
         /// <summary>An object behind the front canvas or under a covering panel takes no click or pointer: said.</summary>
         static bool Covered(GameObject go)
         {
-            if (Behind(go.transform)) System.Console.WriteLine(go.name + " is covered by what is in front: nothing happens");
-            return Behind(go.transform);
+            bool behind = Behind(go.transform);
+            if (behind) System.Console.WriteLine(go.name + " is covered by what is in front: nothing happens");
+            return behind;
         }
 
         /// <summary>The object stands on a canvas drawn behind the front one, or is covered by a panel on a canvas of its own
