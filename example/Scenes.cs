@@ -390,11 +390,9 @@ namespace TinyLight.Example
         /// (StoryBG has none: every story's Sprite node is null).</summary>
         static void RegisterArt()
         {
-            foreach (var (folder, types) in new[] { ("StatusIcon", new[] { typeof(StatusType) }), ("BuffIcons", new[] { typeof(NewBuffType) }),
-                ("DebuffIcons", new[] { typeof(NewDebuffType) }), ("Characters", new[] { typeof(PlayerStyle) }),
-                ("Monsters", new[] { typeof(NormalMonster), typeof(EliteMonster), typeof(BossMonster) }) })
-                foreach (Type type in types)
-                    foreach (string name in Enum.GetNames(type)) Engine.RegisterSprite(folder + "/" + name, Art(name));
+            foreach (var (folder, type) in new[] { ("StatusIcon", typeof(StatusType)), ("BuffIcons", typeof(NewBuffType)), ("DebuffIcons", typeof(NewDebuffType)),
+                ("Characters", typeof(PlayerStyle)), ("Monsters", typeof(NormalMonster)), ("Monsters", typeof(EliteMonster)), ("Monsters", typeof(BossMonster)) })
+                foreach (string name in Enum.GetNames(type)) Engine.RegisterSprite(folder + "/" + name, Art(name));
         }
 
         static GameObject Number(string name, bool crit)
