@@ -18,6 +18,7 @@ namespace TinyLight.Tests
                 Assert.All(blueprint.Take(3), road => Assert.True(road.Last().Type == RoomType.Spring && road.Count(r => r.Type == RoomType.Special) <= 1));
                 List<Room> rooms = blueprint.SelectMany(road => road).ToList();
                 Assert.Equal(12 + 2, rooms.Count);
+                Assert.All(rooms, r => Assert.True(!r.LinkingRoom.Contains(null) && r.LinkingBackRoom.All(b => b != null && b.RoadIndex < r.RoadIndex)));
                 Room start = rooms.Single(r => r.Type == RoomType.Start);
                 var reached = new HashSet<Room> { start };
                 var next = new Queue<Room>(reached);

@@ -77,6 +77,8 @@ public class RandomMap
         switch (level)
         {
             case TinyLightEnum.MapLevel.Level1:
+            case TinyLightEnum.MapLevel.Level2:
+            case TinyLightEnum.MapLevel.Level3:
                 this.roomTypeList = new List<TinyLightEnum.RoomType>() { TinyLightEnum.RoomType.Spring,
                 TinyLightEnum.RoomType.Special,
                 TinyLightEnum.RoomType.NormalBattle,
@@ -167,6 +169,8 @@ public class RandomMap
             int targetRoadIndex = GetNotEqualRandNum(0, this.roadNum, currRoadIndex);
             //从当前目标点后往后生成可能的目标房间
             int targetRoomIndex = Random.Range(currRoomIndex, this.maxRoomNumArray[targetRoadIndex]);
+            //目标路线比当前房间短时重新生成
+            if (targetRoomIndex >= this.maxRoomNumArray[targetRoadIndex]) continue;
             //储存
             greenLineRoadIndex.Add(currRoadIndex);
             greenLineRoomIndex.Add(currRoomIndex);
@@ -194,12 +198,14 @@ public class RandomMap
         {
             //随机指定路径
             int currRoadIndex = Random.Range(0, this.roadNum);
-            //随机指定房间
-            int currRoomIndex = Random.Range(0, this.maxRoomNumArray[currRoadIndex]);
+            //随机指定房间，第一个房间之下没有房间
+            int currRoomIndex = Random.Range(1, this.maxRoomNumArray[currRoadIndex]);
             //排除掉当前路线
             int targetRoadIndex = GetNotEqualRandNum(0, this.roadNum, currRoadIndex);
             //目标房间必须是小于当前房间的
             int targetRoomIndex = Random.Range(0, currRoomIndex - 1);
+            //目标路线太短时重新生成
+            if (targetRoomIndex >= this.maxRoomNumArray[targetRoadIndex]) continue;
             //储存
             yellowLineRoadIndex.Add(currRoadIndex);
             yellowLineRoomIndex.Add(currRoomIndex);
