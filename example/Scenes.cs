@@ -387,12 +387,15 @@ namespace TinyLight.Example
         }
 
         /// <summary>The pictures the scripts load by the names of their files, blank placeholders named after them
-        /// (StoryBG has none: every story's Sprite node is null).</summary>
+        /// (StoryBG has none: every story's Sprite node is null; the status icons go by StatusWatcher.GetStatusIcon's names).</summary>
         static void RegisterArt()
         {
-            foreach (var (folder, type) in new[] { ("StatusIcon", typeof(StatusType)), ("BuffIcons", typeof(NewBuffType)), ("DebuffIcons", typeof(NewDebuffType)),
+            foreach (var (folder, type) in new[] { ("BuffIcons", typeof(NewBuffType)), ("DebuffIcons", typeof(NewDebuffType)),
                 ("Characters", typeof(PlayerStyle)), ("Monsters", typeof(NormalMonster)), ("Monsters", typeof(EliteMonster)), ("Monsters", typeof(BossMonster)) })
                 foreach (string name in Enum.GetNames(type)) Engine.RegisterSprite(folder + "/" + name, Art(name));
+            foreach (string name in new[] { "AtkWill", "Breakdown", "BreakdownResis", "LostChapter", "MagicStyle_Alpha", "MagicStyle_Beta", "MagicStyle_Gama", "OOCMagicBook",
+                "Mushroom", "NorthWellShield", "NorthWellShieldBreak", "StrangeBird", "Engraver", "ShadowStone", "ShadowBack", "ShadowBackCount", "CagedLight", "DirtyRise", "LightCage" })
+                Engine.RegisterSprite("StatusIcon/" + name, Art(name));
         }
 
         static GameObject Number(string name, bool crit)

@@ -39,7 +39,7 @@ public class StatusWatcher : MonoBehaviour
                 GameObject status = Instantiate<GameObject> (blankStatusPfb, monsterStatus.transform);
                 status.name = i.ToString ();
                 Status srcStatus = BattleRoomFunction.monsterHolder.StatusMng.GetStatusAt (i);
-                status.GetComponent<Image> ().sprite = (Resources.Load ("StatusIcon/" + srcStatus.StatusType.ToString (), typeof (Sprite)) as Sprite);
+                status.GetComponent<Image> ().sprite = GetStatusIcon (srcStatus.StatusType);
                 status.GetComponent<RectTransform> ().anchorMax = new Vector2 (0, 0.5f);
                 status.GetComponent<RectTransform> ().anchorMin = new Vector2 (0, 0.5f);
                 status.transform.localPosition = new Vector3 (15 + 25 * i, 0, 0);
@@ -67,7 +67,7 @@ public class StatusWatcher : MonoBehaviour
                 GameObject status = Instantiate<GameObject> (blankStatusPfb, playerStatus.transform);
                 status.name = i.ToString ();
                 Status srcStatus = PlayerInfoHolder.gamingPlayer.StatusMng.GetStatusAt (i);
-                status.GetComponent<Image> ().sprite = (Resources.Load ("StatusIcon/" + srcStatus.StatusType.ToString (), typeof (Sprite)) as Sprite);
+                status.GetComponent<Image> ().sprite = GetStatusIcon (srcStatus.StatusType);
                 status.GetComponent<RectTransform> ().anchorMax = new Vector2 (1f, 0.5f);
                 status.GetComponent<RectTransform> ().anchorMin = new Vector2 (1f, 0.5f);
                 status.transform.localPosition = new Vector3 (-15 - 25 * i, 0, 0);
