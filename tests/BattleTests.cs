@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TinyLight.Example;
 using TMPro;
@@ -49,21 +50,24 @@ namespace TinyLight.Tests
         }
 
         [Theory]
-        [InlineData(RoomType.NormalBattle, typeof(NormalMonster))]
-        [InlineData(RoomType.AdvancedBattle, typeof(EliteMonster))]
-        [InlineData(RoomType.Boss, typeof(BossMonster))]
-        public void BattleStartsWithAMonsterOfTheRoomsPool(RoomType type, Type pool)
+        [InlineData(RoomType.NormalBattle, typeof(NormalMonster), "")]
+        [InlineData(RoomType.AdvancedBattle, typeof(EliteMonster), "de-DE")]
+        [InlineData(RoomType.Boss, typeof(BossMonster), "")]
+        public void BattleStartsWithAMonsterOfTheRoomsPool(RoomType type, Type pool, string culture)
         {
+            CultureInfo.CurrentCulture = new CultureInfo(culture); // where a comma is the decimal point the data files read the same
             string s = Fight(type).Show("BattleRoom/Panel");
             MonsterAbstract m = M.CurrentMonster;
+            int will = Enumerable.Range(0, M.StatusMng.GetStatusCount()).First(i => M.StatusMng.GetStatusAt(i).StatusType == ST.AtkWillPlus);
             Assert.Contains(m.GetType().Name, Enum.GetNames(pool));
             Assert.Equal((3, 2, 2), (m.AtkWillList.Count, m.ShadowLevelReqList.Count, m.AtkIncreaseList.Count));
-            Assert.Equal((G.InGameLevel, (float)m.Hp, 60f, true, true), (m.MonsterLevel, Get<Slider>(P + "MonsterHp/Bar").value, Get<Slider>(P + "LightValue/DLPanel").value,
-                Has(M.StatusMng, ST.AtkWillPlus), Get<Button>(P + "RoundEndButton").interactable));
+            Assert.Equal((G.InGameLevel, (float)m.Hp, 60f, true, true, 0.1f, true), (m.MonsterLevel, Get<Slider>(P + "MonsterHp/Bar").value, Get<Slider>(P + "LightValue/DLPanel").value,
+                Has(M.StatusMng, ST.AtkWillPlus), Get<Button>(P + "RoundEndButton").interactable, G.BasicCritRate, m.InitShadowValue < 1));
             foreach (string line in new[] { "Round: 1", "Console: " + Say(CK.Console_Start), "PlayerNameText: Arthur", "MonsterNameText: " + m.GetMonsterName(),
                 $"ShadowPercent: ({m.InitShadowValue * 100:F1}%)", "MonsterStatus/1/Parameter: 0", "0/0: (DeterminedSlash)", "2/CD: 3",
-                $"MonsterStatus/0: ({M.StatusMng.GetStatusAt(0).StatusType})", $"Monster: ({m.GetType().Name})", "PlayerCharacter: (Knight)" })
+                $"MonsterStatus/{will}: (AtkWill)", $"Monster: ({m.GetType().Name})", "PlayerCharacter: (Knight)" })
                 Assert.Contains(line, s);
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         }
 
         [Fact]
@@ -96,6 +100,16 @@ namespace TinyLight.Tests
                 Text("MapLevel1/MapPanel/CornerInfoBox/LightValue/text")));
             play.Run("mouse 1920 1080 1", "mouse 1920 1080");
             Assert.Equal(home, lamp.localPosition);
+            G.StatusMng.AddStatus(new Status(ST.Mushroom));
+            G.StatusMng.GetStatus(ST.Mushroom).SetIntParameter(9);
+            G.SetCurrLightValue(60);
+            for (int i = 0; i < 4; i++) // under the spores a heal may take a spore and cost no light
+            {
+                G.SetCurrHp(100);
+                (int spores, float light) = (Int(G.StatusMng, ST.Mushroom), G.CurrLightValue);
+                play.Run(Lamp("PlayerCharacter"));
+                Assert.Equal(Int(G.StatusMng, ST.Mushroom) < spores ? light : light - 5, G.CurrLightValue);
+            }
         }
 
         [Fact]
@@ -252,6 +266,10 @@ namespace TinyLight.Tests
                 var names = Kids(L).Select(t => t.Find("NameLevelTip/NameAndLevel").GetComponent<TextMeshProUGUI>().text).ToList();
                 Assert.Equal((3, true), (names.Count(n => n.StartsWith(bk) || n.StartsWith(heal)), names.Count(n => n.StartsWith(bk)) <= 1));
             }
+            Give(LightGraceLevel.three, BKDebuffDelay, SkillHeal); // all at level 3: the offer takes from them all, and a pick pays
+            BattleRoomFunction.lightGraceProvider.ProvideLightGrace("", 3, LightGraceLevel.one, 1);
+            play.Run("wait 0.02", $"call {Msg}Button ClickMsgBoxButton", $"call {L}/0 Click");
+            Assert.Equal((3, 200), (Kids(L).Length, G.InGameGold));
         }
 
         [Fact]
@@ -261,11 +279,11 @@ namespace TinyLight.Tests
             Assert.Equal(("20", false), (Text(P + "PlayerShield/Value"), Has(G.StatusMng, ST.Knight_InDefence))); // at full HP the start heal is all shield, no guard
             float[] was = { G.GetCurrHealSpeed(), G.GetCurrSkillChargeSpeed(), G.GetCurrShadowCutSpeed(), G.GetFinalCriRate(), G.GetFinalCriDmg(), G.GetFinalTakeDMGDownRate(), G.GetPlayerDMGUpRate() };
             Give(LightGraceLevel.one, HealEffectUp, ChargeEffectUp, ShadowCutEffectUp, CRCDUp, DefenceAllDmg, DealDmgUp, MoreThan60, NoShadowLevel1, NoShieldBuff);
-            Near(new[] { was[0] * 1.2f, was[1] * 1.2f, was[2] * 1.05f, was[3] + 0.15f, was[4] + 0.27f, was[5] - 0.1f, was[6] + 0.31f }, // full HP, shadow level 1, no monster buff
+            Near(new[] { was[0] * 1.2f, was[1] * 1.2f, was[2] * 1.05f, was[3] + 0.15f, was[4] + 0.27f, was[5] - 0.1f, was[6] + 0.41f }, // full HP, shadow level 1, no monster shield or buff
                 G.GetCurrHealSpeed(), G.GetCurrSkillChargeSpeed(), G.GetCurrShadowCutSpeed(), G.GetFinalCriRate(), G.GetFinalCriDmg(), G.GetFinalTakeDMGDownRate(), G.GetPlayerDMGUpRate());
             M.BuffMng.AddBuff(NewBuffType.Atk, 0.1f, 2);
             G.SetCurrHp(100);
-            Near(new[] { was[6] + 0.26f }, G.GetPlayerDMGUpRate());
+            Near(new[] { was[6] + 0.16f }, G.GetPlayerDMGUpRate());
             int heal = Mathf.CeilToInt(G.GetMaxHp() * G.GetCurrHealSpeed());
             play.Run(Lamp("PlayerCharacter")); // a stone gains 1% of the heal
             float shadow = M.CurrShadowValue;

@@ -67,6 +67,10 @@ namespace TinyLight.Tests
             Assert.Contains("Strange Bird uses Plunder", console);
             Assert.Equal(2, Regex.Matches(console, "The Strange Bird steals").Count);
             Assert.Equal(2, M.BuffMng.BuffLists.Count(l => l.GetSum() > 0));
+            var monster = M.CurrentMonster; // what it gains is what you lose, measured before the cut
+            foreach (var (buff, debuff, yours, its) in new[] { (NewBuffType.Atk, NewDebuffType.Atk, P.BasicATK, monster.Atk), (NewBuffType.Hp, NewDebuffType.Hp, P.BasicMaxHp, monster.Hp),
+                (NewBuffType.PDef, NewDebuffType.PDef, P.BasicPhyDef, monster.PhyDef), (NewBuffType.MDef, NewDebuffType.MDef, P.BasicMagDef, monster.MagDef) })
+                Assert.Equal(yours * P.BuffMng.GetDebuffSum(debuff), its * M.BuffMng.GetBuffSum(buff), 0.1f);
             Assert.Contains("Strange Bird uses Peck", Rounds(play, 1));
         }
 
@@ -155,21 +159,22 @@ namespace TinyLight.Tests
         [Fact]
         public void MagicBookGathersAStarlightShieldDrainsLifeAndMisreadsInBreakdown()
         {
-            var play = Fight(RoomType.Boss, 66);
+            var play = Fight(RoomType.Boss, 43);
             string[] plan = Cut.Append(Slash).ToArray();
             Rounds(play, 1, Cut); // the slash is cooling down in the first round
-            string console = Rounds(play, 6, plan);
-            Assert.Contains("[Round 3] The Magic Book turns to the β script.", console);
-            Assert.Contains("[Round 7] β: a starlight shield surrounds the book.", console);
-            Assert.Contains("[Round 7] The starlight shield turns your lamp away; the shadow cannot be cut.", console);
+            string console = Rounds(play, 3, plan);
+            Assert.Contains("[Round 1] The Magic Book turns to the β script.", console);
+            Assert.Contains("[Round 4] β: a starlight shield surrounds the book.", console);
+            Assert.Contains("[Round 4] The starlight shield turns your lamp away; the shadow cannot be cut.", console);
+            Rounds(play, 1, plan);
             int hp = M.CurrHp;
             console = Rounds(play, 1, plan); // the shield takes the slash; three spells drain 7 each
-            Assert.Contains("[Round 8] β: the spell drains 7 life for the book.", console);
+            Assert.Contains("[Round 6] β: the spell drains 7 life for the book.", console);
             Assert.Equal(hp + 3 * 7, M.CurrHp);
-            // worn to exactly 0 the shield shatters: the lamp cuts again and the breakdown in β misreads
+            // worn to 0 the shield shatters: the lamp cuts again and the breakdown in β misreads
             console = Rounds(play, 4, plan);
-            Assert.Contains("[Round 11] The starlight shield shatters.", console);
-            Assert.Contains("[Round 12] The Magic Book misreads! Every β spell loses its power.", console);
+            Assert.Contains("[Round 9] The starlight shield shatters.", console);
+            Assert.Contains("[Round 10] The Magic Book misreads! Every β spell loses its power.", console);
             Assert.NotEqual(StatusType.MB_Beta, MagicBook.CurrSpellForm());
         }
 
@@ -213,7 +218,7 @@ namespace TinyLight.Tests
         [Fact]
         public void MagicBookDelaysItsGatheringOneRoundWhenItsBreakdownIsResisted()
         {
-            var play = Fight(RoomType.Boss, 20);
+            var play = Fight(RoomType.Boss, 2);
             string console = "";
             for (int i = 0; i < 8; i++, console = Rounds(play, 1))
                 while (M.CurrShadowLevel > 1) play.Run(Cut.Take(3).ToArray());

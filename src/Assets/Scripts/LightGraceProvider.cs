@@ -38,6 +38,7 @@ public class LightGraceProvider
 
         for (int i = 0; i < totalNumber; i++)
         {
+            if (graceTypeCheck.Count == 0) graceTypeCheck.AddRange(lightGracePool);
             TinyLightEnum.LightGraceType graceType = graceTypeCheck[UnityEngine.Random.Range(0, graceTypeCheck.Count)];
             if (graceType == TinyLightEnum.LightGraceType.BKDebuffDelay) graceTypeCheck.Remove(graceType);
             lightGracePlan.LightGraceList.Add(new LightGrace(graceType, graceLevel));

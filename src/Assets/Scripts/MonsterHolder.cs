@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -394,13 +395,13 @@ public class MonsterHolder
                                 switch (node.Name)
                                 {
                                     case "MaxShaVal":
-                                        currentMonster.MaxShadowValue = float.Parse(node.InnerText);
+                                        currentMonster.MaxShadowValue = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "ShaValRestore":
-                                        currentMonster.ShadowValueRestore = float.Parse(node.InnerText);
+                                        currentMonster.ShadowValueRestore = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "InitShaVal":
-                                        currentMonster.InitShadowValue = float.Parse(node.InnerText);
+                                        currentMonster.InitShadowValue = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "Atk":
                                         currentMonster.Atk = int.Parse(node.InnerText);
@@ -415,37 +416,37 @@ public class MonsterHolder
                                         currentMonster.MagDef = int.Parse(node.InnerText);
                                         break;
                                     case "AtkWill1":
-                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText));
+                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "ScareProb":
-                                        currentMonster.ScareProb = float.Parse(node.InnerText);
+                                        currentMonster.ScareProb = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "AtkProbPlus":
-                                        currentMonster.AtkWillPlus = float.Parse(node.InnerText);
+                                        currentMonster.AtkWillPlus = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "ShaValReq2":
-                                        currentMonster.ShadowLevelReqList.Add(float.Parse(node.InnerText));
+                                        currentMonster.ShadowLevelReqList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "AtkPlus2":
-                                        currentMonster.AtkIncreaseList.Add(float.Parse(node.InnerText));
+                                        currentMonster.AtkIncreaseList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "DefPlus2":
-                                        currentMonster.DefIncreaseList.Add(float.Parse(node.InnerText));
+                                        currentMonster.DefIncreaseList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "AtkWill2":
-                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText));
+                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "ShaValReq3":
-                                        currentMonster.ShadowLevelReqList.Add(float.Parse(node.InnerText));
+                                        currentMonster.ShadowLevelReqList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "AtkPlus3":
-                                        currentMonster.AtkIncreaseList.Add(float.Parse(node.InnerText));
+                                        currentMonster.AtkIncreaseList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "DefPlus3":
-                                        currentMonster.DefIncreaseList.Add(float.Parse(node.InnerText));
+                                        currentMonster.DefIncreaseList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                     case "AtkWill3":
-                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText));
+                                        currentMonster.AtkWillList.Add(float.Parse(node.InnerText, CultureInfo.InvariantCulture));
                                         break;
                                 }
                             }

@@ -107,6 +107,7 @@ public class DragLamp : MonoBehaviour
 
     private void HealPlayer()
     {
+        bool freeHeal = false;
         if (PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(StatusType.Mushroom)) // 树荫下的玩家有概率不扣除光之能量
         {
             float x = UnityEngine.Random.Range(0f, 1f);
@@ -128,6 +129,7 @@ public class DragLamp : MonoBehaviour
             if (x <= y)
             {
                 PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(StatusType.Mushroom).SetIntParameter(num - 1);
+                freeHeal = true;
             }
 
         }
@@ -145,7 +147,7 @@ public class DragLamp : MonoBehaviour
 
             PlayerInfoHolder.gamingPlayer.SetCurrHp(PlayerInfoHolder.gamingPlayer.CurrHp + healvalue);
 
-            PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
+            if (!freeHeal) PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
         }
         else if (PlayerInfoHolder.gamingPlayer.CurrHp + healvalue > PlayerInfoHolder.gamingPlayer.GetMaxHp()) // 会回血溢出
         {
@@ -156,9 +158,9 @@ public class DragLamp : MonoBehaviour
 
             PlayerInfoHolder.gamingPlayer.SetCurrHp(PlayerInfoHolder.gamingPlayer.GetMaxHp());
 
-            PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
-            PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue + overRestore);
-            BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Heal_Over), overRestore));
+            if (!freeHeal) PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
+            if (!freeHeal) PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue + overRestore);
+            if (!freeHeal) BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Heal_Over), overRestore));
 
         }
 

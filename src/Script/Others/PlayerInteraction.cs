@@ -5,6 +5,7 @@ using static TinyLightEnum;
 public class PlayerInteraction : MonoBehaviour
 {
     private Image img;
+    private Collider2D touching;
     public Sprite[] FKeyTypes;
     private void Start()
     {
@@ -12,7 +13,12 @@ public class PlayerInteraction : MonoBehaviour
         img.enabled = false;
     }
 
-    private void OnTriggerStay2D(Collider2D collision)
+    private void Update()
+    {
+        if (touching != null) Interact(touching);
+    }
+
+    private void Interact(Collider2D collision)
     {
         if (!Input.GetKeyDown(KeyCode.F)) return;
 
@@ -36,6 +42,7 @@ public class PlayerInteraction : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        touching = collision;
         switch (collision.transform.name)
         {
 
@@ -56,6 +63,7 @@ public class PlayerInteraction : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
+        touching = null;
         img.enabled = false;
     }
 }

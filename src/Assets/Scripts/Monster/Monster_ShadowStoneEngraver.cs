@@ -339,7 +339,7 @@ public class ShadowStoneEngraver : MonsterAbstract
             {
                 AtkSkill1Plus();
             }
-            else if (UnityEngine.Random.Range(0f, 1f) <= 0.675f)
+            else if (rd <= 0.675f)
             {
                 AtkSkill2Plus();
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using static TinyLightEnum;
 using Quaternion  = UnityEngine.Quaternion;
@@ -349,8 +350,8 @@ public class GamingPlayer
             dmgUpRate                                += lightGraceMng.TryGetCoe1(LightGraceType.MoreThan60);
         }
         if(lightGraceMng.IsLightGraceExist(LightGraceType.NoShieldBuff)) {
-            if(BattleRoomFunction.monsterHolder.ShieldMng.GetShieldSum() != 0 ||
-                BattleRoomFunction.monsterHolder.BuffMng.HasAnyBuff()) {
+            if(BattleRoomFunction.monsterHolder.ShieldMng.GetShieldSum() == 0 &&
+                !BattleRoomFunction.monsterHolder.BuffMng.HasAnyBuff()) {
                 dmgUpRate                            += lightGraceMng.TryGetCoe1(LightGraceType.NoShieldBuff);
             }
         }
@@ -430,35 +431,35 @@ public class GamingPlayer
                 if(type.Name == "Knight") {
                     foreach(System.Xml.XmlNode data in type) {
                         if(data.Name == "MaxLV") {
-                            defMaxLightValue        = float.Parse(data.InnerText);
+                            defMaxLightValue        = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "DefInitLV") {
-                            defInitLightValue       = float.Parse(data.InnerText);
+                            defInitLightValue       = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "DefLVRestore") {
-                            defLVRestore            = float.Parse(data.InnerText);
+                            defLVRestore            = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "DefLVConsume") {
-                            defLVConsume            = float.Parse(data.InnerText);
+                            defLVConsume            = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "ReqLV3") {
-                            reqLV3                  = float.Parse(data.InnerText);
+                            reqLV3                  = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "ReqLV2") {
-                            reqLV2                  = float.Parse(data.InnerText);
+                            reqLV2                  = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "SkillChargeSpeed1") {
-                            defSkillChargeSpeed1    = float.Parse(data.InnerText);
+                            defSkillChargeSpeed1    = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "SkillChargeSpeed2") {
-                            defSkillChargeSpeed2    = float.Parse(data.InnerText);
+                            defSkillChargeSpeed2    = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "SkillChargeSpeed3") {
-                            defSkillChargeSpeed3    = float.Parse(data.InnerText);
+                            defSkillChargeSpeed3    = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "ShadowCutSpeed1") {
-                            defShadowCutSpeed1      = float.Parse(data.InnerText);
+                            defShadowCutSpeed1      = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "ShadowCutSpeed2") {
-                            defShadowCutSpeed2      = float.Parse(data.InnerText);
+                            defShadowCutSpeed2      = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "ShadowCutSpeed3") {
-                            defShadowCutSpeed3      = float.Parse(data.InnerText);
+                            defShadowCutSpeed3      = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "HealSpeed1") {
-                            defHealSpeed1           = float.Parse(data.InnerText);
+                            defHealSpeed1           = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "HealSpeed2") {
-                            defHealSpeed2           = float.Parse(data.InnerText);
+                            defHealSpeed2           = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         } else if(data.Name == "HealSpeed3") {
-                            defHealSpeed3           = float.Parse(data.InnerText);
+                            defHealSpeed3           = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -498,9 +499,9 @@ public class GamingPlayer
                                         } else if(data.Name == "Mdef") {
                                             mDef                = int.Parse(data.InnerText);
                                         } else if(data.Name == "CRate") {
-                                            critRate            = float.Parse(data.InnerText);
+                                            critRate            = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                                         } else if(data.Name == "CDmg") {
-                                            critDmg             = float.Parse(data.InnerText);
+                                            critDmg             = float.Parse(data.InnerText, CultureInfo.InvariantCulture);
                                         } else if(data.Name == "Exp") {
                                             nextLevelExp        = int.Parse(data.InnerText);
                                         }
