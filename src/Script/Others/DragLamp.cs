@@ -158,9 +158,12 @@ public class DragLamp : MonoBehaviour
 
             PlayerInfoHolder.gamingPlayer.SetCurrHp(PlayerInfoHolder.gamingPlayer.GetMaxHp());
 
-            if (!freeHeal) PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
-            if (!freeHeal) PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue + overRestore);
-            if (!freeHeal) BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Heal_Over), overRestore));
+            if (!freeHeal)
+            {
+                PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue - PlayerInfoHolder.gamingPlayer.GetCurrLVConsume());
+                PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue + overRestore);
+                BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Heal_Over), overRestore));
+            }
 
         }
 
