@@ -103,8 +103,7 @@ public class Mage_MarkActivation : SkillStone
     }
     public override string PrintDescription()
     {
-        string str1 = string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Mage_MADes), GetPara1(), GetPara2());
-        return str1;
+        return string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Mage_MADes), GetPara1(), GetPara2());
     }
 
     // Helper Methods

@@ -209,7 +209,7 @@ public class SkillStoneManager
         tempSkillStone.CurrChargeLevel = 0;
         chargeLevelSubject.NotifyAllObservers(listIndex);
         
-        float returnValue = tempSkillStone.CurrChargeValue / (float)PlayerInfoHolder.gamingPlayer.GetCurrLVConsume() * 1;
+        float returnValue = tempSkillStone.CurrChargeValue / PlayerInfoHolder.gamingPlayer.GetCurrLVConsume();
         if(returnValue != 0)
         {
             PlayerInfoHolder.gamingPlayer.SetCurrLightValue(PlayerInfoHolder.gamingPlayer.CurrLightValue + returnValue);

@@ -364,7 +364,7 @@ public class MagicBook: MonsterAbstract{
             BattleRoomFunction.monsterHolder.StatusMng.TryRemoveStatusByTag(StatusType.MB_InCharge);
         }
 
-        float lossPercent = 1- (float)BattleRoomFunction.monsterHolder.CurrHp / (float)BattleRoomFunction.monsterHolder.GetFinalMaxHp();
+        float lossPercent = 1- (float)BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp();
         Debug.Log("lossPercent: " + lossPercent);
         int count = Mathf.RoundToInt(lossPercent / 0.05f);
         Debug.Log("monsterHolder.CurrHp: " + BattleRoomFunction.monsterHolder.CurrHp + "; monsterHolder.GetFinalMaxHp(): " + BattleRoomFunction.monsterHolder.GetFinalMaxHp());

@@ -91,13 +91,13 @@ public class LightGrace
         switch (level)
         {
             case 1:
-                coeDescription = $"<color=#00CC00>{((float)(coeList1[0] * 100)).ToString("F1")}%</color> / {((float)(coeList1[1] * 100)).ToString("F1")}% / {((float)(coeList1[2] * 100)).ToString("F1")}%";
+                coeDescription = $"<color=#00CC00>{(coeList1[0] * 100).ToString("F1")}%</color> / {(coeList1[1] * 100).ToString("F1")}% / {(coeList1[2] * 100).ToString("F1")}%";
                 break;
             case 2:
-                coeDescription = $"{((float)(coeList1[0] * 100)).ToString("F1")}% / <color=#00CC00>{((float)(coeList1[1] * 100)).ToString("F1")}%</color> / {((float)(coeList1[2] * 100)).ToString("F1")}%";
+                coeDescription = $"{(coeList1[0] * 100).ToString("F1")}% / <color=#00CC00>{(coeList1[1] * 100).ToString("F1")}%</color> / {(coeList1[2] * 100).ToString("F1")}%";
                 break;
             case 3:
-                coeDescription = $"{((float)(coeList1[0] * 100)).ToString("F1")}% / {((float)(coeList1[1] * 100)).ToString("F1")}% / <color=#00CC00>{((float)(coeList1[2] * 100)).ToString("F1")}%</color>";
+                coeDescription = $"{(coeList1[0] * 100).ToString("F1")}% / {(coeList1[1] * 100).ToString("F1")}% / <color=#00CC00>{(coeList1[2] * 100).ToString("F1")}%</color>";
                 break;
             default:
                 break;
@@ -129,13 +129,13 @@ public class LightGrace
         switch (level)
         {
             case 1:
-                coeDescription = $"<color=#00CC00>{((float)(coeList2[0] * 100)).ToString("F1")}%</color> / {((float)(coeList2[1] * 100)).ToString("F1")}% / {((float)(coeList2[2] * 100)).ToString("F1")}%";
+                coeDescription = $"<color=#00CC00>{(coeList2[0] * 100).ToString("F1")}%</color> / {(coeList2[1] * 100).ToString("F1")}% / {(coeList2[2] * 100).ToString("F1")}%";
                 break;
             case 2:
-                coeDescription = $"{((float)(coeList2[0] * 100)).ToString("F1")}% / <color=#00CC00>{((float)(coeList2[1] * 100)).ToString("F1")}%</color> / {((float)(coeList2[2] * 100)).ToString("F1")}%";
+                coeDescription = $"{(coeList2[0] * 100).ToString("F1")}% / <color=#00CC00>{(coeList2[1] * 100).ToString("F1")}%</color> / {(coeList2[2] * 100).ToString("F1")}%";
                 break;
             case 3:
-                coeDescription = $"{((float)(coeList2[0] * 100)).ToString("F1")}% / {((float)(coeList2[1] * 100)).ToString("F1")}% / <color=#00CC00>{((float)(coeList2[2] * 100)).ToString("F1")}%</color>";
+                coeDescription = $"{(coeList2[0] * 100).ToString("F1")}% / {(coeList2[1] * 100).ToString("F1")}% / <color=#00CC00>{(coeList2[2] * 100).ToString("F1")}%</color>";
                 break;
             default:
                 break;

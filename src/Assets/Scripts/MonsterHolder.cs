@@ -310,7 +310,7 @@ public class MonsterHolder
             pdef = currentMonster.PhyDef * (1 + currentMonster.DefIncreaseList[CurrShadowLevel - 2]);
 
         float tempPdef = pdef * (1 + buffMng.GetBuffSum(TinyLightEnum.NewBuffType.PDef) - buffMng.GetDebuffSum(TinyLightEnum.NewDebuffType.PDef));
-        return 1.0f - tempPdef / (tempPdef + 300); ;
+        return 1.0f - tempPdef / (tempPdef + 300);
     }
 
     public float GetFinalMdefRate() // 0.0-1.0
@@ -322,7 +322,7 @@ public class MonsterHolder
             mdef = currentMonster.MagDef * (1 + currentMonster.DefIncreaseList[CurrShadowLevel - 2]);
 
         float tempMdef = mdef * (1 + buffMng.GetBuffSum(TinyLightEnum.NewBuffType.MDef) - buffMng.GetDebuffSum(TinyLightEnum.NewDebuffType.MDef));
-        return 1.0f - tempMdef / (tempMdef + 300); ;
+        return 1.0f - tempMdef / (tempMdef + 300);
     }
 
     public float GetFinalTakeDmgDownRate()

@@ -416,10 +416,10 @@ public class Status
         switch (statusType)
         {
             case TinyLightEnum.StatusType.AtkWillPlus:
-                res = string.Format($"{(floatParameter * 100).ToString("F1")}%");
+                res = $"{(floatParameter * 100).ToString("F1")}%";
                 break;
             case TinyLightEnum.StatusType.SE_Skillstone:
-                res = string.Format($"{(floatParameter / 1000 * 100).ToString("F1")}%");
+                res = $"{(floatParameter / 1000 * 100).ToString("F1")}%";
                 break;
             case TinyLightEnum.StatusType.ShadowBackCount:
             case TinyLightEnum.StatusType.Mushroom:

@@ -116,7 +116,7 @@ public class StatusManager
         {
             StatusManager monsterStatus = BattleRoomFunction.monsterHolder.StatusMng;
             //BEGIN - 處理SB(秘密之羽)
-            if (((object)BattleRoomFunction.monsterHolder.CurrentMonster).GetType().ToString() == "StrangeBird")
+            if (BattleRoomFunction.monsterHolder.CurrentMonster.GetType().ToString() == "StrangeBird")
             {
                 if (monsterStatus.IsStatusExisting(TinyLightEnum.StatusType.SB_SecretFeather))
                 {

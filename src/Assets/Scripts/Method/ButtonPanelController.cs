@@ -6,7 +6,7 @@ public class ButtonPanelController : MonoBehaviour
 {
     public static void AppearOnlyText(Transform fatherTF, float positionX, float positionY, string content, float size)
     {
-        GameObject AppearText = Instantiate(Resources.Load("Prefabs/Text_Appear", typeof(GameObject)) as GameObject, fatherTF) as GameObject;
+        GameObject AppearText = Instantiate(Resources.Load("Prefabs/Text_Appear", typeof(GameObject)) as GameObject, fatherTF);
         AppearText.GetComponent<TextMeshProUGUI>().fontSize = size;
         AppearText.GetComponent<TextMeshProUGUI>().text = content;
         AppearText.transform.localPosition = new Vector3(positionX, positionY, 0);

@@ -50,7 +50,7 @@ public class Knight_BlessShield:SkillStone{
 		tag = EnumList.KnightSkillStone.BlessShield;
 		skillStoneLevel = PlayerInfoHolder.skillStoneManager.BlessShieldLevel;
 		maxChargeLevel = 3;
-		chargeReqList = new List<float>{ 5, 6, 7 };;
+		chargeReqList = new List<float>{ 5, 6, 7 };
 		defCoolDown = 2;
 		currChargeValue = 0f;
 		currChargeLevel = 0;

@@ -46,7 +46,7 @@ public class Knight_DeterminedSlash:SkillStone{
 		tag = EnumList.KnightSkillStone.DeterminedSlash;
 		skillStoneLevel = PlayerInfoHolder.skillStoneManager.DeterminedSlashLevel;
 		maxChargeLevel = 3;
-		chargeReqList = new List<float>{ 4, 6, 9 };;
+		chargeReqList = new List<float>{ 4, 6, 9 };
 		defCoolDown = 1;
 		currChargeValue = 0f;
 		currChargeLevel = 0;

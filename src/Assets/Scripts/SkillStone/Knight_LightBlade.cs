@@ -53,7 +53,7 @@ public class Knight_LightBlade:SkillStone{
 		tag = EnumList.KnightSkillStone.LightBlade;
 		skillStoneLevel = PlayerInfoHolder.skillStoneManager.LightBladeLevel;
 		maxChargeLevel = 3;
-		chargeReqList = new List<float>{ 8, 12, 20 };;
+		chargeReqList = new List<float>{ 8, 12, 20 };
 		defCoolDown = 3;
 		currChargeValue = 0f;
 		currChargeLevel = 0;

@@ -47,7 +47,7 @@ public class Mage_FullMoon:SkillStone{
 		tag = EnumList.MageSkillStone.FullMoon;
 		skillStoneLevel = PlayerInfoHolder.skillStoneManager.FullMoonLevel;
 		maxChargeLevel = 3;
-		chargeReqList = new List<float>{ 8, 12, 20 };;
+		chargeReqList = new List<float>{ 8, 12, 20 };
 		defCoolDown = 3;
 		currChargeValue = 0f;
 		currChargeLevel = 0;

@@ -46,7 +46,7 @@ public class Mage_MagicOrb:SkillStone{
 		tag = EnumList.MageSkillStone.MagicOrb;
 		skillStoneLevel = PlayerInfoHolder.skillStoneManager.MagicOrbLevel;
 		maxChargeLevel = 3;
-		chargeReqList = new List<float>{ 4, 6, 9 };;
+		chargeReqList = new List<float>{ 4, 6, 9 };
 		defCoolDown = 1;
 		currChargeValue = 0f;
 		currChargeLevel = 0;

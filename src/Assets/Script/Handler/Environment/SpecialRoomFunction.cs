@@ -35,7 +35,7 @@ public class SpecialRoomFunction : MonoBehaviour
         this.fogLeft.GetComponent<RectTransform>().localPosition = new Vector3(-90, 10, 0);
         this.fogLeft.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         this.fogRight.GetComponent<RectTransform>().localPosition = new Vector3(90, 10, 0);
-        this.fogRight.GetComponent<Image>().color = new Color(1, 1, 1, 1); ;
+        this.fogRight.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         weaponOption.SetActive(false);
         boxOption.SetActive(false);
         miniSpringOption.SetActive(false);

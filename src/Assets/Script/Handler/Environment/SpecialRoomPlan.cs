@@ -125,7 +125,6 @@ public class SpecialRoomPlan
 
     public static SpecialRoomPlan GetNewInstance()
     {
-        SpecialRoomPlan instance = new SpecialRoomPlan();
-        return instance;
+        return new SpecialRoomPlan();
     }
 }

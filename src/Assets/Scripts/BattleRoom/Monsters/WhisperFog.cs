@@ -69,7 +69,7 @@ public class WhisperFog: MonsterAbstract
     private void AtkSkill1()
     {
         //计算伤害
-        int dmgBonusPer = Mathf.RoundToInt((1 - (float) PlayerInfoHolder.gamingPlayer.CurrLightValue / PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue()) / 0.15f);
+        int dmgBonusPer = Mathf.RoundToInt((1 - PlayerInfoHolder.gamingPlayer.CurrLightValue / PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue()) / 0.15f);
         int maxBonus = 5;
         Damage damage = new Damage(DamageSource.Monster, DamageType.Mag, false,
             1f * BattleRoomFunction.monsterHolder.GetFinalAtk() * BattleRoomFunction.monsterHolder.GetFinalDMGUpRate()
@@ -96,7 +96,7 @@ public class WhisperFog: MonsterAbstract
 
     private void FuncSkill2()
     {
-        int dmgBonusPer = Mathf.RoundToInt((1 - (float)PlayerInfoHolder.gamingPlayer.CurrLightValue / PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue()) / 0.15f);
+        int dmgBonusPer = Mathf.RoundToInt((1 - PlayerInfoHolder.gamingPlayer.CurrLightValue / PlayerInfoHolder.gamingPlayer.GetCurrMaxLightValue()) / 0.15f);
         int maxBonus = 3;
 
         //回复5%+1%*n潜水阴影值，n最大为3，持续2轮
