@@ -145,7 +145,7 @@ public class SkillStoneManager
     }
     public void ChargeSkillStone(int listIndex, float chargeValue, bool isFreeCharge){
         SkillStone tempSkillStone = skillStoneList[listIndex];
-        if (tempSkillStone.CurrChargeLevel == 3)
+        if (tempSkillStone.CurrChargeLevel == tempSkillStone.MaxChargeLevel)
         {
             chargeValueSubject.NotifyAllObservers(listIndex); //충전 가능한 량이 없을 경우 이벤트 + 로그 기입 출력
             BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Charge_Max), tempSkillStone.GetName()));

@@ -118,7 +118,7 @@ public class SkillStoneWatcher : MonoBehaviour
     {
         float targetValue = 0;
         SkillStone targetSkillStone = PlayerInfoHolder.skillStoneManager.SkillStoneList[index];
-        if (targetSkillStone.CurrChargeLevel != 3)
+        if (targetSkillStone.CurrChargeLevel != targetSkillStone.MaxChargeLevel)
         {
             targetValue = targetSkillStone.CurrChargeValue / targetSkillStone.ChargeReqList[targetSkillStone.CurrChargeLevel];
         }
