@@ -252,20 +252,20 @@ public class MagicBook: MonsterAbstract{
         try
         {
             if(CurrSpellForm() == StatusType.MB_Gama){//'源'
-                List<List<Buff>> List = new List<List<Buff>>();
+                List<List<Buff>> readBuffLists = new List<List<Buff>>();
                 if(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Alfa).Count != 0){
-                    List.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Alfa));
+                    readBuffLists.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Alfa));
                 }
                 if(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Beta).Count != 0){
-                    List.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Beta));
+                    readBuffLists.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Beta));
                 }
                 if(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Gama).Count != 0){
-                    List.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Gama));
+                    readBuffLists.Add(BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(BuffDebuffTag.MB_Read_Gama));
                 }
 
-                if(List.Count != 0){
+                if(readBuffLists.Count != 0){
                     for(int i = 0; i < attackTime; i++){
-                        List<Buff> buffList = List[Random.Range(0, List.Count)];
+                        List<Buff> buffList = readBuffLists[Random.Range(0, readBuffLists.Count)];
                         buffList[Random.Range(0, buffList.Count)].Extend(1);
                         BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Tell3));//"『{0}源』：「某些癫狂的咒文的持续回合正在延长」"
                     }
@@ -425,32 +425,32 @@ public class MagicBook: MonsterAbstract{
 
     public override string GetMonsterSkillDetail()
     {
-        StringBuilder index = new StringBuilder();
+        StringBuilder skillDes = new StringBuilder();
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Pas1Name));//breaktail
-        index.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Pas1Des) + "\n",
+        skillDes.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Pas1Des) + "\n",
         "\n");
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Name));//breaktail
-        index.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Des) + "\n",
+        skillDes.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Des) + "\n",
         "\n","\n","\n");//breaktail
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk2Name));//breaktail
-        index.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk2Des) + "\n",
+        skillDes.AppendFormat(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk2Des) + "\n",
         "\n","\n","\n","\n");
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun1Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun1Des) + "\n");
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun1Des) + "\n");
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun2Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun2Des) + "\n");
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Fun2Des) + "\n");
 
-        return index.ToString();
+        return skillDes.ToString();
     }
 
     public override string GetMonsterName()

@@ -286,25 +286,25 @@ public class NorthWellShield: MonsterAbstract{
 
     public override string GetMonsterSkillDetail()
     {
-        StringBuilder index = new StringBuilder();
+        StringBuilder skillDes = new StringBuilder();
 
-/*1*/   index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+/*1*/   skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk1Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk1Des) + "\n");
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk1Des) + "\n");
 
-/*2*/   index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+/*2*/   skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk2Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk2Des) + "\n");
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk2Des) + "\n");
 
-/*3*/   index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+/*3*/   skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun1Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun1Des) + "\n");
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun1Des) + "\n");
 
-        index.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
+        skillDes.AppendFormat("<size=7.5><b>{0}</b></size>\n", 
         PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun2Name));//breaktail
-        index.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun2Des));
+        skillDes.Append(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Fun2Des));
 
-        return index.ToString();
+        return skillDes.ToString();
     }
 
     public override string GetMonsterName()

@@ -125,12 +125,12 @@ public class ShadowServer : MonsterAbstract
         // 如果正在“脏污侵蚀”
         if (BattleRoomFunction.monsterHolder.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.SS_DirtyRise))
         {
-            float cck = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
-            BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).SetFloatParameter(0.7f * cck);
-            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.Atk, cck * 0.3f * 0.01f, 99);
-            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.PDef, cck * 0.3f * 0.025f, 99);
-            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.MDef, cck * 0.3f * 0.025f, 99);
-            BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SS_Assi), (cck * 0.3f).ToString("F1")));
+            float cagedLight = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
+            BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).SetFloatParameter(0.7f * cagedLight);
+            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.Atk, cagedLight * 0.3f * 0.01f, 99);
+            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.PDef, cagedLight * 0.3f * 0.025f, 99);
+            BattleRoomFunction.monsterHolder.BuffMng.AddBuff(TinyLightEnum.NewBuffType.MDef, cagedLight * 0.3f * 0.025f, 99);
+            BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SS_Assi), (cagedLight * 0.3f).ToString("F1")));
         }
 
 
@@ -191,10 +191,10 @@ public class ShadowServer : MonsterAbstract
             BattleRoomFunction.monsterHolder.GetFinalDMGUpRate());
 
 
-        float cck = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
-        if (cck != 0f)
+        float cagedLight = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
+        if (cagedLight != 0f)
         {
-            playerExpectedDmg.DmgValue += 5f * cck;
+            playerExpectedDmg.DmgValue += 5f * cagedLight;
         }
         BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Use), this.GetMonsterName(),
             PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SS_Atk1Name)));
@@ -210,10 +210,10 @@ public class ShadowServer : MonsterAbstract
             BattleRoomFunction.monsterHolder.GetFinalAtk() *
             BattleRoomFunction.monsterHolder.GetFinalDMGUpRate());
 
-        float cck = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
-        if (cck != 0f)
+        float cagedLight = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SS_CagedLight).FloatParameter;
+        if (cagedLight != 0f)
         {
-            BattleRoomFunction.monsterHolder.ShieldMng.AddShield(10f * cck, 99);
+            BattleRoomFunction.monsterHolder.ShieldMng.AddShield(10f * cagedLight, 99);
         }
         BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Use), this.GetMonsterName(),
             PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SS_Atk2Name)));

@@ -124,8 +124,8 @@ public class ShadowStoneEngraver : MonsterAbstract
     {
         if (BattleRoomFunction.monsterHolder.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.SE_Engraver))
         {
-            float cck = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Engraver).FloatParameter;
-            float use = 0.5f * cck;
+            float engraved = BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Engraver).FloatParameter;
+            float use = 0.5f * engraved;
             ChargeSkillstone(use);
             BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_Charge), use.ToString("F1")));
         }
@@ -211,17 +211,17 @@ public class ShadowStoneEngraver : MonsterAbstract
         PlayerInfoHolder.gamingPlayer.ReceiveDamage(playerExpectedDmg);
 
 
-        var cck = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(TinyLightEnum.BuffDebuffTag.SE_LVRestoreDown);
-        if (cck.Count == 0)
+        var debuffs = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(TinyLightEnum.BuffDebuffTag.SE_LVRestoreDown);
+        if (debuffs.Count == 0)
         {
             PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(TinyLightEnum.NewDebuffType.LightValueRestore, 0.3f,
                 2, TinyLightEnum.BuffDebuffTag.SE_LVRestoreDown);
         }
         else
         {
-            foreach (var buff in cck)
+            foreach (var debuff in debuffs)
             {
-                buff.RefreshDuration();
+                debuff.RefreshDuration();
             }
         }
         ChargeSkillstone(shadowAbsorb);
@@ -241,17 +241,17 @@ public class ShadowStoneEngraver : MonsterAbstract
         PlayerInfoHolder.gamingPlayer.ReceiveDamage(playerExpectedDmg);
 
 
-        var cck = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(TinyLightEnum.BuffDebuffTag.SE_ShadowCutDown_Plus);
-        if (cck.Count == 0)
+        var debuffs = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(TinyLightEnum.BuffDebuffTag.SE_ShadowCutDown_Plus);
+        if (debuffs.Count == 0)
         {
             PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(TinyLightEnum.NewDebuffType.ShadowCut, 0.5f,
                 3, TinyLightEnum.BuffDebuffTag.SE_ShadowCutDown_Plus);
         }
         else
         {
-            foreach (var buff in cck)
+            foreach (var debuff in debuffs)
             {
-                buff.RefreshDuration();
+                debuff.RefreshDuration();
             }
         }
     }
@@ -296,15 +296,15 @@ public class ShadowStoneEngraver : MonsterAbstract
         BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_EnUse),
             GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_Fun1Name)));
 
-        var cck = BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(TinyLightEnum.BuffDebuffTag.SE_TakeDMGDown_Plus);
-        if (cck.Count == 0)
+        var buffs = BattleRoomFunction.monsterHolder.BuffMng.GetAllBuffByTag(TinyLightEnum.BuffDebuffTag.SE_TakeDMGDown_Plus);
+        if (buffs.Count == 0)
         {
             BattleRoomFunction.monsterHolder.BuffMng.AddBuff(
                 TinyLightEnum.NewBuffType.TakeDmgDown, 0.3f, 3, TinyLightEnum.BuffDebuffTag.SE_TakeDMGDown_Plus);
         }
         else
         {
-            foreach (var buff in cck)
+            foreach (var buff in buffs)
             {
                 buff.RefreshDuration();
             }
@@ -313,26 +313,26 @@ public class ShadowStoneEngraver : MonsterAbstract
 
     private void FuncSkill2()
     {
-        float cck = BattleRoomFunction.monsterHolder.CurrShadowValue * 0.75f;
-        BattleRoomFunction.monsterHolder.SetCurrShadowValue(BattleRoomFunction.monsterHolder.CurrShadowValue - cck);
-        int dq = Mathf.CeilToInt(BattleRoomFunction.monsterHolder.CurrHp * 0.1f);
-        BattleRoomFunction.monsterHolder.SetCurrHp(BattleRoomFunction.monsterHolder.CurrHp - dq);
+        float shadowAbsorb = BattleRoomFunction.monsterHolder.CurrShadowValue * 0.75f;
+        BattleRoomFunction.monsterHolder.SetCurrShadowValue(BattleRoomFunction.monsterHolder.CurrShadowValue - shadowAbsorb);
+        int hpCost = Mathf.CeilToInt(BattleRoomFunction.monsterHolder.CurrHp * 0.1f);
+        BattleRoomFunction.monsterHolder.SetCurrHp(BattleRoomFunction.monsterHolder.CurrHp - hpCost);
         BattleRoomFunction.monsterHolder.StatusMng.AddStatus(new Status(TinyLightEnum.StatusType.SE_Engraver, 2));
-        BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Engraver).SetFloatParameter(cck);
+        BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Engraver).SetFloatParameter(shadowAbsorb);
 
         BattleRoomFunction.console.Write(String.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_Use1),
-            GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_Fun2Name), cck.ToString("F1"), dq));
+            GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.SE_Fun2Name), shadowAbsorb.ToString("F1"), hpCost));
 
-        ChargeSkillstone(cck);
+        ChargeSkillstone(shadowAbsorb);
     }
 
     private void ChargeSkillstone(float chargeValue)
     {
-        float dq = chargeValue +
+        float totalCharge = chargeValue +
             BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Skillstone).FloatParameter;
 
 
-        if (dq >= 1000)
+        if (totalCharge >= 1000)
         {
             float rd = UnityEngine.Random.Range(0f, 1f);
             if (rd <= 0.35f)
@@ -351,7 +351,7 @@ public class ShadowStoneEngraver : MonsterAbstract
         }
         else
         {
-            BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Skillstone).SetFloatParameter(dq);
+            BattleRoomFunction.monsterHolder.StatusMng.GetStatus(TinyLightEnum.StatusType.SE_Skillstone).SetFloatParameter(totalCharge);
         }
     }
 

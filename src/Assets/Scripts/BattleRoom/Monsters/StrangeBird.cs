@@ -101,35 +101,35 @@ public class StrangeBird : MonsterAbstract
 
         foreach (int index in skillIndexList)  //两次执行
         {
-            float mmm = 0f;
+            float buffRate = 0f;
             switch (index)
             {
                 case 0:    //攻击减少10%，等量增益给怪物，某轮内持久
                     float gamingPlayerAtkValue = PlayerInfoHolder.gamingPlayer.GetFinalAtk() * 0.1f;
                     PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(NewDebuffType.Atk, 0.1f, 99);
-                    mmm = float.Parse((gamingPlayerAtkValue / BattleRoomFunction.monsterHolder.GetFinalAtk()).ToString("F3"));   //保留3位小数
-                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.Atk, mmm, 99);
+                    buffRate = float.Parse((gamingPlayerAtkValue / BattleRoomFunction.monsterHolder.GetFinalAtk()).ToString("F3"));   //保留3位小数
+                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.Atk, buffRate, 99);
                     BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.SB_Steal0), PlayerInfoHolder.playerInfo.PlayerName));
                     break;
                 case 1:     //生命百分比减少20%，等量增益给怪物，某轮内持久
-                    mmm = float.Parse((PlayerInfoHolder.gamingPlayer.GetMaxHp() * 0.2f / BattleRoomFunction.monsterHolder.GetFinalMaxHp()).ToString("F3"));   //保留3位小数
+                    buffRate = float.Parse((PlayerInfoHolder.gamingPlayer.GetMaxHp() * 0.2f / BattleRoomFunction.monsterHolder.GetFinalMaxHp()).ToString("F3"));   //保留3位小数
                     PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(NewDebuffType.Hp, 0.2f, 99);
-                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.Hp, mmm, 99);
+                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.Hp, buffRate, 99);
                     BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.SB_Steal1), PlayerInfoHolder.playerInfo.PlayerName));
                     break;
                 case 2:     //物防降低20%，等量增益给怪物，某轮内持久
-                    mmm = float.Parse((((300f / PlayerInfoHolder.gamingPlayer.GetFinalPdefRate() - 300f) * 0.2f) /
+                    buffRate = float.Parse((((300f / PlayerInfoHolder.gamingPlayer.GetFinalPdefRate() - 300f) * 0.2f) /
                         (300f / BattleRoomFunction.monsterHolder.GetFinalPdefRate() - 300f)).ToString("F3"));   //保留3位小数
                     PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(NewDebuffType.PDef, 0.2f, 99);
                     //defRate的计算公式是  defRate = 300/(300+def)，所以defValue = 300/defRate-300
-                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.PDef, mmm, 99);
+                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.PDef, buffRate, 99);
                     BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.SB_Steal2), PlayerInfoHolder.playerInfo.PlayerName));
                     break;
                 case 3:     //法防降低20%，等量增益给怪物，某轮内持久
-                    mmm = float.Parse((((300f / PlayerInfoHolder.gamingPlayer.GetFinalMdefRate() - 300f) * 0.2f) /
+                    buffRate = float.Parse((((300f / PlayerInfoHolder.gamingPlayer.GetFinalMdefRate() - 300f) * 0.2f) /
                         (300f / BattleRoomFunction.monsterHolder.GetFinalMdefRate() - 300f)).ToString("F3"));   //保留3位小数
                     PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(NewDebuffType.MDef, 0.2f, 99);
-                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.MDef, mmm, 99);
+                    BattleRoomFunction.monsterHolder.BuffMng.AddBuff(NewBuffType.MDef, buffRate, 99);
                     BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.SB_Steal3), PlayerInfoHolder.playerInfo.PlayerName));
                     break;
             }

@@ -20,7 +20,7 @@ public class Mushroom : MonsterAbstract
     private List<float> defIncreaseList;
     
     private bool hasTriggered_50;
-    private bool hasTriggered_25;
+    private bool hasTriggered_20;
 
     public override int MonsterLevel { get => monsterLevel; }
     public override float MaxShadowValue { get => maxShadowValue; set => maxShadowValue = value; }
@@ -45,7 +45,7 @@ public class Mushroom : MonsterAbstract
         this.shadowLevelReqList = new List<float>();
         this.atkIncreaseList = new List<float>();
         this.defIncreaseList = new List<float>();
-        this.hasTriggered_50 = this.hasTriggered_25 = false;
+        this.hasTriggered_50 = this.hasTriggered_20 = false;
     }
 
     public override void MonsterBehaviour()
@@ -59,10 +59,10 @@ public class Mushroom : MonsterAbstract
         }
         else if ((float)BattleRoomFunction.monsterHolder.CurrHp / BattleRoomFunction.monsterHolder.GetFinalMaxHp() < 0.2f
             && PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.Mushroom)
-            && !this.hasTriggered_25)
+            && !this.hasTriggered_20)
         {
             this.FuncSkill3();
-            this.hasTriggered_25 = true;
+            this.hasTriggered_20 = true;
         }
 
         int loseTurn = 0;
