@@ -41,12 +41,12 @@ public class BattleRoomFunction : MonoBehaviour
         //战斗开始时生效的光之恩泽的处理
         if (PlayerInfoHolder.gamingPlayer.LightGraceMng.IsLightGraceExist(TinyLightEnum.LightGraceType.BattleStartHeal))
         {
-            int temp = Mathf.CeilToInt(PlayerInfoHolder.gamingPlayer.GetMaxHp() * PlayerInfoHolder.gamingPlayer.LightGraceMng.TryGetCoe1(TinyLightEnum.LightGraceType.BattleStartHeal));
-            if (PlayerInfoHolder.gamingPlayer.CurrHp + temp > PlayerInfoHolder.gamingPlayer.GetMaxHp())
+            int healValue = Mathf.CeilToInt(PlayerInfoHolder.gamingPlayer.GetMaxHp() * PlayerInfoHolder.gamingPlayer.LightGraceMng.TryGetCoe1(TinyLightEnum.LightGraceType.BattleStartHeal));
+            if (PlayerInfoHolder.gamingPlayer.CurrHp + healValue > PlayerInfoHolder.gamingPlayer.GetMaxHp())
             {
-                PlayerInfoHolder.gamingPlayer.ShieldMng.AddShield(PlayerInfoHolder.gamingPlayer.CurrHp + temp - PlayerInfoHolder.gamingPlayer.GetMaxHp(), 99);
+                PlayerInfoHolder.gamingPlayer.ShieldMng.AddShield(PlayerInfoHolder.gamingPlayer.CurrHp + healValue - PlayerInfoHolder.gamingPlayer.GetMaxHp(), 99);
             }
-            PlayerInfoHolder.gamingPlayer.Heal(temp);
+            PlayerInfoHolder.gamingPlayer.Heal(healValue);
         }
 
         //处理特殊房间相关的战斗内buff/debuff

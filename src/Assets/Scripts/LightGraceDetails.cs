@@ -22,16 +22,16 @@ public class LightGraceDetails : MonoBehaviour
         List<LightGrace> graceList = PlayerInfoHolder.gamingPlayer.LightGraceMng.GetLightGraceList();
         foreach (var grace in graceList)
         {
-            GameObject temp = Instantiate(tileTemplate, viewportContent.transform);
-            temp.GetComponent<Button>().interactable = false;
-            temp.name = graceList.IndexOf(grace).ToString();
+            GameObject tile = Instantiate(tileTemplate, viewportContent.transform);
+            tile.GetComponent<Button>().interactable = false;
+            tile.name = graceList.IndexOf(grace).ToString();
 
-            temp.transform.Find("NameLevelTip/NameAndLevel").gameObject.GetComponent<TextMeshProUGUI>().text = $"{grace.GetName()} - {grace.GetLevel()}";
-            temp.transform.Find("NameLevelTip/Tip").gameObject.GetComponent<TextMeshProUGUI>().text = "";
-            temp.transform.Find("Description").gameObject.GetComponent<TextMeshProUGUI>().text = grace.PrintDescription();
+            tile.transform.Find("NameLevelTip/NameAndLevel").gameObject.GetComponent<TextMeshProUGUI>().text = $"{grace.GetName()} - {grace.GetLevel()}";
+            tile.transform.Find("NameLevelTip/Tip").gameObject.GetComponent<TextMeshProUGUI>().text = "";
+            tile.transform.Find("Description").gameObject.GetComponent<TextMeshProUGUI>().text = grace.PrintDescription();
 
-            temp.transform.Find("Description").gameObject.GetComponent<ContentSizeFitter>().SetLayoutVertical();
-            temp.GetComponent<ContentSizeFitter>().SetLayoutVertical();
+            tile.transform.Find("Description").gameObject.GetComponent<ContentSizeFitter>().SetLayoutVertical();
+            tile.GetComponent<ContentSizeFitter>().SetLayoutVertical();
         }
     }
 }

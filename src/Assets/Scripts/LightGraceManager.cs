@@ -78,10 +78,10 @@ public class LightGraceManager
         }
         if (PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(TinyLightEnum.StatusType.Knight_LightBlade))
         {
-            Knight_LightBlade knight = (Knight_LightBlade)PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.LightBlade);
-            if (PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(TinyLightEnum.StatusType.Knight_LightBlade).IntParameter > 0 && knight != null)
+            Knight_LightBlade lightBlade = (Knight_LightBlade)PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.LightBlade);
+            if (PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(TinyLightEnum.StatusType.Knight_LightBlade).IntParameter > 0 && lightBlade != null)
             {
-                BattleRoomFunction.monsterHolder.SetCurrShadowValue(BattleRoomFunction.monsterHolder.CurrShadowValue > knight.shadowValueCutCoe ? BattleRoomFunction.monsterHolder.CurrShadowValue - knight.shadowValueCutCoe : 0);
+                BattleRoomFunction.monsterHolder.SetCurrShadowValue(BattleRoomFunction.monsterHolder.CurrShadowValue > lightBlade.shadowValueCutCoe ? BattleRoomFunction.monsterHolder.CurrShadowValue - lightBlade.shadowValueCutCoe : 0);
             }
         }
     }

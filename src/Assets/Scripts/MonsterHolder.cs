@@ -208,11 +208,11 @@ public class MonsterHolder
                 return;
             }
 
-            int temp = BattleRoomFunction.monsterHolder.StatusMng.
+            int count = BattleRoomFunction.monsterHolder.StatusMng.
                 GetStatus(TinyLightEnum.StatusType.ShadowBackCount).IntParameter;
             BattleRoomFunction.monsterHolder.StatusMng.
                 GetStatus(TinyLightEnum.StatusType.ShadowBackCount)
-                .SetIntParameter(temp > 0 ? temp - 1 : 0);
+                .SetIntParameter(count > 0 ? count - 1 : 0);
         }
     }
 
@@ -281,12 +281,12 @@ public class MonsterHolder
 
         if (shieldMng.GetShieldSum() != 0)
         {
-            int temp = shieldMng.GetShieldSum();
+            int originalShieldValue = shieldMng.GetShieldSum();
             shieldMng.ConsumeShield(ref dmg);
             if (dmg.DmgValue == 0)
                 BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Shield_Resist1), currentMonster.GetMonsterName()));
             else
-                BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Shield_Resist2), currentMonster.GetMonsterName(), temp));
+                BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Shield_Resist2), currentMonster.GetMonsterName(), originalShieldValue));
         }
 
         SetCurrHp(currHp - Mathf.CeilToInt(dmg.DmgValue));

@@ -64,9 +64,9 @@ public class PlayerInfoHolder : MonoBehaviour
             StoryReader.story.ReadStory("AskForName.xml");
         else if (loadMode == TinyLightEnum.StartSceneLoadMode.CaveOut)
         {
-            GameObject gmObj = GameObject.Find("Player");
-            if (gmObj != null)
-                gmObj.GetComponent<RectTransform>().localPosition = new Vector3(-0.83f, 2.6f, 0);
+            GameObject player = GameObject.Find("Player");
+            if (player != null)
+                player.GetComponent<RectTransform>().localPosition = new Vector3(-0.83f, 2.6f, 0);
         }
     }
 }

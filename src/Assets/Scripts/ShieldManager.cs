@@ -14,14 +14,14 @@ public class ShieldManager {
 	/// Rounds the refresh.
 	/// </summary>
 	public void RoundRefresh(){
-		List<Shield> playCleanList = new List<Shield>();
+		List<Shield> cleanList = new List<Shield>();
 		foreach (Shield i in shieldList) {
 			if (i.ShieldEndRoundNum == BattleRoomFunction.roundCounter.GetRoundNum()) {
-				playCleanList.Add (i);
+				cleanList.Add (i);
 			} 
 		}
-		if (playCleanList.Count != 0) {
-			foreach(Shield i in playCleanList){
+		if (cleanList.Count != 0) {
+			foreach(Shield i in cleanList){
 				i.OnRemoveBehaviour ();
 				shieldList.Remove(i);
 			}
@@ -111,13 +111,13 @@ public class ShieldManager {
 	/// Arranges the shield list.
 	/// </summary>
 	private void ArrangeShieldList(){
-		Shield playerTemp = null;
+		Shield temp = null;
 		for (int i = 0; i < shieldList.Count; i++) {
 			for (int j = i + 1; j < shieldList.Count; j++) {
 				if (shieldList [i].ShieldEndRoundNum >= shieldList [j].ShieldEndRoundNum) {
-					playerTemp = shieldList [i];
+					temp = shieldList [i];
 					shieldList [i] = shieldList [j];
-					shieldList [j] = playerTemp;
+					shieldList [j] = temp;
 					break;
 				}
 			}

@@ -258,7 +258,7 @@ public class Status
 
     public void OnRemoveBehaviour()
     {
-        int bdRes;
+        int resistanceDuration;
         switch (statusType)
         {
             case TinyLightEnum.StatusType.Knight_InDefence:
@@ -279,20 +279,20 @@ public class Status
                 break;
             case TinyLightEnum.StatusType.BreakDown:
                 BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.BK_Off));
-                bdRes = 0;
+                resistanceDuration = 0;
                 switch (PlayerInfoHolder.gamingPlayer.CurrMapLevel)
                 {
                     case TinyLightEnum.MapLevel.Level1:
-                        bdRes = 3;
+                        resistanceDuration = 3;
                         break;
                     case TinyLightEnum.MapLevel.Level2:
-                        bdRes = 4;
+                        resistanceDuration = 4;
                         break;
                     case TinyLightEnum.MapLevel.Level3:
-                        bdRes = 5;
+                        resistanceDuration = 5;
                         break;
                 }
-                BattleRoomFunction.monsterHolder.StatusMng.AddStatus(new Status(TinyLightEnum.StatusType.BreakDownResistance, bdRes));
+                BattleRoomFunction.monsterHolder.StatusMng.AddStatus(new Status(TinyLightEnum.StatusType.BreakDownResistance, resistanceDuration));
                 break;
             case TinyLightEnum.StatusType.SB_SecretFeather:
                 BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Status_FeatherOff));

@@ -110,23 +110,23 @@ public class DragLamp : MonoBehaviour
         bool freeHeal = false;
         if (PlayerInfoHolder.gamingPlayer.StatusMng.IsStatusExisting(StatusType.Mushroom)) // 树荫下的玩家有概率不扣除光之能量
         {
-            float x = UnityEngine.Random.Range(0f, 1f);
+            float roll = UnityEngine.Random.Range(0f, 1f);
             int num = PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(StatusType.Mushroom).IntParameter;
-            float y = 0;
+            float freeHealChance = 0;
             switch (PlayerInfoHolder.gamingPlayer.CurrLVLevel)
             {
                 case 1:
-                    y = 0.5f;
+                    freeHealChance = 0.5f;
                     break;
                 case 2:
-                    y = 0.65f;
+                    freeHealChance = 0.65f;
                     break;
                 case 3:
-                    y = 0.8f;
+                    freeHealChance = 0.8f;
                     break;
 
             }
-            if (x <= y)
+            if (roll <= freeHealChance)
             {
                 PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(StatusType.Mushroom).SetIntParameter(num - 1);
                 freeHeal = true;
@@ -170,17 +170,17 @@ public class DragLamp : MonoBehaviour
         if (PlayerInfoHolder.gamingPlayer.LightGraceMng.IsLightGraceExist(LightGraceType.HealAndCharge))
         {
 
-            float x = healvalue * PlayerInfoHolder.gamingPlayer.LightGraceMng.TryGetCoe1(LightGraceType.HealAndCharge);
+            float chargeValue = healvalue * PlayerInfoHolder.gamingPlayer.LightGraceMng.TryGetCoe1(LightGraceType.HealAndCharge);
             switch (UnityEngine.Random.Range(0, 3))
             {
                 case 0:
-                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(0, x, true);
+                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(0, chargeValue, true);
                     break;
                 case 1:
-                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(1, x, true);
+                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(1, chargeValue, true);
                     break;
                 case 2:
-                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(2, x, true);
+                    PlayerInfoHolder.skillStoneManager.ChargeSkillStone(2, chargeValue, true);
                     break;
             }
         }

@@ -132,18 +132,18 @@ public class ShadowValueObserver : Observer
                     if (stone.CurrChargeLevel != stone.MaxChargeLevel) anyNotFull = true;
                 }
                 if (!anyNotFull) break;
-                bool haveFinded = false;  //标记是否找到未满技能
-                int loc = 0;
-                while (!haveFinded)
+                bool hasFound = false;  //标记是否找到未满技能
+                int index = 0;
+                while (!hasFound)
                 {
-                    loc = UnityEngine.Random.Range(0, PlayerInfoHolder.skillStoneManager.SkillStoneList.Count);
-                    if (PlayerInfoHolder.skillStoneManager.SkillStoneList[loc].CurrChargeLevel
-                        != PlayerInfoHolder.skillStoneManager.SkillStoneList[loc].MaxChargeLevel)
+                    index = UnityEngine.Random.Range(0, PlayerInfoHolder.skillStoneManager.SkillStoneList.Count);
+                    if (PlayerInfoHolder.skillStoneManager.SkillStoneList[index].CurrChargeLevel
+                        != PlayerInfoHolder.skillStoneManager.SkillStoneList[index].MaxChargeLevel)
                     {
-                        haveFinded= true;
+                        hasFound= true;
                     }
                 }
-                PlayerInfoHolder.skillStoneManager.ChargeSkillStone(loc, 1f, true);
+                PlayerInfoHolder.skillStoneManager.ChargeSkillStone(index, 1f, true);
             }
         }
         //若有坚信不疑证书

@@ -218,14 +218,14 @@ public class GamingPlayer
 
     public void SetCurrLightValue(float value)
     {
-        string s                                    = "";
+        string numberShow                           = "";
         if(currLightValue > value) {
-            s                                       = String.Format("-{0}", (currLightValue - value).ToString("F1"));
+            numberShow                              = String.Format("-{0}", (currLightValue - value).ToString("F1"));
         }
         else {
-            s                                       = String.Format("+{0}", (value - currLightValue).ToString("F1"));
+            numberShow                              = String.Format("+{0}", (value - currLightValue).ToString("F1"));
         }
-        GameObject.FindGameObjectWithTag("NumberDrawer").GetComponent<NumberDrawer>().DrawLightValueNumber(s);
+        GameObject.FindGameObjectWithTag("NumberDrawer").GetComponent<NumberDrawer>().DrawLightValueNumber(numberShow);
         currLightValue                              = value;
         lightValueSubject.NotifyAllObservers();
     }

@@ -128,12 +128,12 @@ public class RandomMap
             while (!(tempRoadList.Count == maxRoomNumArray[mapBluePrint.IndexOf(tempRoadList)]))
             {   
                 //每条路最后生成房间都是春天
-                Room insteadRoom = tempRoadList.Count + 1 == maxRoomNumArray[mapBluePrint.IndexOf(tempRoadList)] ? new Room(TinyLightEnum.RoomType.Spring) : GetRandomRoom();
+                Room newRoom = tempRoadList.Count + 1 == maxRoomNumArray[mapBluePrint.IndexOf(tempRoadList)] ? new Room(TinyLightEnum.RoomType.Spring) : GetRandomRoom();
                 //头索引号即为类型在系统中的数字
-                insteadRoom.RoadNum = mapBluePrint.IndexOf(tempRoadList);
-                insteadRoom.RoadIndex = tempRoadList.Count;
+                newRoom.RoadNum = mapBluePrint.IndexOf(tempRoadList);
+                newRoom.RoadIndex = tempRoadList.Count;
                 //完成一条路
-                tempRoadList.Add(insteadRoom);
+                tempRoadList.Add(newRoom);
             }
             //重置春天和商店锁
             this.springLock = this.specialLock = false;

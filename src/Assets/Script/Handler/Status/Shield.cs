@@ -121,15 +121,15 @@ public class Shield
                 BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(
                     TinyLightEnum.CombatLocalKey.Knight_GuardTrigger),PlayerInfoHolder.playerInfo.PlayerName));
                 //CS战录
-                SkillStone s = PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.DeterminedSlash);
-                Knight_BlessShield sb = 
+                SkillStone slash = PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.DeterminedSlash);
+                Knight_BlessShield blessShield = 
                     (Knight_BlessShield)PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.BlessShield);
-                if(s != null && sb != null)
+                if(slash != null && blessShield != null)
                 {
-                    s.CurrChargeLevel = 
-                        s.CurrChargeLevel + sb.lastChargelevelUp >= s.MaxChargeLevel ?
-                        s.MaxChargeLevel :
-                        s.CurrChargeLevel + sb.lastChargelevelUp;
+                    slash.CurrChargeLevel = 
+                        slash.CurrChargeLevel + blessShield.lastChargelevelUp >= slash.MaxChargeLevel ?
+                        slash.MaxChargeLevel :
+                        slash.CurrChargeLevel + blessShield.lastChargelevelUp;
                     PlayerInfoHolder.skillStoneManager.ChargeLevelSubject.NotifyAllObservers(
                         PlayerInfoHolder.skillStoneManager.GetSkillStoneIndexByTag(
                             TinyLightEnum.KnightSkillStone.DeterminedSlash));
@@ -146,10 +146,10 @@ public class Shield
                     PlayerInfoHolder.gamingPlayer.StatusMng.GetStatus(TinyLightEnum.StatusType.Knight_MustCrit).SetIntParameter(1);
                 }
                 //光之剑CD-1
-                SkillStone s2 = PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.LightBlade);
-                if (s2 != null)
+                SkillStone lightBlade = PlayerInfoHolder.skillStoneManager.GetSkillStoneByTag(TinyLightEnum.KnightSkillStone.LightBlade);
+                if (lightBlade != null)
                 {
-                    s2.CurrCoolDown = s2.CurrCoolDown - 1 <= 0 ? 0 : s2.CurrCoolDown - 1;
+                    lightBlade.CurrCoolDown = lightBlade.CurrCoolDown - 1 <= 0 ? 0 : lightBlade.CurrCoolDown - 1;
                     PlayerInfoHolder.skillStoneManager.SkillCDSubject.NotifyAllObservers(
                         PlayerInfoHolder.skillStoneManager.GetSkillStoneIndexByTag(
                             TinyLightEnum.KnightSkillStone.LightBlade));

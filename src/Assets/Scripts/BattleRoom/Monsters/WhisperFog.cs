@@ -79,16 +79,16 @@ public class WhisperFog: MonsterAbstract
     }
     private void FuncSkill1()
     {
-        var debuff = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_LVRestoreDown);
-        if (debuff.Count == 0)
+        var debuffs = PlayerInfoHolder.gamingPlayer.BuffMng.GetAllDebuffByTag(BuffDebuffTag.WhisFog_LVRestoreDown);
+        if (debuffs.Count == 0)
         {
             PlayerInfoHolder.gamingPlayer.BuffMng.AddDebuff(NewDebuffType.LightValueRestore, 0.5f, 2, BuffDebuffTag.WhisFog_LVRestoreDown);
         }
         else
         {
-            foreach (Debuff debuff2 in debuff)
+            foreach (Debuff debuff in debuffs)
             {
-                debuff2.RefreshDuration();
+                debuff.RefreshDuration();
             }
         }
         BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Use), GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.WF_Fun1Name)));
