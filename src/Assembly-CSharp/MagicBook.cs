@@ -243,7 +243,7 @@ public class MagicBook: MonsterAbstract{
             }
             else if(CurrSpellForm() == StatusType.MB_Alfa){//'湮'
                 if(Random.Range(0f, 1f) <= 0.5f){
-                    BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Tell2)));//"『{0}湮』：「此魔法被附带 WIND 属性」"
+                    BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.MB_Atk1Tell2));//"『{0}湮』：「此魔法被附带 WIND 属性」"
                     PlayerInfoHolder.gamingPlayer.ReceiveDamage(new Damage(DamageSource.Monster, DamageType.Mag, false, 0.15f * BattleRoomFunction.monsterHolder.GetFinalAtk() * BattleRoomFunction.monsterHolder.GetFinalDMGUpRate()));
                 }
             }

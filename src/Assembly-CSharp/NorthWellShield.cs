@@ -242,7 +242,7 @@ public class NorthWellShield: MonsterAbstract{
     }
 
     private void AtkSkill2(){
-        string stringConsole = string.Format(string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Use), GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk2Name)));//"『{0}』使用了 {1}"
+        string stringConsole = string.Format(PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.Use), GetMonsterName(), PlayerInfoHolder.localization.GetCombatString(CombatLocalKey.NWS_Atk2Name));//"『{0}』使用了 {1}"
         Damage DMG0 = new Damage(DamageSource.Monster, DamageType.Phy, false, 0.75f * BattleRoomFunction.monsterHolder.GetFinalAtk() * BattleRoomFunction.monsterHolder.GetFinalDMGUpRate());
 
         if(BattleRoomFunction.monsterHolder.ShieldMng.IsShieldWithTagExist(ShieldTag.NWS)){

@@ -308,7 +308,7 @@ public class Status
                     BattleRoomFunction.monsterHolder.ReceiveDamage(dmg_0);
                     if (BattleRoomFunction.monsterHolder.BuffMng.TryRemoveAllBuffByTag(TinyLightEnum.BuffDebuffTag.LostChapter_Read))
                     {
-                        BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.LC_BuffClear)));
+                        BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.LC_BuffClear));
                     }
                 }
                 else
@@ -351,7 +351,7 @@ public class Status
                 }
                 break;
             case TinyLightEnum.StatusType.SE_Engraver:
-                BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Status_EngraverEnd)));
+                BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Status_EngraverEnd));
                 break;
             case TinyLightEnum.StatusType.MB_InCharge:
                 if (MagicBook.isBadSwitch)
@@ -388,7 +388,7 @@ public class Status
                                         buff.Value *= 2;
                                     }
                                 }
-                                BattleRoomFunction.console.Write(string.Format(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Status_MBCharge3)));
+                                BattleRoomFunction.console.Write(PlayerInfoHolder.localization.GetCombatString(TinyLightEnum.CombatLocalKey.Status_MBCharge3));
                             }
                             else
                             {
