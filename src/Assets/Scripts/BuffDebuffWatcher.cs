@@ -61,17 +61,17 @@ public class BuffDebuffWatcher : MonoBehaviour
 
         // 產生玩家debuff
         cnt = 0;
-        foreach (DebuffList tmpBuffList in PlayerInfoHolder.gamingPlayer.BuffMng.DebuffLists)
+        foreach (DebuffList tmpDebuffList in PlayerInfoHolder.gamingPlayer.BuffMng.DebuffLists)
         {
-            if (tmpBuffList.GetCount () != 0)
+            if (tmpDebuffList.GetCount () != 0)
             {
                 GameObject buff = Instantiate<GameObject> (prefab, playerDebuff.transform);
-                buff.name = tmpBuffList.PrintDescription ();
-                buff.GetComponent<Image> ().sprite = (Resources.Load ("DebuffIcons/" + tmpBuffList.Type.ToString (), typeof (Sprite)) as Sprite);
+                buff.name = tmpDebuffList.PrintDescription ();
+                buff.GetComponent<Image> ().sprite = (Resources.Load ("DebuffIcons/" + tmpDebuffList.Type.ToString (), typeof (Sprite)) as Sprite);
                 buff.GetComponent<RectTransform> ().anchorMax = new Vector2 (1, 0.5f);
                 buff.GetComponent<RectTransform> ().anchorMin = new Vector2 (1, 0.5f);
                 buff.transform.localPosition = new Vector3 (-10f - 20 * cnt, 0, 0);
-                buff.transform.Find ("Percent").gameObject.GetComponent<TextMeshProUGUI> ().text = (tmpBuffList.GetSum() * 100f).ToString ("F1") + "%";
+                buff.transform.Find ("Percent").gameObject.GetComponent<TextMeshProUGUI> ().text = (tmpDebuffList.GetSum() * 100f).ToString ("F1") + "%";
                 ++cnt;
             }
         }
@@ -111,17 +111,17 @@ public class BuffDebuffWatcher : MonoBehaviour
 
         // 產生怪物debuff
         cnt = 0;
-        foreach (DebuffList tmpBuffList in BattleRoomFunction.monsterHolder.BuffMng.DebuffLists)
+        foreach (DebuffList tmpDebuffList in BattleRoomFunction.monsterHolder.BuffMng.DebuffLists)
         {
-            if (tmpBuffList.GetCount () != 0)
+            if (tmpDebuffList.GetCount () != 0)
             {
                 GameObject buff = Instantiate<GameObject> (prefab, monsterDebuff.transform);
-                buff.name = tmpBuffList.PrintDescription ();
-                buff.GetComponent<Image> ().sprite = (Resources.Load ("DebuffIcons/" + tmpBuffList.Type.ToString (), typeof (Sprite)) as Sprite);
+                buff.name = tmpDebuffList.PrintDescription ();
+                buff.GetComponent<Image> ().sprite = (Resources.Load ("DebuffIcons/" + tmpDebuffList.Type.ToString (), typeof (Sprite)) as Sprite);
                 buff.GetComponent<RectTransform> ().anchorMax = new Vector2 (0, 0.5f);
                 buff.GetComponent<RectTransform> ().anchorMin = new Vector2 (0, 0.5f);
                 buff.transform.localPosition = new Vector3 (10f + 20 * cnt, 0, 0);
-                buff.transform.Find ("Percent").gameObject.GetComponent<TextMeshProUGUI> ().text = (tmpBuffList.GetSum() * 100f).ToString ("F1") + "%";
+                buff.transform.Find ("Percent").gameObject.GetComponent<TextMeshProUGUI> ().text = (tmpDebuffList.GetSum() * 100f).ToString ("F1") + "%";
                 ++cnt;
             }
         }

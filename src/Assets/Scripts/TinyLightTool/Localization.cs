@@ -31,7 +31,6 @@ public class Localization {
     private void LoadLocalizationData()
     {
         // UILocalization
-        String[] uiEnums                                = Enum.GetNames(typeof(UILocalKey));
         string path                                     = Application.streamingAssetsPath + "/LocalizationData/UILocalization.xml";
         if(System.IO.File.Exists(path)) {
             System.Xml.XmlDocument doc                  = new System.Xml.XmlDocument();
@@ -43,9 +42,9 @@ public class Localization {
                 UILocalKey key                          = Enum.Parse<UILocalKey>(uiKey.Name);
                 List<KeyValuePair<LocalLanguage, string>> textList
                                                         = new List<KeyValuePair<LocalLanguage, string>>();
-                foreach(System.Xml.XmlNode lag in uiKey) {
+                foreach(System.Xml.XmlNode language in uiKey) {
                     KeyValuePair<LocalLanguage, string> text
-                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(lag.Name), lag.InnerText);
+                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(language.Name), language.InnerText);
                     textList.Add(text);
                 }
                 uiLocalData.Add(key, textList);
@@ -54,7 +53,6 @@ public class Localization {
 
 
         // ContentLocalization
-        String[] contentEnums                           = Enum.GetNames(typeof(ContentLocalKey));
         path                                            = Application.streamingAssetsPath + "/LocalizationData/ContentLocalization.xml";
         if(System.IO.File.Exists(path)) {
             System.Xml.XmlDocument doc                  = new System.Xml.XmlDocument();
@@ -62,13 +60,13 @@ public class Localization {
             doc.Load(path);
             System.Xml.XmlNode local                    = doc.SelectSingleNode("Local");
 
-            foreach(System.Xml.XmlNode uiKey in local.ChildNodes) {
-                ContentLocalKey key                     = Enum.Parse<ContentLocalKey>(uiKey.Name);
+            foreach(System.Xml.XmlNode contentKey in local.ChildNodes) {
+                ContentLocalKey key                     = Enum.Parse<ContentLocalKey>(contentKey.Name);
                 List<KeyValuePair<LocalLanguage, string>> textList
                                                         = new List<KeyValuePair<LocalLanguage, string>>();
-                foreach(System.Xml.XmlNode lag in uiKey) {
+                foreach(System.Xml.XmlNode language in contentKey) {
                     KeyValuePair<LocalLanguage, string> text
-                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(lag.Name), lag.InnerText);
+                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(language.Name), language.InnerText);
                     textList.Add(text);
                 }
                 contentLocalData.Add(key, textList);
@@ -77,7 +75,6 @@ public class Localization {
 
 
         // CombatLocalization
-        String[] combatEnums                            = Enum.GetNames(typeof(CombatLocalKey));
         path                                            = Application.streamingAssetsPath + "/LocalizationData/CombatLocalization.xml";
         if(System.IO.File.Exists(path)) {
             System.Xml.XmlDocument doc                  = new System.Xml.XmlDocument();
@@ -85,13 +82,13 @@ public class Localization {
             doc.Load(path);
             System.Xml.XmlNode local                    = doc.SelectSingleNode("Local");
 
-            foreach(System.Xml.XmlNode uiKey in local.ChildNodes) {
-                CombatLocalKey key     = Enum.Parse<CombatLocalKey>(uiKey.Name);
+            foreach(System.Xml.XmlNode combatKey in local.ChildNodes) {
+                CombatLocalKey key     = Enum.Parse<CombatLocalKey>(combatKey.Name);
                 List<KeyValuePair<LocalLanguage, string>> textList
                                                         = new List<KeyValuePair<LocalLanguage, string>>();
-                foreach(System.Xml.XmlNode lag in uiKey) {
+                foreach(System.Xml.XmlNode language in combatKey) {
                     KeyValuePair<LocalLanguage, string> text
-                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(lag.Name), lag.InnerText);
+                        = new KeyValuePair<LocalLanguage, string>(Enum.Parse<LocalLanguage>(language.Name), language.InnerText);
                     textList.Add(text);
                 }
                 combatLocalData.Add(key, textList);
