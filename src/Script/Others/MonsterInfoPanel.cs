@@ -30,7 +30,7 @@ public class MonsterInfoPanel : MonoBehaviour
     {
         if (isHiding && finished)
         {
-            StartCoroutine(PanelExist(start, end));
+            StartCoroutine(PanelOpen(start, end));
             UpdateInfoText();
         }
         else if (!isHiding && finished)
@@ -69,7 +69,7 @@ public class MonsterInfoPanel : MonoBehaviour
         finished = true;
         isHiding = true;
     }
-    private System.Collections.IEnumerator PanelExist(float start, float end)
+    private System.Collections.IEnumerator PanelOpen(float start, float end)
     {
 
         finished = false;

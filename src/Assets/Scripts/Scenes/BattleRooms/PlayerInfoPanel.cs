@@ -40,7 +40,7 @@ public class PlayerInfoPanel : MonoBehaviour
     {
         if (isHiding && finished)
         {
-            StartCoroutine(PanelExist(start,end));
+            StartCoroutine(PanelOpen(start,end));
             UpdateInfoText();
             // enter
             buttonImg.sprite = sprOpen;
@@ -87,7 +87,7 @@ public class PlayerInfoPanel : MonoBehaviour
         isHiding = true;
     }
 
-    private IEnumerator PanelExist(float start, float end)
+    private IEnumerator PanelOpen(float start, float end)
     {
         finished = false;
         float delta = (start * -1 - end * -1) / (time * 50);
